@@ -1,0 +1,63 @@
+using UnityEngine;
+using LitJson;
+using System;
+
+public class MyWWW
+{
+    WWW www;
+    float fWWWDelayCount;
+    public string strNote;
+    public void InitWWW(string strUrl)
+    {
+        www = new WWW(strUrl);
+        fWWWDelayCount = Time.time;
+    }
+    public void InitWWW(string strUrl, WWWForm wwwform)
+    {
+        www = new WWW(strUrl, wwwform);
+        fWWWDelayCount = Time.time;
+    }
+    public byte[] getBytes()
+    {
+        
+        return www.bytes;
+    }
+    public AudioClip getAudioClip()
+    {
+        return www.audioClip;
+    }
+    public JsonData WaitRequest()
+    {
+
+		if (www.isDone) 
+        {
+			if (strNote == "loadDB3File") 
+            {
+				return new JsonData ("load ok");
+			}
+
+            if (www.text != string.Empty)
+            {
+				try
+				{
+					return JsonMapper.ToObject<JsonData>(www.text);
+				}
+				catch(Exception  e)
+				{
+					Debug.Log (www.text+"    "+www.url);
+					Debug.Log ("error text can't trans to JsonData = "+e);
+					return  new JsonData("error text can't trans to JsonData ");
+				}
+            }
+            else
+                return new JsonData("error text is empty");
+
+        }
+        else if (www.error != null)
+            return new JsonData("error " + www.error);
+        if (Time.time - fWWWDelayCount > 10)
+            return new JsonData("error timeout");
+        else
+            return new JsonData("WaitRequest");
+    }
+}

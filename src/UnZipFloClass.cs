@@ -1,0 +1,142 @@
+using System;
+using System.IO;
+using System.Threading;
+using ICSharpCode.SharpZipLib.Zip;
+using UnityEngine;
+using System.Security.Cryptography;
+using System.Text;
+
+public class UnZipFloClass
+{
+    private void UnZip1()
+    {
+        Thread.Sleep(500);
+        m_strException = string.Empty;
+        if (!File.Exists(m_strTargetFile))
+        {
+            bRun = false;
+            return;
+        }
+        if (!Directory.Exists(m_fileDir))
+        {
+            Directory.CreateDirectory(m_fileDir);
+        }
+        ZipInputStream zipInputStream = null;
+        ZipEntry theEntry = null;
+        string text;
+        FileStream fileStream = null;
+        try
+        {
+            zipInputStream = new ZipInputStream(File.OpenRead(m_strTargetFile));
+            while ((theEntry = zipInputStream.GetNextEntry()) != null)
+            {
+                if (!(theEntry.Name != string.Empty))
+                {
+                    continue;
+                }
+                text = Path.Combine(m_fileDir, theEntry.Name);
+                if (text.EndsWith("/") || text.EndsWith("\\"))
+                {
+                    if (!Directory.Exists(text))
+                    {
+                        Directory.CreateDirectory(text);
+                    }
+                    continue;
+                }
+                if (File.Exists(text))
+                {
+                    File.Delete(text);
+                }
+                fileStream = File.Open(text, FileMode.OpenOrCreate);
+                int num = 2048;
+                byte[] array = new byte[2048];
+                while (true)
+                {
+                    num = zipInputStream.Read(array, 0, array.Length);
+                    if (num > 0)
+                    {
+                        fileStream.Write(array, 0, num);
+                        continue;
+                    }
+                    break;
+                }
+                fileStream.Close();
+                fileStream = null;
+                DateBase dateBase = new DateBase("URI=file:"+FW_LoadingNewScript.appDBPath);
+                string cmdText = "INSERT OR REPLACE INTO fileList(term,filePath,zipName) VALUES (" + m_nTermIdx + ",'" + text.Replace("'", "''") + "','" + (m_strFileName ?? string.Empty).Replace("'", "''") + "')";
+                dateBase.ExecuteQuery(cmdText);
+                dateBase.CloseSqlConnection();
+            }
+        }
+        catch (Exception ex)
+        {
+            Debug.Log("Unzip1() Exception = " + ex);
+            m_strException = ex.ToString();
+            bRun = false;
+            return;
+        }
+        finally
+        {
+            if (fileStream != null)
+            {
+                fileStream.Close();
+                fileStream = null;
+            }
+            if (theEntry != null)
+            {
+                theEntry = null;
+            }
+            if (zipInputStream != null)
+            {
+                zipInputStream.Close();
+                zipInputStream = null;
+            }
+            GC.Collect();
+            GC.Collect(1);
+        }
+        bRun = false;
+    }
+
+    public static string m_strTargetFile;
+    public static string m_fileDir;
+    public static string m_strFileName;
+    public static int m_nTermIdx;
+    public static GameObject goWaitting;
+    public static string m_strException;
+    public static bool bRun = true;
+    public void unZipFile(string TargetFile, string fileDir,string strFileName,int nTermIdx)
+    {
+        m_strTargetFile = TargetFile;
+        m_fileDir = fileDir;
+        m_strFileName = strFileName;
+        m_nTermIdx = nTermIdx;
+        Sprite sp = Resources.Load<Sprite>("FW_Image/waitting");
+        goWaitting = new GameObject();
+        goWaitting.AddComponent<SpriteRenderer>();
+        goWaitting.GetComponent<SpriteRenderer>().sprite = sp;
+        goWaitting.transform.position = new Vector3(0, 0, 1f);
+        goWaitting.name = "goWaitting";
+        bRun = true;
+        new Thread(UnZip1) { IsBackground = true }.Start();
+    }
+    public static string GetMD5HashFromFile(string filePath)
+    {
+        try
+        {
+            FileStream fileStream = new FileStream(filePath, FileMode.Open);
+            MD5 mD = new MD5CryptoServiceProvider();
+            byte[] array = mD.ComputeHash(fileStream);
+            fileStream.Close();
+            StringBuilder stringBuilder = new StringBuilder();
+            for (int i = 0; i < array.Length; i++)
+            {
+                stringBuilder.Append(array[i].ToString("x2"));
+            }
+            return stringBuilder.ToString().ToUpper();
+        }
+        catch (Exception arg)
+        {
+            throw new Exception("GetMD5HashFromFile() fail,error:" + arg.Message);
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using LitJson;
+
+/// <summary>
+/// Plain data record for one version entry, exposed as public fields.
+/// </summary>
+class VerInfo
+{
+	public string strName;
+	public float fVer;
+	public string strAddr;
+	public int bDownload;
+	public string strMD5;
+	public int nTerm;
+	
+}
