@@ -8,7 +8,7 @@ using System.IO;
 using System.Threading;
 using Mono.Data.Sqlite;
 using ICSharpCode.SharpZipLib.Zip;
-using ICSharpCode.SharpZipLib.Checksums;
+using ICSharpCode.SharpZipLib.Checksum;
 using UnityEngine.SceneManagement;
 /// <summary>
 /// Drives the startup flow as a per-frame state machine on nCase. -2 waits on the two-button update
@@ -236,9 +236,6 @@ public class FW_LoadingNewScript : MonoBehaviour {
                 // Merges the server list into the download queue and starts the worker that drains
                 // it.
                 ReflashResourseVer(jd);
-                // This overrides the nCase = 3 set inside ReflashResourseVer, so the next frame
-                // shows progress instead of requesting the list again.
-                nCase = 4;
                 break;
         }
     }
@@ -351,6 +348,7 @@ public class FW_LoadingNewScript : MonoBehaviour {
 
         nCase = 0;
         ufs = new UpdataForServer();
+        ufs.OneThread();
         JsonData act0 = new JsonData();
 
         //get System time
@@ -526,7 +524,9 @@ public class FW_LoadingNewScript : MonoBehaviour {
             alOldVerList.Add(alAddTmp[i]);
         }
 
-        nCase = 3;
+        // Progress is shown from here on; the writer thread started below sets 5 when done, so 4
+        // must be set before it starts.
+        nCase = 4;
         m_db.CloseSqlConnection();
         nUpDataCount = alOldVerList.Count;
         Debug.Log("after alTmp alOldVerList.Count = " + alOldVerList.Count);
@@ -760,7 +760,7 @@ public class FW_LoadingNewScript : MonoBehaviour {
             }
         }
         //解决传输乱码
-        ZipConstants.DefaultCodePage = System.Text.Encoding.UTF8.CodePage;
+        ZipStrings.CodePage = System.Text.Encoding.UTF8.CodePage;
         
 
     }

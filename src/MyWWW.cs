@@ -31,7 +31,7 @@ public class MyWWW
 
 		if (www.isDone) 
         {
-			if (strNote == "loadDB3File") 
+			if (strNote == "loadDB3File" && www.error == null) 
             {
 				return new JsonData ("load ok");
 			}
