@@ -525,9 +525,9 @@ public class newSetting : MonoBehaviour
                         }
 
                         DateBase date = new DateBase("URI=file:" + FW_LoadingNewScript.appDBPath);
-                        // Removes every row from the local UserInfo table; the save call below
+                        // Removes every row from the local studentInfo table; the save call below
                         // then writes back only the new session id.
-                        date.ExecuteQuery("delete from UserInfo");
+                        date.ExecuteQuery("delete from studentInfo");
                         date.CloseSqlConnection();
 
                         FW_LoadingNewScript.UpdataStudentInfo(FW_LoadingNewScript.m_nSID, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty);

@@ -9,6 +9,7 @@ public static class SceneTable
 	static readonly Dictionary<string, string[][]> scenes = new Dictionary<string, string[][]>
 	{
 		{ Player.FirstScene, new[] { new[] { "Main Camera", "FW_LoadingNewScript" } } },
+		{ "me", new[] { new[] { "Canvas", "newSetting" } } },
 	};
 
 	public static void Build(string scene)

@@ -296,6 +296,8 @@ namespace UnityEngine
 		public static void print(object message) { Debug.Log(message); }
 	}
 
+	public enum Space { World, Self }
+
 	public class Transform : Component, IEnumerable
 	{
 		internal readonly List<Transform> children = new List<Transform>();
@@ -371,6 +373,7 @@ namespace UnityEngine
 		public Vector3 localEulerAngles { get { return eulerAngles; } set { eulerAngles = value; } }
 		public void Rotate(Vector3 euler) { eulerAngles = eulerAngles + euler; }
 		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
+		public void Rotate(float x, float y, float z, Space relativeTo) { Rotate(new Vector3(x, y, z)); }
 		public void Translate(Vector3 v) { localPosition = localPosition + v; }
 		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }

@@ -1,0 +1,156 @@
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Security.Cryptography;
+using System.Text;
+using LitJson;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>The settings scene "me". The start menu is not in this build: the tests log in as its
+/// phone login does (the server's user.php, then the statics and studentInfo it sets) and load "me"
+/// as its setting button does.</summary>
+public class SettingsTests
+{
+	const string Phone = "13800000001";
+
+	static newSetting OpenSettings(TestApp app)
+	{
+		WebClient web = new WebClient { Encoding = Encoding.UTF8 };
+		string token = string.Concat(MD5.Create().ComputeHash(Encoding.UTF8.GetBytes(Phone + "-" + Phone)).Select(b => b.ToString("x2")));
+		web.DownloadString(app.Server.BaseUrl + "app/user.php?type=sendValidateSms&phone=" + Phone + "&token=" + token);
+		JsonData jd = JsonMapper.ToObject(web.DownloadString(app.Server.BaseUrl + "app/user.php?type=phoneLogin&phone=" + Phone
+			+ "&sid=" + FW_LoadingNewScript.m_nSID + "&validateCode=" + app.Server.LastSmsCode(Phone)));
+		FW_LoadingNewScript.m_strClass = jd["cname"].ToString();
+		FW_LoadingNewScript.m_strNickName = jd["nick"].ToString();
+		FW_LoadingNewScript.m_nSID = (int)jd["sid"];
+		FW_LoadingNewScript.m_strUserName = Phone;
+		FW_LoadingNewScript.UpdataStudentInfo(FW_LoadingNewScript.m_nSID, Phone, FW_LoadingNewScript.m_strPassword, "",
+			FW_LoadingNewScript.m_strHeadID, FW_LoadingNewScript.m_strNickName, FW_LoadingNewScript.m_strClass);
+		Player.LoadScene(FW_WordSources.strSettingSence);
+		Player.Frames(2);
+		newSetting me = GameObject.Find("Canvas").GetComponent<newSetting>();
+		// the scene holds its panels and notices hidden
+		foreach (GameObject go in new[] { me.NameNotice, me.ClassNotice, me.LogOffNotice, me.ReviseNotice, me.JoinClassNotice, me.hc, me.black, me.Exitnotice, me.ReviseName, me.ReviseClass })
+			go.SetActive(false);
+		return me;
+	}
+
+	static string Notice(GameObject notice) { return notice.activeSelf ? notice.transform.GetChild(2).GetComponent<Text>().text : null; }
+
+	static JsonData Student(TestApp app)
+	{
+		return JsonMapper.ToObject(File.ReadAllText(Path.Combine(app.ServerDir, "students.json")))
+			.Cast<JsonData>().Single(s => (int)s["sid"] == FW_LoadingNewScript.m_nSID);
+	}
+
+	[Fact]
+	public void ChangingTheNicknameStoresItShowsItAndSavesItButAnEmptyNameIsRefused()
+	{
+		using (TestApp app = new TestApp())
+		{
+			newSetting me = OpenSettings(app);
+			Assert.Equal(Phone, me.Plone.text);
+			Player.Send("InName", "InputRevise");
+			Player.Type("OnName", "小明");
+			Player.Send("ReviseName", "InputReviseuser");
+			Assert.Equal("是否确定修改昵称？", Notice(me.NameNotice));
+			Player.Send("NameNotice", "ReviseueserOK");
+			Assert.True(Player.RunUntil(() => Notice(me.ReviseNotice) == "修改成功！"), Player.Show());
+			Assert.Equal("小明", Student(app)["nick"].ToString());
+			Assert.Equal("小明", me.Name.text);
+			Assert.Equal("小明", me.InName.text);
+			Assert.Equal("小明", TestApp.Rows("select nickName from studentInfo").Single()[0]);
+
+			Player.Send("ReviseNotice", "ReviseNoticeOK");
+			Player.Send("InName", "InputRevise");
+			Player.Type("OnName", "");
+			Player.Send("ReviseName", "InputReviseuser");
+			Player.Send("NameNotice", "ReviseueserOK");
+			Assert.Equal("昵称不能为空！", Notice(me.ReviseNotice));
+			Player.Wait(1);
+			Assert.Equal("昵称不能为空！", Notice(me.ReviseNotice));
+			Assert.Equal("小明", me.Name.text);
+			Assert.Equal("小明", Student(app)["nick"].ToString());
+
+			// no server: the notice says so and the saved nickname stays
+			app.Server.Stop();
+			Player.Send("ReviseNotice", "ReviseNoticeOK");
+			Player.Send("InName", "InputRevise");
+			Player.Type("OnName", "小红");
+			Player.Send("ReviseName", "InputReviseuser");
+			Player.Send("NameNotice", "ReviseueserOK");
+			Assert.True(Player.RunUntil(() => Notice(me.ReviseNotice) == "没有互联网连接。\n请确保Internet连接并重试。"), Player.Show());
+			Assert.Equal("小明", me.Name.text);
+			Assert.Equal("小明", TestApp.Rows("select nickName from studentInfo").Single()[0]);
+		}
+	}
+
+	[Fact]
+	public void AWrongClassCodeIsRefusedARightOneJoinsThatClassAndJoiningAgainSaysSo()
+	{
+		using (TestApp app = new TestApp())
+		{
+			File.WriteAllText(Path.Combine(app.ServerDir, "classes.json"), "[{\"code\":\"C100\",\"name\":\"三年二班\"}]");
+			newSetting me = OpenSettings(app);
+			Player.Send("InClass", "InputJoinClass");
+			Player.Type("OnClass", "C999");
+			Player.Send("ReviseClass", "InputJoinClassuesr");
+			Assert.True(Player.RunUntil(() => Notice(me.ClassNotice) == "班级码输入错误!"), Player.Show());
+			Player.Send("ClassNotice", "ClassNoticeOK");
+
+			for (int i = 0; i < 2; i++)
+			{
+				Player.Send("InClass", "InputJoinClass");
+				Player.Type("OnClass", "C100");
+				Player.Send("ReviseClass", "InputJoinClassuesr");
+				Assert.True(Player.RunUntil(() => Notice(me.JoinClassNotice) == "是否加入三年二班班级？"), Player.Show());
+				Player.Send("JoinClassNotice", "JoinClassOK");
+				Assert.True(Player.RunUntil(() => Notice(me.ClassNotice) == (i == 0 ? "加入班级成功！" : "已经加入班级！")), Player.Show());
+				Assert.Equal("C100", Student(app)["ccode"].ToString());
+				Assert.Equal("三年二班", me.InClass.text);
+				Assert.Equal("三年二班", FW_LoadingNewScript.m_strClass);
+				Assert.Equal("三年二班", TestApp.Rows("select ClassID from studentInfo").Single()[0]);
+				Player.Send("ClassNotice", "ClassNoticeOK");
+			}
+		}
+	}
+
+	[Fact]
+	public void LoggingOutTakesANewStudentClearsTheUserAndReturnsToTheStartMenu()
+	{
+		using (TestApp app = new TestApp())
+		{
+			newSetting me = OpenSettings(app);
+			int sid = FW_LoadingNewScript.m_nSID;
+			for (int i = 0; i < 6; i++) FW_StartMenuNewScript.m_nOpenToPhone[i] = 1;
+			Player.Send("Canvas", "LogOff");
+			Assert.True(me.LogOffNotice.activeSelf);
+			Player.Send("LogOffNotice", "LogoffOK");
+			Assert.True(Player.RunUntil(() => me.Exitnotice.activeSelf), Player.Show());
+			Assert.NotEqual(sid, FW_LoadingNewScript.m_nSID);
+			Assert.Equal("", Student(app)["phone"].ToString());
+			Assert.Equal("", FW_LoadingNewScript.m_strUserName);
+			Assert.All(FW_StartMenuNewScript.m_nOpenToPhone, f => Assert.Equal(0, f));
+			Assert.Equal(new[] { FW_LoadingNewScript.m_nSID.ToString(), "", "", "", "", "", "" }, TestApp.Rows("select * from studentInfo").Single());
+			Player.Send("Exitnotice", "ExitNoticeOk");
+			Assert.Equal("FW_StartMenu", StandIn.SceneName);
+		}
+	}
+
+	[Fact]
+	public void MyWorksOpensWithTheWayBackAndExitReturnsToTheStartMenu()
+	{
+		using (TestApp app = new TestApp())
+		{
+			OpenSettings(app);
+			Player.Send("Canvas", "zuoping");
+			Assert.Equal("myzuoping", StandIn.SceneName);
+			Assert.Equal("me", knowledge.LH_GlobalParagram.sceneName_Manage);
+			Player.LoadScene(FW_WordSources.strSettingSence);
+			Player.Send("Canvas", "EXit");
+			Assert.Equal("FW_StartMenu", StandIn.SceneName);
+		}
+	}
+}
