@@ -10,6 +10,7 @@ public class FW_UploadVideoMenuScript : MonoBehaviour
     private int nCase =0;
     private string strVideoPath = string.Empty;
 	private MyWWW wwwEmail ;
+	private volatile string strRegisterURL ;
 	// Use this for initialization
 	void Start ()
     {
@@ -102,6 +103,12 @@ public class FW_UploadVideoMenuScript : MonoBehaviour
 				break;
 			case 2:
 				GameObject.Find("waitting").transform.Rotate(new Vector3(0,0,-1));
+				if(strRegisterURL!=null)
+				{
+					wwwEmail.InitWWW(strRegisterURL) ;
+					strRegisterURL = null ;
+					nCase=3;
+				}
 				break;
 			case 3:
 				GameObject.Find("waitting").transform.Rotate(new Vector3(0,0,-1));
@@ -224,8 +231,7 @@ public class FW_UploadVideoMenuScript : MonoBehaviour
 		string strURL =FW_WordSources.strUploadVideoFile+FW_LoadingNewScript.m_nSID+"&filename="+strVideoPath.Substring(strVideoPath.LastIndexOf("/")+1) 
 			+"&display=1&playtime="+((fVideoTime/1000.0f).ToString())+"&url=https://files-bucket.upload.example/"+strVideoPath.Substring(strVideoPath.LastIndexOf("/")+1) ;
 		Debug.Log(strURL);
-		wwwEmail.InitWWW(strURL) ;
-		nCase=3;
+		strRegisterURL = strURL ;
 
     }
     string HmacSha1Sign(string secret, string strOrgData)

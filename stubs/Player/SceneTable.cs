@@ -10,6 +10,7 @@ public static class SceneTable
 	{
 		{ Player.FirstScene, new[] { new[] { "Main Camera", "FW_LoadingNewScript" } } },
 		{ "me", new[] { new[] { "Canvas", "newSetting" } } },
+		{ "FW_UploadVideoMenu", new[] { new[] { "Main Camera", "FW_UploadVideoMenuScript" } } },
 	};
 
 	public static void Build(string scene)

@@ -184,6 +184,7 @@ namespace UnityEngine
 		public WWW(string url, byte[] postData) : this(url, postData, new Dictionary<string, string>()) { }
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
+			if (StandIn.MainThread != null && Thread.CurrentThread != StandIn.MainThread) throw new InvalidOperationException("Create can only be called from the main thread.");
 			this.url = url;
 			responseHeaders = new Dictionary<string, string>();
 			new Thread(() => Run(postData, headers)) { IsBackground = true }.Start();

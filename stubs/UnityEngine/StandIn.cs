@@ -26,6 +26,8 @@ namespace UnityEngine
 		public static Action<string> SceneBuilder = name => { };
 		public static Action<string> Output = Console.WriteLine;
 		public static int Frame;
+		/// <summary>The thread that runs the frames: most engine calls are allowed on it only, as in Unity.</summary>
+		internal static Thread MainThread;
 		public static bool Quitting;
 		public static string SceneName = "";
 		/// <summary>When false, frames follow each other without waiting (time stays simulated).</summary>
@@ -147,6 +149,7 @@ namespace UnityEngine
 		public static void Step()
 		{
 			Frame++;
+			MainThread = Thread.CurrentThread;
 			Time.Advance();
 			Input.BeginFrame();
 			foreach (MonoBehaviour mb in Scripts())
