@@ -9,6 +9,8 @@ public static class SceneTable
 	static readonly Dictionary<string, string[][]> scenes = new Dictionary<string, string[][]>
 	{
 		{ Player.FirstScene, new[] { new[] { "Main Camera", "FW_LoadingNewScript" } } },
+		{ "me", new[] { new[] { "Canvas", "newSetting" } } },
+		{ "FW_UploadVideoMenu", new[] { new[] { "Main Camera", "FW_UploadVideoMenuScript" } } },
 	};
 
 	public static void Build(string scene)
