@@ -100,6 +100,12 @@ public static class Player
 		Input.Release();
 		StandIn.Step();
 	}
+	/// <summary>The Vuforia camera recognises the image target of that name.</summary>
+	public static void Target(string name)
+	{
+		Vuforia.ImageTarget.Recognise(name);
+		StandIn.Step();
+	}
 	public static void Key(string key)
 	{
 		Input.KeyUp((KeyCode)Enum.Parse(typeof(KeyCode), key, true));
@@ -128,6 +134,7 @@ public static class Player
 			ParameterInfo[] ps = m.GetParameters();
 			object value = ps.Length == 0 ? null
 				: typeof(BaseEventData).IsAssignableFrom(ps[0].ParameterType) ? new PointerEventData { selectedObject = go, pointerPress = go }
+				: ps[0].ParameterType == typeof(GameObject) ? GameObject.Find(arg)
 				: Convert.ChangeType(arg, ps[0].ParameterType);
 			try { m.Invoke(mb, ps.Length == 0 ? null : new[] { value }); }
 			catch (TargetInvocationException e) { StandIn.Log("Exception in " + method + ": " + e.InnerException); }
@@ -175,6 +182,7 @@ public static class Player
 			case "up": Up(rest); break;
 			case "type": { string[] t = rest.Split(new[] { ' ' }, 2); Type(t[0], t.Length > 1 ? t[1] : ""); break; }
 			case "key": Key(rest); break;
+			case "target": Target(rest); break;
 			case "send": Send(a[0], a[1], a.Length > 2 ? a[2] : null); break;
 			case "wait": Wait(float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture)); break;
 			case "show": StandIn.Log(Show()); break;
