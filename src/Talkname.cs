@@ -81,6 +81,15 @@ public class Talkname : MonoBehaviour
         SceneManager.LoadScene("FW_StartMenu");
        
     }
+
+    /// <summary>
+    /// A recognised image target: its name is the video that PlayMovie plays in the movie scene.
+    /// </summary>
+    public void OnTrackingFound(string targetName)
+    {
+        Talkname.name = targetName;
+        SceneManager.LoadScene("DH_PlayMovie");
+    }
     #endregion // PUBLIC_METHODS
 
 }

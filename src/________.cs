@@ -71,7 +71,7 @@ public class Konwledge : MonoBehaviour
             case 1:
                 // The lesson folder name joins the two indices with no separator, e.g. select 0
                 // and lesson index 2 give "lesson03".
-                if (File.Exists(FW_StandScript.GetDatePath() + "/lesson" + FW_LessonMenuScript.m_nSelectIndex + (FW_LessonMenuScript.m_nLessonIdx + 1) + "/" + Name + ".mp4"))
+                if (File.Exists(FW_StandScript.GetDatePath() + "/lesson" + (FW_LessonMenuScript.m_nLessonIdx != 9 ? "" + FW_LessonMenuScript.m_nSelectIndex + (FW_LessonMenuScript.m_nLessonIdx + 1) : (FW_LessonMenuScript.m_nSelectIndex + 1) + "0") + "/" + Name + ".mp4"))
                 {
                      ispalyMovie = 2;	                
 
@@ -160,16 +160,19 @@ public class Konwledge : MonoBehaviour
                     // Page-marker objects are named by their page index, so parsing the name gives
                     // the page to jump to.
                     Filp= Int32.Parse(hit.collider.name);
+                    for (int i = 0; i < 4; i++)
+                    {
+                        Ksprite[i].sprite = 4 * Filp + i < KLnum ? Knowsprite[4 * Filp + i] : null;
+                    }
                     right.SetActive(true);
                     left.SetActive(true);
                     if (Filp == 0)
                     {
                         left.SetActive(false); right.SetActive(true); 
                     }
-                    // On the last page the right arrow is hidden. When there is only one page,
-                    // both arrows end up with the right hidden and the left shown.
-                    if(Filp==KLnum-1){
-                        right.SetActive(false); left.SetActive(true);
+                    // On the last page the right arrow is hidden.
+                    if(4 * (Filp + 1) >= KLnum){
+                        right.SetActive(false);
                     }
                     for (int i = 0; i < GameObject.FindGameObjectsWithTag("xiabiao").Length; i++)
                     {
@@ -350,9 +353,7 @@ public class Konwledge : MonoBehaviour
                         sXia.transform.localPosition = new Vector3(-((KLnum / 4 - 1) * 0.1f) + HarfW, -3.62f, -3f);
                         HarfW += 0.2f;
                         sXia.transform.localScale = new Vector3(1.56f, 1.56f, 1.56f);
-                        // Here names come from KLnum % 4 rather than the page index, so with 6
-                        // thumbnails the markers are named "-0" and "0", not "0" and "1".
-                        sXia.name = (KLnum % 4 - j).ToString();
+                        sXia.name = (KLnum / 4 + 1 - j).ToString();
                         sXia.AddComponent<BoxCollider>();
                         sXia.tag = "xiabiao";
                         if (j == KLnum / 4 + 1)
@@ -396,7 +397,7 @@ public class Konwledge : MonoBehaviour
                         sXia.transform.localPosition = new Vector3(-((KLnum / 4 - 1) * 0.1f) + HarfW, -3.62f, -3f);
                         HarfW += 0.2f;
                         sXia.transform.localScale = new Vector3(1.56f, 1.56f, 1.56f);
-                        sXia.name = (KLnum / 4 - j).ToString();
+                        sXia.name = (KLnum / 4 + 1 - j).ToString();
                         sXia.AddComponent<BoxCollider>();
                         sXia.tag = "xiabiao";
                         if (j == KLnum / 4 + 1)
