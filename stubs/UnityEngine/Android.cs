@@ -5,20 +5,24 @@ namespace UnityEngine
 {
 	public class AndroidJavaObject
 	{
-		readonly string className;
-		internal AndroidJavaObject(string className) { this.className = className; }
-		public T GetStatic<T>(string fieldName)
+		protected readonly string className;
+		public AndroidJavaObject(string className) { this.className = className; }
+		public void Call(string methodName, params object[] args)
 		{
-			StandIn.Log("[android] " + className + "." + fieldName);
-			return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(className + "." + fieldName) : default(T);
+			StandIn.Log("[android] " + className + "." + methodName + "(" + string.Join(", ", args) + ")");
 		}
 		public void CallStatic(string methodName, params object[] args)
 		{
 			StandIn.Log("[android] " + className + "." + methodName + "(" + string.Join(", ", args) + ")");
 		}
+		public T GetStatic<T>(string fieldName)
+		{
+			StandIn.Log("[android] " + className + "." + fieldName);
+			if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject(className + "." + fieldName);
+			return default(T);
+		}
 		public override string ToString() { return className; }
 	}
-
 	public class AndroidJavaClass : AndroidJavaObject
 	{
 		public AndroidJavaClass(string className) : base(className) { }
