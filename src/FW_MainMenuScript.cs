@@ -321,6 +321,8 @@ public class FW_MainMenuScript : MonoBehaviour
 					GameObject.Find("New TextfileError").GetComponent<TextMesh>().text = FW_WordSources.strDownloadDiskFull;
 					FW_StandScript.HideGameObject(GameObject.Find("notice_fileErrorok_push"));
 					FW_MainMenuScript.nCase = -3;
+					this.alHasDownloadFileName.RemoveAt(0);
+					this.alHasDownloadFileMD5.RemoveAt(0);
 				}
 				else if (UnZipFloClass.m_strException != string.Empty)
 				{
@@ -331,6 +333,8 @@ public class FW_MainMenuScript : MonoBehaviour
 					GameObject.Find("New TextfileError").GetComponent<TextMesh>().text = FW_WordSources.strDownloadErroe;
 					FW_StandScript.HideGameObject(GameObject.Find("notice_fileErrorok_push"));
 					FW_MainMenuScript.nCase = -3;
+					this.alHasDownloadFileName.RemoveAt(0);
+					this.alHasDownloadFileMD5.RemoveAt(0);
 				}
 				else
 				{
