@@ -37,7 +37,6 @@ public class DownLoad
         {
             long lStart = File.Exists(strFileName) ? new FileInfo(strFileName).Length : 0;
             HttpWebRequest request = (HttpWebRequest)WebRequest.Create(strUrl);
-            request.Timeout = 30000;
             if (lStart > 0)
             {
                 request.AddRange(lStart);
