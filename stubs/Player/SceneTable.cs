@@ -15,6 +15,14 @@ public static class SceneTable
 		{ "FW_UploadVideoMenu", new[] { new[] { "Main Camera", "FW_UploadVideoMenuScript" } } },
 		{ "Knowledge", new[] { new[] { "Main Camera", "Konwledge", "Ksprite=Ksprite0#knowledge,Ksprite1#knowledge,Ksprite2#knowledge,Ksprite3#knowledge", "right=!箭头右", "left=!箭头左" } } },
 		{ "PlayMovie", new[] { new[] { "ARCamera", "Talkname" } } },
+		{ "FW_MainMenu", new[] { new[] { "Main Camera", "FW_MainMenuScript" }, new[] { "lesson0", "FW_BOnDownScal1Script" }, new[] { "lesson1", "FW_BOnDownScal1Script" },
+			new[] { "lesson2", "FW_BOnDownScal1Script" }, new[] { "lesson3", "FW_BOnDownScal1Script" }, new[] { "lesson4", "FW_BOnDownScal1Script" }, new[] { "lesson5", "FW_BOnDownScal1Script" } } },
+		{ "FW_LessonMenu", new[] { new[] { "Main Camera", "FW_LessonMenuScript" }, new[] { "writebutton", "FW_BOnDownScal2Script" }, new[] { "classbutton", "FW_BOnDownScal2Script" },
+			new[] { "gamebutton", "FW_BOnDownScal2Script" }, new[] { "cartoonbutton", "FW_BOnDownScal2Script" }, new[] { "homeworkbutton", "FW_BOnDownScal2Script" }, new[] { "button_quit", "FW_BOnDownScal3Script" } } },
+		{ "FW_DataManager", new[] { new[] { "Main Camera", "FW_DataManagerScript" }, new[] { "dld1", "FW_BOnDownScal4Script" }, new[] { "dld2", "FW_BOnDownScal4Script" },
+			new[] { "dld3", "FW_BOnDownScal4Script" }, new[] { "dld4", "FW_BOnDownScal4Script" }, new[] { "dld5", "FW_BOnDownScal4Script" }, new[] { "dld6", "FW_BOnDownScal4Script" },
+			new[] { "delete1", "FW_BOnDownScal4Script" }, new[] { "delete2", "FW_BOnDownScal4Script" }, new[] { "delete3", "FW_BOnDownScal4Script" },
+			new[] { "delete4", "FW_BOnDownScal4Script" }, new[] { "delete5", "FW_BOnDownScal4Script" }, new[] { "delete6", "FW_BOnDownScal4Script" } } },
 	};
 
 	public static void Build(string scene)
