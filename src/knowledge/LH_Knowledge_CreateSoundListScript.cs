@@ -428,7 +428,7 @@ namespace knowledge
                     LH_GlobalParagram.accompaniment_LoadPath = "file://" + FW_StandScript.GetDatePath() + "/writeword" + FW_LessonMenuScript.m_nSelectIndex + (FW_LessonMenuScript.m_nLessonIdx + 1) + "/" + soundListGrid.transform.GetChild(nSoundListGridPage).GetChild(nSoundListGridIdx).GetComponent<LH_Knowledge_SoundClassScript>().Source_01 + LH_GlobalParagram.clip_Suffix;
                 }
                 // Loads synchronously, waiting up to 3.5 s, and then reads the shared field clip.
-                // If the load fails or times out, the clip loaded earlier is assigned again.
+                // If the load fails or times out, the track gets no clip.
                 WWWLoadClip(LH_GlobalParagram.accompaniment_LoadPath, 3.5f, LH_GlobalParagram.clip_AudioType);
                 accompanimentBtnGO.GetComponent<AudioSource>().clip = clip;
             }
@@ -465,7 +465,7 @@ namespace knowledge
             if (soundListGrid.transform.GetChild(nSoundListGridPage).GetChild(nSoundListGridIdx).GetComponent<LH_Knowledge_SoundClassScript>().Source_03 != "Null" && !string.IsNullOrEmpty(soundListGrid.transform.GetChild(nSoundListGridPage).GetChild(nSoundListGridIdx).GetComponent<LH_Knowledge_SoundClassScript>().Source_03))
             {
                 Debug.Log("source_03");
-                guzheng02BtnGO.GetComponent<LH_ToggleScript>().IsBan = -1;
+                guzheng02BtnGO.GetComponent<LH_ToggleScript>().IsBan = 1;
                 guzheng02BtnGO.GetComponent<LH_ToggleScript>().IsToggleOn = true;
                 
                 LH_GlobalParagram.guzhengtwo_LoadPath = "file://" + FW_StandScript.GetDatePath() + "/writeword" + FW_LessonMenuScript.m_nSelectIndex + (FW_LessonMenuScript.m_nLessonIdx + 1) + "/" + soundListGrid.transform.GetChild(nSoundListGridPage).GetChild(nSoundListGridIdx).GetComponent<LH_Knowledge_SoundClassScript>().Source_03 + LH_GlobalParagram.clip_Suffix;
@@ -507,11 +507,12 @@ namespace knowledge
 
         /// <summary>
         /// Spins on the main thread until the request finishes or the timeout runs out, so the
-        /// frame stalls for up to the timeout. The result goes into the clip field, and on error or
-        /// timeout clip is left unchanged.
+        /// frame stalls for up to the timeout. The result goes into the clip field, which is null on
+        /// error or timeout.
         /// </summary>
         void WWWLoadClip(string filepathLoad, float timeout, AudioType audiotype = AudioType.OGGVORBIS)
         {
+            clip = null;
             WWW www = new WWW(filepathLoad);
 
             float timerequest = Time.realtimeSinceStartup + timeout;

@@ -3,7 +3,7 @@ namespace knowledge
 {
     /// <summary>
     /// Reads the position of a click inside a screen rectangle, given in pixels, as a fraction
-    /// across the play bar.
+    /// across the play bar, and moves the tracks' playback to it.
     /// </summary>
     public class LH_Knowledge_PlayBarDragmoveScript : MonoBehaviour
     {
@@ -81,6 +81,11 @@ namespace knowledge
                                             }
                                         }
                                     }
+                                }
+                                foreach (string track in new string[] { "ToggleOfAccompaniment", "ToggleOfGuzheng1", "ToggleOfGuzheng2" })
+                                {
+                                    AudioSource source = GameObject.Find("PanelOfRightDown/" + track).GetComponent<AudioSource>();
+                                    if (source.clip != null) { source.time = rate * source.clip.length; }
                                 }
                                 break;
                             }

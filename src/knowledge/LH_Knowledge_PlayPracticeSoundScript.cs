@@ -298,8 +298,7 @@ namespace knowledge
                                   LH_GlobalParagram.accompaniment_LoadPath = "file://" + FW_StandScript.GetDatePath() + "/writeword" + FW_LessonMenuScript.m_nSelectIndex.ToString() + (FW_LessonMenuScript.m_nLessonIdx+1).ToString() + "/"+ hit.transform.parent.GetComponent<LH_Knowledge_SoundClassScript>().Source_01 + LH_GlobalParagram.clip_Suffix;
                             }
 
-                            // WWWLoadClip writes the shared field clip only on success; on failure
-                            // or timeout clip keeps its last value, which is then assigned here.
+                            // WWWLoadClip leaves the shared field clip null on failure or timeout.
                             WWWLoadClip(LH_GlobalParagram.accompaniment_LoadPath, 3.5f, LH_GlobalParagram.clip_AudioType);
                             accompanimentBtnGO.GetComponent<AudioSource>().clip =  clip;
                         }
@@ -549,10 +548,11 @@ namespace knowledge
 
         /// <summary>
         /// Blocks the calling frame in a busy loop until the file loads or the timeout in real
-        /// seconds passes; the result is left in clip only on success.
+        /// seconds passes; the result is left in clip, null on failure.
         /// </summary>
         void WWWLoadClip(string filepathLoad, float timeout, AudioType audiotype = AudioType.OGGVORBIS)
         {
+            clip = null;
 			
             WWW www = new WWW(filepathLoad);
             float timeStart = Time.realtimeSinceStartup;

@@ -111,14 +111,12 @@ namespace knowledge
                 accompanimentBtnGO.GetComponent<AudioSource>().Play();
             }
 
-            // The zither tracks are not guarded by isPlaying, so Play is called on them every
-            // frame while the toggle is on.
-            if (guzheng01BtnGO.GetComponent<AudioSource>().clip != null)
+            if (guzheng01BtnGO.GetComponent<AudioSource>().clip != null && !guzheng01BtnGO.GetComponent<AudioSource>().isPlaying)
             {
                 guzheng01BtnGO.GetComponent<AudioSource>().Play();
             }
 
-            if (guzheng02BtnGO.GetComponent<AudioSource>().clip != null)
+            if (guzheng02BtnGO.GetComponent<AudioSource>().clip != null && !guzheng02BtnGO.GetComponent<AudioSource>().isPlaying)
             {
                 guzheng02BtnGO.GetComponent<AudioSource>().Play();
             }

@@ -150,6 +150,13 @@ namespace UnityEngine
 					if (t.IsInstanceOfType(c)) return c;
 			return null;
 		}
+		/// <summary>A renderer the scene held showed its art: a blank sprite named after the object.</summary>
+		static Component Held(Component c)
+		{
+			SpriteRenderer sr = c as SpriteRenderer;
+			if (sr != null) sr.sprite = Sprite.Blank(c.gameObject.name);
+			return c;
+		}
 		static Type Concrete(Type t)
 		{
 			if (t == typeof(Renderer)) return typeof(SpriteRenderer);
@@ -164,7 +171,7 @@ namespace UnityEngine
 			Component c = GetExisting(t);
 			if (c != null || t.IsInterface) return c;
 			if (t == typeof(Renderer) && GetExisting(typeof(TextMesh)) != null) return AddComponent(typeof(MeshRenderer));
-			return AddComponent(Concrete(t));
+			return Held(AddComponent(Concrete(t)));
 		}
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 		public Component GetComponent(string type)
@@ -178,7 +185,7 @@ namespace UnityEngine
 			lock (components)
 				if (components.OfType<T>().Any() || typeof(T).IsAbstract || !typeof(Component).IsAssignableFrom(typeof(T)) || typeof(MonoBehaviour).IsAssignableFrom(typeof(T)))
 					return components.OfType<T>().ToArray();
-			AddComponent(typeof(T)); AddComponent(typeof(T));
+			Held(AddComponent(typeof(T))); Held(AddComponent(typeof(T)));
 			return GetComponents<T>();
 		}
 		public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>().FirstOrDefault(); }

@@ -136,6 +136,7 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool enabled = true;
+		public bool isTrigger;
 	}
 	public class BoxCollider : Collider
 	{

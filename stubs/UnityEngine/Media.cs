@@ -105,12 +105,13 @@ namespace UnityEngine
 		public void Play()
 		{
 			if (clip == null) return;
-			if (!isPlaying) m_time = 0;
+			if (isPlaying) m_time = 0; // Unity restarts a playing source and resumes a paused one
 			if (m_time >= clip.length) m_time = 0;
 			isPlaying = clip.length > 0;
 			lock (playing) if (isPlaying && !playing.Contains(this)) playing.Add(this);
 			StandIn.Log("[audio] play " + clip.name + (mute ? " (muted)" : ""));
 		}
+		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { StandIn.Log("[audio] one shot " + clip.name); }
 		public void PlayOneShot(AudioClip c) { if (c != null) StandIn.Log("[audio] one shot " + c.name); }
 		public void PlayOneShot(AudioClip c, float volumeScale) { PlayOneShot(c); }
 		public void Stop() { isPlaying = false; m_time = 0; }

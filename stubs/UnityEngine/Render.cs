@@ -26,6 +26,7 @@ namespace UnityEngine
 	}
 	public class MeshRenderer : Renderer { }
 
+	public enum TextAlignment { Left, Center, Right }
 	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 	public class TextMesh : Component
 	{
@@ -34,6 +35,7 @@ namespace UnityEngine
 		public int fontSize;
 		public float characterSize = 1;
 		public TextAnchor anchor;
+		public TextAlignment alignment;
 	}
 
 	public class Texture : Object
