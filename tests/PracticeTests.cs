@@ -220,8 +220,14 @@ public class PracticeTests
 			Assert.Null(GameObject.Find("PanelOfPop"));
 			Assert.Null(LH_Knowledge_PlayPracticeSoundScript.clip_record);
 
+			// leaving from the second page, the list opens again on the first and pages on
+			Player.Click("PanelOfSoundList/ButtonOfNextPage");
 			Player.Click("ButtonOfExit");
 			Assert.Equal("FW_LessonMenu", StandIn.SceneName);
+			Player.LoadScene("guzengceshi");
+			Player.Frames(2);
+			Player.Click("PanelOfSoundList/ButtonOfNextPage");
+			Assert.Equal(0f, GameObject.Find("PanelOfSoundList/GridOfSoundList").transform.GetChild(1).localPosition.z);
 		}
 	}
 }

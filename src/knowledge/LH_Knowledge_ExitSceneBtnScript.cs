@@ -59,6 +59,7 @@ namespace knowledge
 
             LH_Knowledge_CreateSoundListScript.nSoundListGridIdx = 0;
             LH_Knowledge_CreateSoundListScript.nSoundListGridPage = 0;
+            LH_GlobalParagram.currentPage = 0;
         }
     }
 }
