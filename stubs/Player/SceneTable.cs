@@ -1,8 +1,11 @@
 // Stand-in for the Unity player: which scripts sit on which object in each scene the code loads.
-// It holds nothing else but the inspector's wiring of a field to named objects, where the scene
-// held them; a scene whose scripts are not in the project loads empty.
+// It holds nothing else but the inspector's values of a row's script, where the scene held them;
+// a scene whose scripts are not in the project loads empty.
+// A row is: the object's path, the script, then the script's inspector values ("field=value"; an
+// object field names the objects' paths); a row of a path alone is an object the scene held first.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Reflection;
 using UnityEngine;
 
@@ -23,6 +26,31 @@ public static class SceneTable
 			new[] { "dld3", "FW_BOnDownScal4Script" }, new[] { "dld4", "FW_BOnDownScal4Script" }, new[] { "dld5", "FW_BOnDownScal4Script" }, new[] { "dld6", "FW_BOnDownScal4Script" },
 			new[] { "delete1", "FW_BOnDownScal4Script" }, new[] { "delete2", "FW_BOnDownScal4Script" }, new[] { "delete3", "FW_BOnDownScal4Script" },
 			new[] { "delete4", "FW_BOnDownScal4Script" }, new[] { "delete5", "FW_BOnDownScal4Script" }, new[] { "delete6", "FW_BOnDownScal4Script" } } },
+		{ "guzengceshi", new[] {
+			new[] { "PanelOfSoundList/GridOfSoundList" }, new[] { "PanelOfPopNotice/ONorOFFbetweenShowHide/TextOfNotice" },
+			new[] { "PanelOfSoundList", "knowledge.LH_Knowledge_CreateSoundListScript" },
+			new[] { "PanelOfSoundList/ButtonOfLastPage", "knowledge.LH_Knowledge_PageBtnScript", "btnEnum=0" },
+			new[] { "PanelOfSoundList/ButtonOfNextPage", "knowledge.LH_Knowledge_PageBtnScript", "btnEnum=1" },
+			new[] { "PanelOfRightUp/ToggleOfPlay", "knowledge.LH_Knowledge_PlayPracticeSoundScript" },
+			new[] { "PanelOfRightUp/ToggleOfShiting", "knowledge.LH_ToggleScript" },
+			new[] { "PanelOfRightUp/ToggleOfShiting", "LH_Knowledge_Shiting", "toggleOfPlay=PanelOfRightUp/ToggleOfPlay", "buttonOfFinish=PanelOfRightUp/ButtonOfFinish" },
+			new[] { "PanelOfRightUp/ButtonOfFinish", "knowledge.LH_Knowledge_FinishBtnScript" },
+			new[] { "PanelOfRightUp/ButtonOfQuartet", "knowledge.LH_Knowledge_QuartetBtnScript" },
+			new[] { "PanelOfRightUp/PanelOfPlayBar", "knowledge.LH_Knowledge_PlayBarDragmoveScript",
+				"left_EdgePoint=760", "right_EdgePoint=1220", "up_EdgePoint=600", "down_EdgePoint=560" },
+			new[] { "PanelOfRightDown/ToggleOfAccompaniment", "knowledge.LH_ToggleScript" },
+			new[] { "PanelOfRightDown/ToggleOfGuzheng1", "knowledge.LH_ToggleScript" },
+			new[] { "PanelOfRightDown/ToggleOfGuzheng2", "knowledge.LH_ToggleScript" },
+			new[] { "ButtonOfExit", "knowledge.LH_Knowledge_ExitSceneBtnScript" },
+			new[] { "PanelOfPop/ToggleOfPlay", "knowledge.LH_Knowledge_PopPlayToggleScript" },
+			new[] { "PanelOfPop/ButtonOfSave", "knowledge.LH_Knowledge_PopSaveBtnScript" },
+			new[] { "PanelOfPop/ButtonOfUpload", "knowledge.LH_Knowledge_PopUploadBtnScript" },
+			new[] { "PanelOfPop/ButtonOfQuartet", "knowledge.LH_Knowledge_PopQuartetBtnScript" },
+			new[] { "PanelOfPop/ButtonOfClose", "knowledge.LH_Knowledge_ExitPopScript" },
+			new[] { "PanelOfPopNotice", "knowledge.LH_Knowledge_InitElement" },
+			new[] { "PanelOfPopNotice/ONorOFFbetweenShowHide/ButtonOfOK", "knowledge.LH_3DButtonScript" },
+			new[] { "PanelOfPopNotice/ONorOFFbetweenShowHide/ButtonOfOK", "knowledge.LH_Knowledge_PopNoticeOKbtn" },
+			new[] { "HuanChong", "knowledge.LH_HuanChong" } } },
 	};
 
 	public static void Build(string scene)
@@ -31,20 +59,27 @@ public static class SceneTable
 		if (!scenes.TryGetValue(scene, out rows)) return;
 		foreach (string[] row in rows)
 		{
-			Component c = GameObject.Find(row[0]).AddComponent(Type.GetType(row[1] + ", Assembly-CSharp", true));
+			GameObject go = GameObject.Find(row[0]);
+			if (row.Length == 1) continue;
+			Component c = go.AddComponent(Type.GetType(row[1] + ", Assembly-CSharp", true));
 			for (int i = 2; i < row.Length; i++) Wire(c, row[i]);
 		}
 	}
 
 	/// <summary>
-	/// The inspector's wiring of a field to the scene's drawn objects: "field=name,name" (an array
-	/// field takes them all); "!name" starts inactive, "name#tag" carries that tag.
+	/// An inspector value: "field=value"; an object field names the objects' paths, "a,b" for an
+	/// array, "!a" starting inactive and "a#tag" carrying that tag.
 	/// </summary>
 	static void Wire(Component c, string spec)
 	{
 		string[] kv = spec.Split(new[] { '=' }, 2);
-		FieldInfo f = c.GetType().GetField(kv[0]);
+		FieldInfo f = c.GetType().GetField(kv[0], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 		Type t = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
+		if (t != typeof(GameObject) && !typeof(Component).IsAssignableFrom(t))
+		{
+			f.SetValue(c, Convert.ChangeType(kv[1], t, CultureInfo.InvariantCulture));
+			return;
+		}
 		string[] names = kv[1].Split(',');
 		Array items = Array.CreateInstance(t, names.Length);
 		for (int i = 0; i < names.Length; i++)
