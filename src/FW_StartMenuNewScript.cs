@@ -105,14 +105,13 @@ public class FW_StartMenuNewScript : MonoBehaviour
             GameObject.Find("New!"+i).GetComponent<Renderer>().enabled = false;
         }
              
-        if (wwwEmail != null)
+        if (wwwEmail != null && nCase == 5)
         {
             JsonData jd = wwwEmail.WaitRequest();
-            // Any response containing "WaitRequest" or "error" ends the notice request without
-            // handling it. Only other responses reach performEmail.
+            // The notice request is polled while the menu is idle. A response containing "error"
+            // ends it without handling it. Only other responses reach performEmail.
             if (jd.ToJson().ToString().IndexOf("WaitRequest") != -1)
             {
-                wwwEmail = null;
             }
             else if (jd.ToJson().ToString().IndexOf("error") != -1)
             {
@@ -556,10 +555,10 @@ public class FW_StartMenuNewScript : MonoBehaviour
                     }
                     GameObject.Find("nonet_New Text").GetComponent<TextMesh>().text = "登录成功";
                     FW_LoadingNewScript.m_strUserName = GameObject.Find("InputField_Phone").GetComponent<InputField>().text;
-                    // UserInfo is emptied before UpdataStudentInfo writes, so only one user row
+                    // studentInfo is emptied before UpdataStudentInfo writes, so only one user row
                     // remains after a login.
                     DateBase db = new DateBase("URI=file:" + FW_LoadingNewScript.appDBPath);
-                    db.ExecuteQuery("delete from UserInfo");
+                    db.ExecuteQuery("delete from studentInfo");
                     db.CloseSqlConnection();
                     FW_LoadingNewScript.UpdataStudentInfo(int.Parse(jd["sid"].ToString()), FW_LoadingNewScript.m_strUserName,
                                                             FW_LoadingNewScript.m_strPassword, string.Empty, FW_LoadingNewScript.m_strHeadID,
@@ -1139,7 +1138,7 @@ public class FW_StartMenuNewScript : MonoBehaviour
         {
             GameObject.Find("New!").GetComponent<Renderer>().enabled = true;
             GameObject.Find("loading").GetComponent<SpriteRenderer>().enabled = false;
-            nCase = 0;
+            nCase = 5;
             for (int i = 0; i < lh_emailJD["bbs"].Count; i++)
             {
                 Debug.Log("----lh_emailJD[bbs][i][isRead] = " + lh_emailJD["bbs"][i]["isRead"].ToString());
