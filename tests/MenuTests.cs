@@ -62,7 +62,7 @@ public class MenuTests
 		return string.Join("\n", TestApp.Rows("select JsonData from UpdataList").Select(r => r[0])) + (File.Exists(sent) ? File.ReadAllText(sent) : "");
 	}
 
-	static string Sprite(string name) { return GameObject.Find(name).GetComponent<SpriteRenderer>().sprite.name; }
+	static string Sprite(string name) { return GameObject.Find(name).GetComponent<SpriteRenderer>().sprite.name.Replace("LessonNum_", ""); }
 	static float Scale(string name) { return GameObject.Find(name).transform.localScale.x; }
 	static string Download(string name) { return TestApp.Rows("select download from VerList where name = '" + name + "'").Single()[0]; }
 	static bool Zipped(TestApp app, string name) { return File.Exists(Path.Combine(app.DataDir, name + ".zip")); }

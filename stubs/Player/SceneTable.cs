@@ -1,8 +1,9 @@
 // Stand-in for the Unity player: which scripts sit on which object in each scene the code loads.
-// It holds nothing else but the inspector's values of a row's script, where the scene held them;
-// a scene whose scripts are not in the project loads empty.
-// A row is: the object's path, the script, then the script's inspector values ("field=value"; an
-// object field names the objects' paths); a row of a path alone is an object the scene held first.
+// It holds nothing else but the values the scene gave them, where the code reads them before it
+// writes them; a scene whose scripts are not in the project loads empty.
+// A row is: the object's path, the script (or an engine component the object held), then its
+// inspector values ("field=value"; an object field names the objects' paths); a row of a path
+// alone is an object the scene held first.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -51,6 +52,18 @@ public static class SceneTable
 			new[] { "PanelOfPopNotice/ONorOFFbetweenShowHide/ButtonOfOK", "knowledge.LH_3DButtonScript" },
 			new[] { "PanelOfPopNotice/ONorOFFbetweenShowHide/ButtonOfOK", "knowledge.LH_Knowledge_PopNoticeOKbtn" },
 			new[] { "HuanChong", "knowledge.LH_HuanChong" } } },
+		{ "FW_StartMenu", new[] {
+			new[] { "Main Camera", "FW_StartMenuNewScript" },
+			new[] { "button_quit", "FW_ButtomOnDownScript" }, new[] { "notice_download_ok", "FW_ButtomOnDownScript" },
+			new[] { "notice_download_cancel", "FW_ButtomOnDownScript" }, new[] { "notice_nonet_ok", "FW_ButtomOnDownScript" },
+			new[] { "download_cancel", "FW_ButtomOnDownScript" },
+			new[] { "uploadVideo", "FW_BOnDownScalScript" }, new[] { "BScan", "FW_BOnDownScalScript" }, new[] { "data", "FW_BOnDownScalScript" },
+			new[] { "setting", "FW_BOnDownScalScript" }, new[] { "mail", "FW_BOnDownScalScript" },
+			new[] { "chin0", "FW_EasyChineseMoveScript" }, new[] { "chin1", "FW_EasyChineseMoveScript" }, new[] { "chin2", "FW_EasyChineseMoveScript" },
+			new[] { "chin3", "FW_EasyChineseMoveScript" }, new[] { "chin4", "FW_EasyChineseMoveScript" }, new[] { "chin5", "FW_EasyChineseMoveScript" },
+			new[] { "chin0", "FW_BOnDownScal5Script" }, new[] { "chin1", "FW_BOnDownScal5Script" }, new[] { "chin2", "FW_BOnDownScal5Script" },
+			new[] { "chin3", "FW_BOnDownScal5Script" }, new[] { "chin4", "FW_BOnDownScal5Script" }, new[] { "chin5", "FW_BOnDownScal5Script" },
+			new[] { "notice_cdk_getCodeText", "UnityEngine.TextMesh", "text=获得验证码" } } },
 	};
 
 	public static void Build(string scene)
@@ -61,7 +74,8 @@ public static class SceneTable
 		{
 			GameObject go = GameObject.Find(row[0]);
 			if (row.Length == 1) continue;
-			Component c = go.AddComponent(Type.GetType(row[1] + ", Assembly-CSharp", true));
+			Type type = Type.GetType(row[1] + ", Assembly-CSharp") ?? Type.GetType(row[1] + ", UnityEngine", true);
+			Component c = type.Assembly == typeof(GameObject).Assembly ? go.GetComponent(type) : go.AddComponent(type);
 			for (int i = 2; i < row.Length; i++) Wire(c, row[i]);
 		}
 	}
