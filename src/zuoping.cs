@@ -666,7 +666,7 @@ public class zuoping : MonoBehaviour
 				{
 					isNoticUp = true;
 					zhezhao.SetActive(false);
-					wangluo.SetActive(false);
+					this.wangluo.SetActive(false);
 					shangchuan.SetActive(false);
 					luying.SetActive(true);
 					mshangchuan.SetActive(false);

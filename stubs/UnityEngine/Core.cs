@@ -371,6 +371,7 @@ namespace UnityEngine
 		public Vector3 localEulerAngles { get { return eulerAngles; } set { eulerAngles = value; } }
 		public void Rotate(Vector3 euler) { eulerAngles = eulerAngles + euler; }
 		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
+		public void Rotate(float x, float y, float z, Space relativeTo) { Rotate(x, y, z); }
 		public void Translate(Vector3 v) { localPosition = localPosition + v; }
 		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
