@@ -90,6 +90,7 @@ public class zuoping : MonoBehaviour
 	int isshangchuan = 0;
 	Thread UploadThread;
 	int pingfennun;
+	List<remark> pinglunremark;
 	GameObject linshiname;
 	WWWForm www;
 	// Use this for initialization
@@ -561,6 +562,7 @@ public class zuoping : MonoBehaviour
 				else
 				{
 					zhezhao.SetActive(false);
+					isNoticUp = true;
 					Debug.Log ("上传失败");
 					isUpSD = -1;
 					isUploadSound = -1;
@@ -720,10 +722,10 @@ public class zuoping : MonoBehaviour
 						istuisong = 1;
 						UpdateSong.SetActive(false);
 						huangc.SetActive(true);
-						// The push target's index comes from the row name "upload"+index, the same
-						// index GetSC uses for song[0].Refile.
-						num = int.Parse(linshiname.transform.parent.name.Replace("upload", string.Empty));
-						Getshangchuang = 3;
+						// The push target's index comes from the row name "upload"+index or
+						// "video"+index, the same index GetSC uses for song[0] or video[0].Refile.
+						num = int.Parse(linshiname.transform.parent.name.Replace("upload", string.Empty).Replace("video", string.Empty));
+						Getshangchuang = linshiname.transform.parent.name.IndexOf("video") > -1 ? 6 : 3;
 						Debug.Log (num);
 					}
 				}
@@ -745,7 +747,7 @@ public class zuoping : MonoBehaviour
 					Click.Play();
 				if (Input.GetMouseButtonUp(0))
 				{
-					isNoticUp = false;
+					isNoticUp = true;
 					zhezhao.SetActive(false);
 					tuisong.SetActive(false);
 				}
@@ -1310,7 +1312,7 @@ public class zuoping : MonoBehaviour
 
 							// The local path is built from the lesson selection, and every
 							// accompaniment slot uses the same folder pattern.
-							if (System.IO.File.Exists("file://" + FW_StandScript.GetDatePath() + "/exercise" + FW_LessonMenuScript.m_nSelectIndex + (FW_LessonMenuScript.m_nLessonIdx + 1) +
+							if (System.IO.File.Exists(FW_StandScript.GetDatePath() + "/exercise" + FW_LessonMenuScript.m_nSelectIndex + (FW_LessonMenuScript.m_nLessonIdx + 1) +
 							 "/exercise" + FW_LessonMenuScript.m_nSelectIndex + (FW_LessonMenuScript.m_nLessonIdx + 1) + song[0].background[playnum].bg1id + ".mp3"))
 							{
 								www2 = new WWW("file://" + FW_StandScript.GetDatePath() + "/exercise" + FW_LessonMenuScript.m_nSelectIndex + (FW_LessonMenuScript.m_nLessonIdx + 1) +
@@ -1321,7 +1323,7 @@ public class zuoping : MonoBehaviour
 						}
 						if (song[0].background[playnum].bg2_path != null)
 						{
-							if (System.IO.File.Exists("file://" + FW_StandScript.GetDatePath() + "/exercise" + FW_LessonMenuScript.m_nSelectIndex + (FW_LessonMenuScript.m_nLessonIdx + 1) +
+							if (System.IO.File.Exists(FW_StandScript.GetDatePath() + "/exercise" + FW_LessonMenuScript.m_nSelectIndex + (FW_LessonMenuScript.m_nLessonIdx + 1) +
 							 "/exercise" + FW_LessonMenuScript.m_nSelectIndex + (FW_LessonMenuScript.m_nLessonIdx + 1) + song[0].background[playnum].bg2id + ".mp3"))
 							{
 								www3 = new WWW("file://" + FW_StandScript.GetDatePath() + "/exercise" + FW_LessonMenuScript.m_nSelectIndex + (FW_LessonMenuScript.m_nLessonIdx + 1) +
@@ -1333,7 +1335,7 @@ public class zuoping : MonoBehaviour
 
 						if (song[0].background[playnum].bg3_path != null)
 						{
-							if (System.IO.File.Exists("file://" + FW_StandScript.GetDatePath() + "/exercise" + FW_LessonMenuScript.m_nSelectIndex + (FW_LessonMenuScript.m_nLessonIdx + 1) +
+							if (System.IO.File.Exists(FW_StandScript.GetDatePath() + "/exercise" + FW_LessonMenuScript.m_nSelectIndex + (FW_LessonMenuScript.m_nLessonIdx + 1) +
 							 "/exercise" + FW_LessonMenuScript.m_nSelectIndex + (FW_LessonMenuScript.m_nLessonIdx + 1) + song[0].background[playnum].bg3id + ".mp3"))
 							{
 								www4 = new WWW("file://" + FW_StandScript.GetDatePath() + "/exercise" + FW_LessonMenuScript.m_nSelectIndex + (FW_LessonMenuScript.m_nLessonIdx + 1) +
@@ -1376,6 +1378,7 @@ public class zuoping : MonoBehaviour
 					Click.Play();
 				if (Input.GetMouseButtonUp(0))
 				{
+					Handheld.PlayFullScreenMovie(video[0].Refile[int.Parse(hit.collider.transform.parent.name.Replace("video", string.Empty))].song_path, Color.black, FullScreenMovieControlMode.Full);
 				}
 			}
 			if (hit.collider.name == "删除")
@@ -1399,7 +1402,7 @@ public class zuoping : MonoBehaviour
 
 					// Local rows are deleted from the DB and the whole list is rebuilt through ss.
 					// Upload rows are destroyed here and removed on the server through state 2,
-					// and SendPostTwo then refetches the list.
+					// and SendPostTwo then refetches the list; video rows likewise through state 5.
 					if (deltename.IndexOf("w") > -1)//本地作品
 					{
 						str = int.Parse(deltename.Replace("works", string.Empty));
@@ -1426,6 +1429,16 @@ public class zuoping : MonoBehaviour
 						Up.SetActive(false);
 						ss();
 
+					}
+					else if (deltename.IndexOf("video") > -1)
+					{
+						str = int.Parse(deltename.Replace("video", string.Empty));
+						DelteMusic.SetActive(false);
+						for (int i = 0; i < mvideo.transform.childCount - 4; i++)
+						{
+							GameObject.Destroy(mvideo.transform.GetChild(4 + i).gameObject);
+						}
+						Getshangchuang = 5;
 					}
 					else
 					{
@@ -1554,6 +1567,7 @@ public class zuoping : MonoBehaviour
 					pinglun.SetActive(true);
 					pingfennun = 0;
 					pinglunnum = int.Parse(hit.collider.transform.parent.name.Replace("upload", string.Empty));
+					pinglunremark = song[0].Refile_remark;
 					Debug.Log (song[0].Refile_remark[pinglunnum].remark_.Count);
 					// The review popup starts at the first remark. The right arrow appears only
 					// when there are more, and Right/Left move through them by pingfennun.
@@ -1577,6 +1591,7 @@ public class zuoping : MonoBehaviour
 					pinglun.SetActive(true);
 					pingfennun = 0;
 					pinglunnum = int.Parse(hit.collider.transform.parent.name.Replace("video", string.Empty));
+					pinglunremark = video[0].Refile_remark;
 					if (video[0].Refile_remark[pinglunnum].remark_.Count > 1)
 					{
 						right.SetActive(true);
@@ -1754,9 +1769,9 @@ public class zuoping : MonoBehaviour
 	public void Right()
 	{
 		pingfennun++;
-		pinglun.transform.GetChild(0).GetChild(0).GetComponent<Text>().text = "      " + song[0].Refile_remark[pinglunnum].remark_[pingfennun];
-		pinglun.transform.GetChild(1).GetComponent<Text>().text = song[0].Refile_remark[pinglunnum].score[pingfennun] + "分";
-		if (pingfennun == song[0].Refile_remark[pinglunnum].remark_.Count - 1)
+		pinglun.transform.GetChild(0).GetChild(0).GetComponent<Text>().text = "      " + pinglunremark[pinglunnum].remark_[pingfennun];
+		pinglun.transform.GetChild(1).GetComponent<Text>().text = pinglunremark[pinglunnum].score[pingfennun] + "分";
+		if (pingfennun == pinglunremark[pinglunnum].remark_.Count - 1)
 		{
 			right.SetActive(false);
 			left.SetActive(true);
@@ -1768,8 +1783,8 @@ public class zuoping : MonoBehaviour
 	public void Left()
 	{
 		pingfennun--;
-		pinglun.transform.GetChild(0).GetChild(0).GetComponent<Text>().text = "      " + song[0].Refile_remark[pinglunnum].remark_[pingfennun];
-		pinglun.transform.GetChild(1).GetComponent<Text>().text = song[0].Refile_remark[pinglunnum].score[pingfennun] + "分";
+		pinglun.transform.GetChild(0).GetChild(0).GetComponent<Text>().text = "      " + pinglunremark[pinglunnum].remark_[pingfennun];
+		pinglun.transform.GetChild(1).GetComponent<Text>().text = pinglunremark[pinglunnum].score[pingfennun] + "分";
 		if (pingfennun == 0)
 		{
 			right.SetActive(true);
@@ -1854,6 +1869,7 @@ public class zuoping : MonoBehaviour
 			song = null;
 			song = new List<song>();
 		}
+		backgroundlist = new List<background>();
 		zhezhao.SetActive(false);
 		WWW postData = new WWW(_url, _wForm);
 		Debug.Log (_url);
@@ -1948,11 +1964,6 @@ public class zuoping : MonoBehaviour
 							backg.bg4id = bg[j]["music_id"].ToString();
 							backg.bg4_path = bg[j]["nusic_path"].ToString();
 						}
-							// The same backg object is added once per accompaniment entry, so a
-							// song with more than one track adds several entries to
-							// backgroundlist.
-							backgroundlist.Add(backg);
-							Songlist.background = backgroundlist;
 			
 					}
 					// A song with no accompaniment still adds one background entry whose paths are
@@ -1967,9 +1978,9 @@ public class zuoping : MonoBehaviour
 						backg.bg3_path = null;
 						backg.bg4id = null;
 						backg.bg4_path = null;
-						backgroundlist.Add(backg);
-						Songlist.background = backgroundlist;
 					}
+					backgroundlist.Add(backg);
+					Songlist.background = backgroundlist;
 					song.Add(Songlist);
 				}
 				int countnum = 1;
@@ -2080,8 +2091,8 @@ public class zuoping : MonoBehaviour
 
 
 	/// <summary>
-	/// Video delete callback. On success it empties the video list and sets Getshangchuang to 3,
-	/// which is the song push request in GetSC.
+	/// Video delete callback. On success it empties the video list and sets Getshangchuang to 4,
+	/// so the next GetSC frame refetches the videos.
 	/// </summary>
 	IEnumerator VideoPostTwo(string _url, WWWForm _wForm)
 	{
@@ -2097,7 +2108,7 @@ public class zuoping : MonoBehaviour
 			{
 				video = null;
 			}
-			Getshangchuang = 3;
+			Getshangchuang = 4;
 			video = new List<video>();
 		}
 	}

@@ -132,6 +132,16 @@ namespace UnityEngine
 			if (t == typeof(TextAsset)) return new TextAsset(File.ReadAllText(file)) { name = name };
 			GameObject prefab = new GameObject(name);
 			StandIn.RemoveRoot(prefab);
+			// A prefab placeholder (.prefab) lists the prefab's children, one a line: its name (blank:
+			// unnamed) and, after a space, the path of its sprite.
+			string[] lines = file.EndsWith(".prefab") ? File.ReadAllLines(file) : new string[0];
+			for (int i = 0; i < lines.Length; i++)
+			{
+				string[] part = lines[i].Split(new[] { ' ' }, 2);
+				Transform child = prefab.transform.GetChild(i);
+				if (part[0] != "") child.name = part[0];
+				if (part.Length > 1) child.GetComponent<SpriteRenderer>().sprite = Load<Sprite>(part[1]);
+			}
 			return prefab;
 		}
 		public static Object Load(string path) { return Load(path, typeof(GameObject)); }

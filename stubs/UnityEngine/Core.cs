@@ -26,7 +26,8 @@ namespace UnityEngine
 		public override bool Equals(object o) { return ReferenceEquals(this, o); }
 		public override int GetHashCode() { return base.GetHashCode(); }
 
-		public static void Destroy(Object o) { StandIn.Destroy(o); }
+		/// <summary>As in Unity, the object goes at the end of the frame.</summary>
+		public static void Destroy(Object o) { StandIn.Later(0, () => StandIn.Destroy(o)); }
 		public static void Destroy(Object o, float t) { StandIn.Later(t, () => StandIn.Destroy(o)); }
 		public static void DestroyImmediate(Object o) { StandIn.Destroy(o); }
 		public static void DestroyObject(Object o) { StandIn.Destroy(o); }
