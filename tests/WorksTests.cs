@@ -34,6 +34,8 @@ public class WorksTests
 
 	static string Child(string row, int i) { return GameObject.Find(row).transform.GetChild(i).GetComponent<TextMesh>().text; }
 	static string Sprite(string path) { UnityEngine.Sprite s = GameObject.Find(path).GetComponent<SpriteRenderer>().sprite; return s == null ? null : s.name; }
+	/// <summary>The review popup's remark and score.</summary>
+	static string[] Review() { return new[] { Works.pinglun.transform.GetChild(0).GetChild(0).GetComponent<UnityEngine.UI.Text>().text, Works.pinglun.transform.GetChild(1).GetComponent<UnityEngine.UI.Text>().text }; }
 	static bool Clickable(string path) { return GameObject.Find(path).GetComponent<Collider>().enabled; }
 
 	static void Seed(TestApp app, string file, string json) { File.WriteAllText(Path.Combine(app.ServerDir, file), json); }
@@ -199,12 +201,12 @@ public class WorksTests
 			Assert.False(Works.three.isPlaying);
 
 			Player.Click("upload0/点评");
-			Assert.Equal(new[] { "      好", "2分" }, new[] { Works.pinglun.transform.GetChild(0).GetChild(0).GetComponent<UnityEngine.UI.Text>().text, Works.pinglun.transform.GetChild(1).GetComponent<UnityEngine.UI.Text>().text });
+			Assert.Equal(new[] { "      好", "2分" }, Review());
 			Player.Send("right", "Right");
-			Assert.Equal("2.5分", Works.pinglun.transform.GetChild(1).GetComponent<UnityEngine.UI.Text>().text);
+			Assert.Equal(new[] { "      很好", "2.5分" }, Review());
 			Assert.True(Works.left.activeSelf && !Works.right.activeSelf);
 			Player.Send("left", "Left");
-			Assert.Equal("      好", Works.pinglun.transform.GetChild(0).GetChild(0).GetComponent<UnityEngine.UI.Text>().text);
+			Assert.Equal("      好", Review()[0]);
 			Player.Click("评分Exit");
 
 			FW_LoadingNewScript.m_strClass = "三班";
@@ -247,8 +249,7 @@ public class WorksTests
 
 			Player.Click("video1/视频点评");
 			Player.Send("right", "Right");
-			Assert.Equal("      再练", Works.pinglun.transform.GetChild(0).GetChild(0).GetComponent<UnityEngine.UI.Text>().text);
-			Assert.Equal("1分", Works.pinglun.transform.GetChild(1).GetComponent<UnityEngine.UI.Text>().text);
+			Assert.Equal(new[] { "      再练", "1分" }, Review());
 			Player.Click("评分Exit");
 
 			FW_LoadingNewScript.m_strClass = "三班";
