@@ -3,7 +3,7 @@
 // writes them; a scene whose scripts are not in the project loads empty.
 // A row is: the object's path, the script (or an engine component the object held), then its
 // inspector values ("field=value"; an object field names the objects' paths); a row of a path
-// alone is an object the scene held first.
+// alone is an object the scene held first ("!path": held hidden).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -64,6 +64,19 @@ public static class SceneTable
 			new[] { "chin0", "FW_BOnDownScal5Script" }, new[] { "chin1", "FW_BOnDownScal5Script" }, new[] { "chin2", "FW_BOnDownScal5Script" },
 			new[] { "chin3", "FW_BOnDownScal5Script" }, new[] { "chin4", "FW_BOnDownScal5Script" }, new[] { "chin5", "FW_BOnDownScal5Script" },
 			new[] { "notice_cdk_getCodeText", "UnityEngine.TextMesh", "text=获得验证码" } } },
+		// my works: each list holds four fixed parts of its panel before its rows; the other tabs, the
+		// back arrows, the popups and the share box's tick start hidden
+		{ "myzuoping", new[] {
+			new[] { "本地作品/本地作品_0" }, new[] { "本地作品/本地作品_1" }, new[] { "本地作品/本地作品_2" }, new[] { "本地作品/本地作品_3" },
+			new[] { "上传作品/上传作品_0" }, new[] { "上传作品/上传作品_1" }, new[] { "上传作品/上传作品_2" }, new[] { "上传作品/上传作品_3" },
+			new[] { "上传视频作品/上传视频作品_0" }, new[] { "上传视频作品/上传视频作品_1" }, new[] { "上传视频作品/上传视频作品_2" }, new[] { "上传视频作品/上传视频作品_3" },
+			new[] { "!框框/勾勾" },
+			new[] { "Main Camera", "zuoping", "luying=本地作品", "shangchuan=上传作品", "mvideo=上传视频作品",
+				"Up=本地箭头上", "Down=本地箭头下", "isup=上传箭头上", "isdown=上传箭头下" },
+			new[] { "!上传作品" }, new[] { "!上传视频作品" }, new[] { "!本地箭头上" }, new[] { "!上传箭头上" }, new[] { "!上传箭头下" },
+			new[] { "!DelteMusic" }, new[] { "!isUP" }, new[] { "!joinclass" }, new[] { "!UpdateSong" }, new[] { "!tuisong" },
+			new[] { "!pinglun" }, new[] { "!NoticUP" }, new[] { "!wangluo" }, new[] { "!huangc" }, new[] { "!left" }, new[] { "!right" },
+			new[] { "!mshangchuan" } } },
 	};
 
 	public static void Build(string scene)
@@ -72,7 +85,8 @@ public static class SceneTable
 		if (!scenes.TryGetValue(scene, out rows)) return;
 		foreach (string[] row in rows)
 		{
-			GameObject go = GameObject.Find(row[0]);
+			GameObject go = GameObject.Find(row[0].TrimStart('!'));
+			if (row[0].StartsWith("!")) go.SetActive(false);
 			if (row.Length == 1) continue;
 			Type type = Type.GetType(row[1] + ", Assembly-CSharp") ?? Type.GetType(row[1] + ", UnityEngine", true);
 			Component c = type.Assembly == typeof(GameObject).Assembly ? go.GetComponent(type) : go.AddComponent(type);
@@ -105,6 +119,10 @@ public static class SceneTable
 			items.SetValue(t == typeof(GameObject) ? (object)go : go.GetComponent(t), i);
 			if (names[i].StartsWith("!")) go.SetActive(false);
 		}
+		// the object the stand-in wired the field with is not the scene's: it goes
+		GameObject old = f.FieldType.IsArray ? null : f.GetValue(c) as GameObject ?? (f.GetValue(c) as Component)?.gameObject;
 		f.SetValue(c, f.FieldType.IsArray ? items : items.GetValue(0));
+		GameObject now = f.FieldType.IsArray ? null : f.GetValue(c) as GameObject ?? (f.GetValue(c) as Component)?.gameObject;
+		if (old != null && old != now) UnityEngine.Object.Destroy(old);
 	}
 }
