@@ -1604,6 +1604,8 @@ public class ceshiText : MonoBehaviour
                 //停止此前的声音
                 Sound.Stop();
                 Sound.clip = null;
+                isPlaySound = 0;
+                palywait = 0;
                 ischose = false;
                 if (Answer == ZitherAll[TopicNowNumber].Ranswer)
                 {

@@ -9,6 +9,7 @@ public static class SceneTable
 	static readonly Dictionary<string, string[][]> scenes = new Dictionary<string, string[][]>
 	{
 		{ Player.FirstScene, new[] { new[] { "Main Camera", "FW_LoadingNewScript" } } },
+		{ "GuZhengKnowledgeTestScene", new[] { new[] { "Main Camera", "ceshiText" }, new[] { "倒计时", "UnityEngine.Animation" }, new[] { "倒计时", "Waittime" } } },
 	};
 
 	public static void Build(string scene)
@@ -16,6 +17,6 @@ public static class SceneTable
 		string[][] rows;
 		if (!scenes.TryGetValue(scene, out rows)) return;
 		foreach (string[] row in rows)
-			GameObject.Find(row[0]).AddComponent(Type.GetType(row[1] + ", Assembly-CSharp", true));
+			GameObject.Find(row[0]).AddComponent(Type.GetType(row[1] + ", Assembly-CSharp") ?? Type.GetType(row[1] + ", UnityEngine", true));
 	}
 }

@@ -130,6 +130,8 @@ namespace UnityEngine
 			if (t == typeof(Texture2D) || t == typeof(Texture)) { Texture2D tex = new Texture2D(1, 1); tex.LoadImage(File.ReadAllBytes(file)); tex.name = name; return tex; }
 			if (t == typeof(AudioClip)) return AudioClip.Create(name, 0, 1, 44100, false);
 			if (t == typeof(TextAsset)) return new TextAsset(File.ReadAllText(file)) { name = name };
+			if (t == typeof(AnimationClip)) return AnimationClip.Asset(file, name);
+			if (t == typeof(RuntimeAnimatorController)) return new RuntimeAnimatorController { name = name };
 			GameObject prefab = new GameObject(name);
 			StandIn.RemoveRoot(prefab);
 			return prefab;

@@ -181,7 +181,13 @@ namespace UnityEngine
 			AddComponent(typeof(T)); AddComponent(typeof(T));
 			return GetComponents<T>();
 		}
-		public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>().FirstOrDefault(); }
+		/// <summary>The first under the object; when an active object has none of an engine type, the scene's object held one: it is added.</summary>
+		public T GetComponentInChildren<T>()
+		{
+			T found = GetComponentsInChildren<T>().FirstOrDefault();
+			if (found != null || !activeInHierarchy || typeof(T).IsAbstract || typeof(T).Assembly != typeof(GameObject).Assembly) return found;
+			return GetComponent<T>();
+		}
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
 		{

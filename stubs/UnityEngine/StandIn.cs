@@ -103,7 +103,8 @@ namespace UnityEngine
 					for (int i = 0; i < arr.Length; i++)
 						if (arr.GetValue(i) == null) arr.SetValue(Wired(f.FieldType.GetElementType(), f.Name + i), i);
 				}
-				else if (f.GetValue(c) == null) f.SetValue(c, Wired(f.FieldType, f.Name));
+				// a component made with new in a field initialiser has no object: the scene's value replaces it too
+				else if (f.GetValue(c) == null || (f.GetValue(c) is Component && ((Component)f.GetValue(c)).gameObject == null)) f.SetValue(c, Wired(f.FieldType, f.Name));
 			}
 			if (c.gameObject.activeInHierarchy) Awaken(mb);
 		}
@@ -111,6 +112,7 @@ namespace UnityEngine
 		{
 			if (t == typeof(GameObject)) return new GameObject(name);
 			if (t == typeof(Transform)) return new GameObject(name).transform;
+			if (t == typeof(AudioSource)) { AudioSource s = new GameObject(name).AddComponent<AudioSource>(); s.clip = AudioClip.Create(name, 0, 1, 44100, false); return s; }
 			if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract) return new GameObject(name).AddComponent(t);
 			if (t == typeof(Sprite)) return Sprite.Blank(name);
 			if (t == typeof(AudioClip)) return AudioClip.Create(name, 0, 1, 44100, false);
@@ -174,6 +176,7 @@ namespace UnityEngine
 			foreach (MonoBehaviour mb in Scripts())
 				if (mb.started && mb.isActiveAndEnabled) Call(mb, "LateUpdate", null);
 			AudioSource.Advance();
+			Animation.Advance();
 			if (pendingScene != null)
 			{
 				string name = pendingScene;
@@ -207,6 +210,7 @@ namespace UnityEngine
 			Time.Reset();
 			Input.Reset();
 			PlayerPrefs.Reload();
+			AnimationClip.Unload();
 		}
 	}
 

@@ -12,7 +12,7 @@ namespace UnityEngine
 		public Vector2 anchoredPosition { get { return localPosition; } set { localPosition = new Vector3(value.x, value.y, localPosition.z); } }
 		public Rect rect { get { return new Rect(0, 0, sizeDelta.x, sizeDelta.y); } }
 	}
-	public class Canvas : Behaviour { }
+	public class Canvas : Behaviour { public float planeDistance = 100; }
 }
 
 namespace UnityEngine.Events

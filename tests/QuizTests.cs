@@ -1,0 +1,175 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using LitJson;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The timed quiz (GuZhengKnowledgeTestScene). The lesson menu sets FW_LessonMenuScript's statics
+/// and loads the scene; the tests do the same after the app has reached the start menu.
+/// </summary>
+public class QuizTests : IDisposable
+{
+	// one question of each type the quiz lays out; sorted by type, 051 is the last listening one
+	static readonly string[] Types = { "011", "021", "022", "041", "042", "051", "101", "102", "111", "112", "121", "122", "131", "132", "141" };
+	const float SoundLength = 1f;
+
+	readonly TestApp app = new TestApp();
+	readonly List<KeyValuePair<float, string>> log = new List<KeyValuePair<float, string>>();
+	ceshiText q;
+
+	public QuizTests()
+	{
+		StandIn.Output = l => { lock (log) log.Add(new KeyValuePair<float, string>(Time.time, l)); };
+		StandIn.RealTime = false;
+	}
+
+	public void Dispose()
+	{
+		StandIn.RealTime = true;
+		StandIn.Output = Console.WriteLine;
+		app.Dispose();
+	}
+
+	/// <summary>The lesson's exercise package as unpacked in the data folder: exerciseNN/exerciseNN.json, its MP3s and PNGs.</summary>
+	void MakePackage(string nn)
+	{
+		string dir = Path.Combine(app.DataDir, "exercise" + nn);
+		Directory.CreateDirectory(dir);
+		AudioClip tone = AudioClip.Create("tone", (int)(44100 * SoundLength), 1, 44100, false);
+		tone.SetData(Enumerable.Range(0, tone.samples).Select(i => (float)Math.Sin(i * 0.05) * 0.5f).ToArray(), 0);
+		byte[] mp3 = RecordMic.ConvertWaveClipToMp3byteArrayFile(tone, 64);
+		JsonData content = new JsonData();
+		content.SetJsonType(JsonType.Array);
+		for (int i = 0; i < Types.Length; i++)
+		{
+			string n = (i + 1).ToString("00"), t = Types[i];
+			bool rw = t == "041" || t == "042" || t == "051" || t == "101" || t == "102" || t == "141";
+			bool pictures = t == "011" || t == "131" || t == "132";
+			string[] answers = { "ok" + n, "no" + n + "a", "no" + n + "b", "no" + n + "c" };
+			JsonData e = new JsonData();
+			e["id"] = "q" + n; e["type"] = t; e["sound"] = "s" + n; e["questionC"] = "第" + n + "题：这是哪一个音呢？请选择";
+			e["picture"] = "p" + n; e["Ranswer"] = rw ? "R" : answers[0];
+			e["answerTuA"] = pictures ? answers[0] : ""; e["answerTuB"] = pictures ? answers[1] : "";
+			e["answerTuC"] = pictures ? answers[2] : ""; e["answerTuD"] = pictures ? answers[3] : "";
+			e["answerCA"] = pictures || rw ? "" : answers[0]; e["answerCB"] = pictures || rw ? "" : answers[1];
+			e["answerCC"] = pictures || rw ? "" : answers[2]; e["answerCD"] = pictures || rw ? "" : answers[3];
+			content.Add(e);
+			if (int.Parse(t) <= 100) File.WriteAllBytes(Path.Combine(dir, "s" + n + ".mp3"), mp3);
+			Png(Path.Combine(dir, "p" + n + ".png"), 200 + i, 100);
+			if (pictures) foreach (string a in answers) Png(Path.Combine(dir, a + ".png"), 120, 80);
+		}
+		JsonData root = new JsonData();
+		root["content"] = content;
+		File.WriteAllText(Path.Combine(dir, "exercise" + nn + ".json"), root.ToJson());
+	}
+
+	/// <summary>A PNG signature and IHDR: enough for the image's size.</summary>
+	static void Png(string path, int w, int h)
+	{
+		byte[] b = new byte[33];
+		new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10, 0, 0, 0, 13, (byte)'I', (byte)'H', (byte)'D', (byte)'R' }.CopyTo(b, 0);
+		b[18] = (byte)(w >> 8); b[19] = (byte)w; b[22] = (byte)(h >> 8); b[23] = (byte)h; b[24] = 8; b[25] = 6;
+		File.WriteAllBytes(path, b);
+	}
+
+	/// <summary>As the lesson menu's homeworkbutton: the term and lesson statics, then the scene; waits for question 1.</summary>
+	void StartQuiz(int select, int lesson, string nn)
+	{
+		MakePackage(nn);
+		FW_LessonMenuScript.m_nSelectIndex = select;
+		FW_LessonMenuScript.m_nLessonIdx = lesson;
+		Player.LoadScene("GuZhengKnowledgeTestScene");
+		q = UnityEngine.Object.FindObjectOfType<ceshiText>();
+		Assert.True(Player.RunUntil(() => !q.wait.activeSelf, 5));
+	}
+
+	string Text(GameObject go) { return go.GetComponent<TextMesh>().text; }
+	string Counter() { return (q.Topic[0].activeSelf ? Text(q.Topic[0]) : "") + Text(q.Topic[1]); }
+	string ScoreShown() { return (q.Score[0].activeSelf ? Text(q.Score[0]) : "") + Text(q.Score[1]); }
+	static string Digits(SpriteRenderer[] r) { return string.Concat(r.Take(2).Where(s => s.gameObject.activeSelf).Select(s => s.sprite.name)); }
+	float[] Plays(string what) { lock (log) return log.Where(p => p.Value == "[audio] play " + what).Select(p => p.Key).ToArray(); }
+
+	/// <summary>Clicks the option that carries the right answer (or a wrong one) as a user would, once the question's sound is loaded.</summary>
+	void Answer(bool right)
+	{
+		Assert.True(Player.RunUntil(() => !q.record.activeSelf || q.Sound.clip != null, 5));
+		string option = q.name.Where(g => g.activeInHierarchy).Select(g => g.name)
+			.First(n => right ? n.StartsWith("ok") || n == "R" : n.StartsWith("no") || n == "W");
+		Player.Click(option);
+		Player.Wait(2.1f);
+	}
+
+	void Round(int rightAnswers)
+	{
+		for (int i = 0; i < 15; i++) Answer(i < rightAnswers);
+		Assert.True(q.StatisticalInter.activeSelf);
+	}
+
+	[Fact]
+	public void CountdownClicksThenQuestionOnePlaysItsSoundTwiceAndTheRecordingReplaysIt()
+	{
+		StartQuiz(0, 2, "03");
+		// the countdown clip's events play Waittime's click at 0, 1 and 2 s; the quiz starts at 3 s
+		Assert.Equal(new[] { 0, 1, 2 }, Plays("AS").Select(t => (int)Math.Round(t - Plays("AS")[0])));
+		Assert.False(q.Zz.activeSelf);
+		Assert.Equal("1", Counter());
+		// question 1 (type 011): four pictures of their real size, each option named after its answer
+		Assert.Equal(new[] { 120f, 120f, 120f, 120f }, q.option.Select(o => o.sprite.rect.width));
+		Assert.True(GameObject.Find("ok01").activeInHierarchy);
+		Assert.True(q.listen.activeSelf);
+		Assert.True(Player.RunUntil(() => Text(q.record) == "点击重播", 10));
+		float[] plays = Plays("s01");
+		Assert.Equal(2, plays.Length);
+		Assert.InRange(q.Sound.clip.length, SoundLength, SoundLength + 0.15f);
+		Assert.InRange(plays[1] - plays[0], SoundLength + 1.9f, SoundLength + 2.2f);
+		Assert.Contains(log, p => p.Value == "[animation] play fangsuo on record");
+		// the timer runs: about 3 s of sound, pause and sound
+		Assert.Equal("0", Text(q.Times[2]));
+		Assert.InRange(int.Parse(Text(q.Times[3])), 3, 6);
+
+		Player.Click("录音");
+		Player.Frames(1);
+		Assert.Equal(3, Plays("s01").Length);
+		Assert.Equal("播放中...", Text(q.record));
+	}
+
+	[Fact]
+	public void AnswersScoreTheCounterFollowsThePictureZoomsAndTheResultsShowTimeCountsAndGrade()
+	{
+		StartQuiz(0, 2, "03");
+		// the scene holds the question's picture as the frame's first child
+		q.optionOne.transform.SetParent(GameObject.Find("问题框").transform);
+		for (int i = 0, score = 0; i < 15; i++)
+		{
+			bool right = i != 3;
+			Answer(right);
+			score += right ? 1 : 0;
+			Assert.Equal(right ? "正确" : "错误", q.isWrong.clip.name);
+			if (i == 14) break;
+			Assert.Equal((i + 2).ToString(), Counter());
+			Assert.Equal(score.ToString(), ScoreShown());
+			if (Types[i + 1] == "051")
+			{
+				Assert.Equal(205f, q.optionOne.sprite.rect.width);
+				Player.Click("问题框");
+				SpriteRenderer big = q.zhezhao.transform.GetChild(0).GetChild(0).GetComponent<SpriteRenderer>();
+				Assert.True(q.zhezhao.activeSelf);
+				Assert.Same(q.optionOne.sprite, big.sprite);
+				Player.Click("遮罩");
+				Assert.False(q.zhezhao.activeSelf);
+				Assert.Null(big.sprite);
+			}
+		}
+		// 14 right of 15: 140, grade A; the time is the timer's
+		Player.Frames(2);
+		Assert.False(q.TextInter.activeSelf);
+		Assert.Equal(string.Concat(q.Times.Select(Text)), string.Concat(q.StatisticalTime.Select(s => s.sprite.name)));
+		Assert.Equal("14", Digits(q.StatisticalTrueScore));
+		Assert.Equal("1", Digits(q.StatisticalFalseScore));
+		Assert.Equal("A", q.Grade.sprite.name);
+		Assert.Equal("真棒，你回答的真好！", q.Comment.GetComponentInChildren<UnityEngine.UI.Text>().text);
+	}
+}
