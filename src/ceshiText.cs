@@ -211,6 +211,7 @@ public class ceshiText : MonoBehaviour
         TopicNumber(); 
         ScoreNumber();
         Loading();
+        wait.SetActive(false);
     }
     void Update()
     {
@@ -1671,6 +1672,7 @@ public class ceshiText : MonoBehaviour
         // The right count is shown as score / 10. The wrong count is (150 - score) / 10, because
         // there are 15 questions worth 10 each. For example, a score of 80 shows 8 right and 7
         // wrong.
+        StatisticalFalseScore[1].gameObject.SetActive(true);
         if (ScoreNowNumber < 100)
         {
             StatisticalTrueScore[0].gameObject.SetActive(false);
@@ -1686,6 +1688,7 @@ public class ceshiText : MonoBehaviour
             }
             else
             {
+                StatisticalFalseScore[0].gameObject.SetActive(false);
                 StatisticalFalseScore[1].sprite = Resources.Load("统计幕/" + (150 - ScoreNowNumber) / 10, typeof(Sprite)) as Sprite;
             }
 

@@ -79,7 +79,7 @@ public class QuizTests : IDisposable
 	void StartQuiz(int select, int lesson, string nn)
 	{
 		MakePackage(nn);
-		FW_LessonMenuScript.m_nSelectIndex = select;
+		FW_StartMenuNewScript.m_nSelectIndex = FW_LessonMenuScript.m_nSelectIndex = select;
 		FW_LessonMenuScript.m_nLessonIdx = lesson;
 		Player.LoadScene("GuZhengKnowledgeTestScene");
 		q = UnityEngine.Object.FindObjectOfType<ceshiText>();
@@ -171,5 +171,54 @@ public class QuizTests : IDisposable
 		Assert.Equal("1", Digits(q.StatisticalFalseScore));
 		Assert.Equal("A", q.Grade.sprite.name);
 		Assert.Equal("真棒，你回答的真好！", q.Comment.GetComponentInChildren<UnityEngine.UI.Text>().text);
+	}
+
+	[Fact]
+	public void RetryStartsANewRoundWhoseResultsShowTheirOwnDigitsAndExitReturnsToTheLessonMenu()
+	{
+		// lesson index 9 of term 1 is lesson 20: exercise20
+		StartQuiz(1, 9, "20");
+		Round(15);
+		Assert.Equal("S", q.Grade.sprite.name);
+		Assert.Equal("完美，你有学音乐的天赋！", q.Comment.GetComponentInChildren<UnityEngine.UI.Text>().text);
+		Assert.Equal("15", Digits(q.StatisticalTrueScore));
+		Assert.Equal("", Digits(q.StatisticalFalseScore));
+
+		// a round after a perfect one shows its wrong count (S-3), and the wait overlay goes (S-1)
+		Player.Click("再来一次");
+		Assert.True(q.wait.activeSelf && q.Zz.activeSelf && q.TextInter.activeSelf && !q.StatisticalInter.activeSelf);
+		Player.Wait(2.6f);
+		Assert.False(q.Zz.activeSelf);
+		Assert.False(q.wait.activeSelf);
+		Assert.Equal("1", Counter());
+		Assert.Equal("0", ScoreShown());
+		Round(5);
+		Assert.Equal("D", q.Grade.sprite.name);
+		Assert.Equal("5", Digits(q.StatisticalTrueScore));
+		Assert.Equal("10", Digits(q.StatisticalFalseScore));
+
+		// 60 to 90 after a round of 50 or less: the wrong count's tens digit goes (S-2)
+		Player.Click("再来一次");
+		Player.Wait(2.6f);
+		Round(8);
+		Assert.Equal("C", q.Grade.sprite.name);
+		Assert.Equal("不坏，相信你能做的更好！", q.Comment.GetComponentInChildren<UnityEngine.UI.Text>().text);
+		Assert.Equal("8", Digits(q.StatisticalTrueScore));
+		Assert.Equal("7", Digits(q.StatisticalFalseScore));
+
+		Player.Click("退出");
+		Assert.Equal("FW_LessonMenu", StandIn.SceneName);
+	}
+
+	[Fact]
+	public void EscapeAndTheExitButtonLeaveForTheLessonMenu()
+	{
+		StartQuiz(0, 0, "01");
+		Player.Key("Escape");
+		Assert.Equal("FW_LessonMenu", StandIn.SceneName);
+		Player.LoadScene("GuZhengKnowledgeTestScene");
+		Player.Wait(3.2f);
+		Player.Click("退出01");
+		Assert.Equal("FW_LessonMenu", StandIn.SceneName);
 	}
 }
