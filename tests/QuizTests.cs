@@ -113,6 +113,7 @@ public class QuizTests : IDisposable
 	{
 		StartQuiz(0, 2, "03");
 		// the countdown clip's events play Waittime's click at 0, 1 and 2 s; the quiz starts at 3 s
+		Assert.InRange(Time.time - Plays("AS")[0], 2.95f, 3.1f);
 		Assert.Equal(new[] { 0, 1, 2 }, Plays("AS").Select(t => (int)Math.Round(t - Plays("AS")[0])));
 		Assert.False(q.Zz.activeSelf);
 		Assert.Equal("1", Counter());
