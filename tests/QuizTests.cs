@@ -141,8 +141,6 @@ public class QuizTests : IDisposable
 	public void AnswersScoreTheCounterFollowsThePictureZoomsAndTheResultsShowTimeCountsAndGrade()
 	{
 		StartQuiz(0, 2, "03");
-		// the scene holds the question's picture as the frame's first child
-		q.optionOne.transform.SetParent(GameObject.Find("问题框").transform);
 		for (int i = 0, score = 0; i < 15; i++)
 		{
 			bool right = i != 3;
