@@ -15,7 +15,7 @@ public static class SceneTable
 		{ "FW_UploadVideoMenu", new[] { new[] { "Main Camera", "FW_UploadVideoMenuScript" } } },
 		{ "Knowledge", new[] { new[] { "Main Camera", "Konwledge", "Ksprite=Ksprite0#knowledge,Ksprite1#knowledge,Ksprite2#knowledge,Ksprite3#knowledge", "right=!箭头右", "left=!箭头左" } } },
 		{ "PlayMovie", new[] { new[] { "ARCamera", "Talkname" } } },
-		{ "GuZhengKnowledgeTestScene", new[] { new[] { "Main Camera", "ceshiText", "optionOne=问题框/optionOne" }, new[] { "倒计时", "UnityEngine.Animation" }, new[] { "倒计时", "Waittime" } } },
+		{ "GuZhengKnowledgeTestScene", new[] { new[] { "Main Camera", "ceshiText", "optionOne=问题框/optionOne", "zhezhao=!zhezhao", "StatisticalInter=!StatisticalInter" }, new[] { "倒计时", "UnityEngine.Animation" }, new[] { "倒计时", "Waittime" } } },
 	};
 
 	public static void Build(string scene)
