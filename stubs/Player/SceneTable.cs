@@ -77,6 +77,7 @@ public static class SceneTable
 			new[] { "!DelteMusic" }, new[] { "!isUP" }, new[] { "!joinclass" }, new[] { "!UpdateSong" }, new[] { "!tuisong" },
 			new[] { "!pinglun" }, new[] { "!NoticUP" }, new[] { "!wangluo" }, new[] { "!huangc" }, new[] { "!left" }, new[] { "!right" },
 			new[] { "!mshangchuan" } } },
+		{ "GuZhengKnowledgeTestScene", new[] { new[] { "Main Camera", "ceshiText", "optionOne=问题框/optionOne", "zhezhao=!zhezhao", "StatisticalInter=!StatisticalInter" }, new[] { "倒计时", "UnityEngine.Animation" }, new[] { "倒计时", "Waittime" } } },
 	};
 
 	public static void Build(string scene)
