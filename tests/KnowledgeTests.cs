@@ -145,6 +145,29 @@ public class KnowledgeTests : IDisposable
 	}
 
 	[Fact]
+	public void TheMovieSceneSendsTheTargetsVideoToDecryptionOrShowsNo()
+	{
+		using (TestApp app = new TestApp())
+		{
+			Directory.CreateDirectory(Path.Combine(app.DataDir, "lesson12"));
+			File.WriteAllText(Path.Combine(app.DataDir, "lesson12", "V007.mp4"), "encrypted");
+			Player.LoadScene("PlayMovie");
+			Player.Target("7-a");
+			Assert.True(Player.RunUntil(() => StandIn.SceneName == "PlayMovie", 3));
+			Assert.True(Logged("nothing decrypted: " + app.DataDir + "/lesson12/V007.mp4 -> " + app.DataDir + "/MovieAssets/Move.mp4"));
+			Assert.True(Logged("[movie] play file://" + app.DataDir + "/MovieAssets/Move.mp4 (no such file)"));
+
+			// V012 is in no lesson folder
+			Player.Target("12");
+			Player.Wait(1.5f);
+			Assert.True(Active("no"));
+			Assert.False(Logged("V012.mp4 ->"));
+			Player.Send("Exit", "Exit");
+			Assert.Equal("PlayMovie", StandIn.SceneName);
+		}
+	}
+
+	[Fact]
 	public void TheSmallHelpersToastScaleAndMeasure()
 	{
 		using (TestApp app = new TestApp())

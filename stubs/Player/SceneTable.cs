@@ -13,6 +13,7 @@ public static class SceneTable
 		{ Player.FirstScene, new[] { new[] { "Main Camera", "FW_LoadingNewScript" } } },
 		{ "Knowledge", new[] { new[] { "Main Camera", "Konwledge", "Ksprite=Ksprite0#knowledge,Ksprite1#knowledge,Ksprite2#knowledge,Ksprite3#knowledge", "right=!箭头右", "left=!箭头左" } } },
 		{ "PlayMovie", new[] { new[] { "ARCamera", "Talkname" } } },
+		{ "DH_PlayMovie", new[] { new[] { "Main Camera", "PlayMovie", "no=!no" } } },
 	};
 
 	public static void Build(string scene)
