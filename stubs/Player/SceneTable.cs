@@ -78,6 +78,7 @@ public static class SceneTable
 			new[] { "!pinglun" }, new[] { "!NoticUP" }, new[] { "!wangluo" }, new[] { "!huangc" }, new[] { "!left" }, new[] { "!right" },
 			new[] { "!mshangchuan" } } },
 		{ "GuZhengKnowledgeTestScene", new[] { new[] { "Main Camera", "ceshiText", "optionOne=问题框/optionOne", "zhezhao=!zhezhao", "StatisticalInter=!StatisticalInter" }, new[] { "倒计时", "UnityEngine.Animation" }, new[] { "倒计时", "Waittime" } } },
+		{ "DH_PlayMovie", new[] { new[] { "Main Camera", "PlayMovie", "no=!no" } } },
 	};
 
 	public static void Build(string scene)
