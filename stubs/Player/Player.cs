@@ -151,16 +151,18 @@ public static class Player
 		var lines = new System.Collections.Generic.List<string>();
 		foreach (GameObject go in StandIn.AllObjects().Where(g => g.activeInHierarchy).ToArray())
 		{
-			Renderer r = go.GetComponents<Renderer>().FirstOrDefault();
-			Graphic g = go.GetComponents<Graphic>().FirstOrDefault();
+			Renderer r;
+			Graphic g;
+			go.TryGetComponent(out r);
+			go.TryGetComponent(out g);
 			if ((r == null || !r.enabled) && (g == null || !g.enabled)) continue;
 			string line = go.name;
 			SpriteRenderer sr = r as SpriteRenderer;
 			if (sr != null && sr.sprite != null) line += " sprite=" + sr.sprite.name;
 			Image img = g as Image;
 			if (img != null && img.sprite != null) line += " sprite=" + img.sprite.name;
-			TextMesh tm = go.GetComponents<TextMesh>().FirstOrDefault();
-			if (tm != null) line += " text=\"" + tm.text.Replace("\n", "\\n") + "\"";
+			TextMesh tm;
+			if (go.TryGetComponent(out tm)) line += " text=\"" + tm.text.Replace("\n", "\\n") + "\"";
 			Text t = g as Text;
 			if (t != null) line += " text=\"" + t.text.Replace("\n", "\\n") + "\"";
 			lines.Add(line);

@@ -175,6 +175,7 @@ namespace UnityEngine
 			return Held(AddComponent(Concrete(t)));
 		}
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
+		public bool TryGetComponent<T>(out T component) { component = (T)(object)GetExisting(typeof(T)); return component != null; }
 		public Component GetComponent(string type)
 		{
 			Type t = StandIn.FindType(type);
