@@ -14,42 +14,15 @@ public class StartMenuTests
 {
 	const string Phone = "13900001111", UnlockMsg = "该学期尚未开通，请联系老师开通后使用。";
 
-	static int State()
-	{
-		FW_StartMenuNewScript sm = GameObject.Find("Main Camera").GetComponent<FW_StartMenuNewScript>();
-		return (int)typeof(FW_StartMenuNewScript).GetField("nCase", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(sm);
-	}
+	static int State() { return TestApp.MenuState(); }
 
 	static bool Active(string name) { return GameObject.Find(name) != null; }
 
-	/// <summary>Asks for the code and waits for the countdown, which runs once the server has answered.</summary>
-	static void GetCode(string phone)
-	{
-		Player.Type("InputField_Phone", phone);
-		Player.Click("notice_cdk_getCode");
-		Assert.False(GameObject.Find("notice_cdk_getCode").GetComponent<BoxCollider>().enabled);
-		Assert.True(Player.RunUntil(() => TestApp.Text("notice_cdk_getCodeText") == "59秒后获得", 5));
-	}
+	static void GetCode(string phone) { TestApp.GetCode(phone); }
 
-	/// <summary>Logs in from the idle start menu through the login frame that BScan opens.</summary>
-	static void Login(TestApp app)
-	{
-		Player.Click("BScan");
-		GetCode(Phone);
-		Player.Type("InputField_Code", app.Server.LastSmsCode(Phone));
-		Player.Click("notice_cdk_ok");
-		Assert.True(Player.RunUntil(() => TestApp.Text("nonet_New Text") == "登录成功"));
-		Player.Click("notice_nonet_ok");
-		Assert.Equal(5, State());
-	}
+	static void Login(TestApp app) { app.Login(Phone); }
 
-	/// <summary>The menu has read the server's answer (every term locked); the test opens term 0 itself.</summary>
-	static void OpenTerm0()
-	{
-		Assert.True(Player.RunUntil(() => State() == 5));
-		Assert.Equal(0, FW_StartMenuNewScript.m_nOpenToPhone[0]);
-		FW_StartMenuNewScript.m_nOpenToPhone[0] = 1;
-	}
+	static void OpenTerm0() { TestApp.OpenTerm(0); }
 
 	static void Zip(string file, params string[] entries)
 	{

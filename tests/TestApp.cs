@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using Mono.Data.Sqlite;
 using Server;
 using UnityEngine;
@@ -47,6 +48,43 @@ public class TestApp : IDisposable
 	{
 		Player.Start(DataDir, device);
 		Assert.True(Player.RunUntil(() => StandIn.SceneName == "FW_StartMenu", 30), Player.Show());
+	}
+
+	/// <summary>The start menu's state: 5 once it is idle, having read the server's answer.</summary>
+	public static int MenuState()
+	{
+		FW_StartMenuNewScript sm = GameObject.Find("Main Camera").GetComponent<FW_StartMenuNewScript>();
+		return (int)typeof(FW_StartMenuNewScript).GetField("nCase", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(sm);
+	}
+
+	/// <summary>Asks for the code and waits for the countdown, which runs once the server has answered.</summary>
+	public static void GetCode(string phone)
+	{
+		Player.Type("InputField_Phone", phone);
+		Player.Click("notice_cdk_getCode");
+		Assert.False(GameObject.Find("notice_cdk_getCode").GetComponent<BoxCollider>().enabled);
+		Assert.True(Player.RunUntil(() => Text("notice_cdk_getCodeText") == "59秒后获得", 5));
+	}
+
+	/// <summary>Logs in from the idle start menu through the login frame that BScan opens.</summary>
+	public void Login(string phone)
+	{
+		Assert.True(Player.RunUntil(() => MenuState() == 5));
+		Player.Click("BScan");
+		GetCode(phone);
+		Player.Type("InputField_Code", Server.LastSmsCode(phone));
+		Player.Click("notice_cdk_ok");
+		Assert.True(Player.RunUntil(() => Text("nonet_New Text") == "登录成功"));
+		Player.Click("notice_nonet_ok");
+		Assert.Equal(5, MenuState());
+	}
+
+	/// <summary>The menu has read the server's answer (every term locked); the test opens the term itself.</summary>
+	public static void OpenTerm(int term)
+	{
+		Assert.True(Player.RunUntil(() => MenuState() == 5));
+		Assert.Equal(0, FW_StartMenuNewScript.m_nOpenToPhone[term]);
+		FW_StartMenuNewScript.m_nOpenToPhone[term] = 1;
 	}
 
 	public static string Text(string name) { return GameObject.Find(name).GetComponent<TextMesh>().text; }
