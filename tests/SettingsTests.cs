@@ -1,40 +1,22 @@
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Security.Cryptography;
-using System.Text;
 using LitJson;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The settings scene "me". The start menu is not in this build: the tests log in as its
-/// phone login does (the server's user.php, then the statics and studentInfo it sets) and load "me"
-/// as its setting button does.</summary>
+/// <summary>The settings scene "me", opened by the start menu's setting button after a phone login.</summary>
 public class SettingsTests
 {
 	const string Phone = "13800000001";
 
 	static newSetting OpenSettings(TestApp app)
 	{
-		WebClient web = new WebClient { Encoding = Encoding.UTF8 };
-		string token = string.Concat(MD5.Create().ComputeHash(Encoding.UTF8.GetBytes(Phone + "-" + Phone)).Select(b => b.ToString("x2")));
-		web.DownloadString(app.Server.BaseUrl + "app/user.php?type=sendValidateSms&phone=" + Phone + "&token=" + token);
-		JsonData jd = JsonMapper.ToObject(web.DownloadString(app.Server.BaseUrl + "app/user.php?type=phoneLogin&phone=" + Phone
-			+ "&sid=" + FW_LoadingNewScript.m_nSID + "&validateCode=" + app.Server.LastSmsCode(Phone)));
-		FW_LoadingNewScript.m_strClass = jd["cname"].ToString();
-		FW_LoadingNewScript.m_strNickName = jd["nick"].ToString();
-		FW_LoadingNewScript.m_nSID = (int)jd["sid"];
-		FW_LoadingNewScript.m_strUserName = Phone;
-		FW_LoadingNewScript.UpdataStudentInfo(FW_LoadingNewScript.m_nSID, Phone, FW_LoadingNewScript.m_strPassword, "",
-			FW_LoadingNewScript.m_strHeadID, FW_LoadingNewScript.m_strNickName, FW_LoadingNewScript.m_strClass);
-		Player.LoadScene(FW_WordSources.strSettingSence);
+		app.Login(Phone);
+		Player.Click("setting");
+		Assert.True(Player.RunUntil(() => StandIn.SceneName == "me", 2));
 		Player.Frames(2);
-		newSetting me = GameObject.Find("Canvas").GetComponent<newSetting>();
-		// the scene holds its panels and notices hidden
-		foreach (GameObject go in new[] { me.NameNotice, me.ClassNotice, me.LogOffNotice, me.ReviseNotice, me.JoinClassNotice, me.hc, me.black, me.Exitnotice, me.ReviseName, me.ReviseClass })
-			go.SetActive(false);
-		return me;
+		return GameObject.Find("Canvas").GetComponent<newSetting>();
 	}
 
 	static string Notice(GameObject notice) { return notice.activeSelf ? notice.transform.GetChild(2).GetComponent<Text>().text : null; }
@@ -140,15 +122,16 @@ public class SettingsTests
 	}
 
 	[Fact]
-	public void MyWorksOpensWithTheWayBackAndExitReturnsToTheStartMenu()
+	public void MyWorksOpensAndLeadsBackHereAndExitReturnsToTheStartMenu()
 	{
 		using (TestApp app = new TestApp())
 		{
 			OpenSettings(app);
 			Player.Send("Canvas", "zuoping");
-			Assert.Equal("myzuoping", StandIn.SceneName);
-			Assert.Equal("me", knowledge.LH_GlobalParagram.sceneName_Manage);
-			Player.LoadScene(FW_WordSources.strSettingSence);
+			Assert.True(Player.RunUntil(() => StandIn.SceneName == "myzuoping", 2));
+			Player.Click("退出");
+			Assert.True(Player.RunUntil(() => StandIn.SceneName == "me", 2));
+			Player.Frames(2);
 			Player.Send("Canvas", "EXit");
 			Assert.Equal("FW_StartMenu", StandIn.SceneName);
 		}

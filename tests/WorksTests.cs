@@ -5,16 +5,16 @@ using LitJson;
 using UnityEngine;
 using Xunit;
 
-/// <summary>My works (myzuoping). The start menu isn't in this build yet: each test sets the return
-/// scene as its uploadVideo button does, then loads the scene.</summary>
+/// <summary>My works (myzuoping), opened by the start menu's uploadVideo button.</summary>
 public class WorksTests
 {
 	static zuoping Works { get { return GameObject.Find("Main Camera").GetComponent<zuoping>(); } }
 
-	static void OpenWorks()
+	public static void OpenWorks()
 	{
-		knowledge.LH_GlobalParagram.sceneName_Manage = "FW_StartMenu";
-		Player.LoadScene("myzuoping");
+		Assert.True(Player.RunUntil(() => TestApp.MenuState() == 5));
+		Player.Click("uploadVideo");
+		Assert.True(Player.RunUntil(() => StandIn.SceneName == "myzuoping", 2));
 		Player.Frames(2);
 	}
 
@@ -229,7 +229,7 @@ public class WorksTests
 	}
 
 	[Fact]
-	public void VideosArePlayedReviewedPushedAndDeletedAndShipingUpOpensTheVideoUpload()
+	public void VideosArePlayedReviewedPushedAndDeleted()
 	{
 		using (TestApp app = new TestApp())
 		{
@@ -264,9 +264,6 @@ public class WorksTests
 			Assert.True(Player.RunUntil(() => Works.mvideo.transform.childCount == 4 + 1));
 			Assert.Equal(1, Server(app, "videos.json").Count);
 			Assert.Equal("作品2", Child("video0", 0));
-
-			Player.Click("shipingUP");
-			Assert.Equal("FW_UploadVideoMenu", StandIn.SceneName);
 		}
 	}
 

@@ -15,7 +15,8 @@ public static class SceneTable
 	static readonly Dictionary<string, string[][]> scenes = new Dictionary<string, string[][]>
 	{
 		{ Player.FirstScene, new[] { new[] { "Main Camera", "FW_LoadingNewScript" } } },
-		{ "me", new[] { new[] { "Canvas", "newSetting" } } },
+		{ "me", new[] { new[] { "Canvas", "newSetting" }, new[] { "!NameNotice" }, new[] { "!ClassNotice" }, new[] { "!LogOffNotice" }, new[] { "!ReviseNotice" },
+			new[] { "!JoinClassNotice" }, new[] { "!hc" }, new[] { "!black" }, new[] { "!Exitnotice" }, new[] { "!ReviseName" }, new[] { "!ReviseClass" } } },
 		{ "FW_UploadVideoMenu", new[] { new[] { "Main Camera", "FW_UploadVideoMenuScript" } } },
 		{ "Knowledge", new[] { new[] { "Main Camera", "Konwledge", "Ksprite=Ksprite0#knowledge,Ksprite1#knowledge,Ksprite2#knowledge,Ksprite3#knowledge", "right=!箭头右", "left=!箭头左" } } },
 		{ "PlayMovie", new[] { new[] { "ARCamera", "Talkname" } } },
