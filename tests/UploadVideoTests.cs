@@ -1,19 +1,18 @@
 using System.IO;
 using System.Linq;
-using System.Net;
 using System.Text;
-using LitJson;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The video upload scene. myzuoping (issue 6) is not in this build: the tests load the
-/// scene as its shipingUP button does, after the start menu's way into myzuoping.</summary>
+/// <summary>The video upload scene, opened from my works' video tab (start menu, uploadVideo) by shipingUP.</summary>
 public class UploadVideoTests
 {
 	static void OpenUploadMenu()
 	{
-		knowledge.LH_GlobalParagram.sceneName_Manage = "FW_StartMenu";
-		Player.LoadScene("FW_UploadVideoMenu");
+		WorksTests.OpenWorks();
+		Player.Click("上传按钮视频");
+		Player.Click("shipingUP");
+		Assert.True(Player.RunUntil(() => StandIn.SceneName == "FW_UploadVideoMenu", 2));
 		Player.Frames(2);
 	}
 
@@ -50,7 +49,7 @@ public class UploadVideoTests
 	}
 
 	[Fact]
-	public void TheUploadReachesTheBucketAndIsRegisteredForTheStudent()
+	public void TheUploadReachesTheBucketAndQuitShowsItInMyWorksVideos()
 	{
 		using (TestApp app = new TestApp())
 		{
@@ -59,17 +58,16 @@ public class UploadVideoTests
 			Player.Click("UpVideoButton");
 			Assert.Equal("上传成功！", WaitNotice());
 			Assert.Equal(video, File.ReadAllBytes(Path.Combine(app.ServerDir, "bucket", "clip02.mp4")));
-			// the list myzuoping shows (issue 6) is song.php's getVideoByStudentId reply
-			WebClient web = new WebClient { Encoding = Encoding.UTF8 };
-			web.Headers[HttpRequestHeader.ContentType] = "application/x-www-form-urlencoded";
-			string list = web.UploadString(app.Server.BaseUrl + "app/song.php",
-				"type=getVideoByStudentId&studentId=" + FW_LoadingNewScript.m_nSID);
-			JsonData song = JsonMapper.ToObject(list)["song"].Cast<JsonData>().Single();
-			Assert.Equal("clip02", song["song_name"].ToString());
-			Assert.Equal("8", song["song_length"].ToString());
-			Assert.Equal(app.Server.BaseUrl + "bucket/clip02.mp4", song["song_path"].ToString());
 			Player.Click("notice_ok");
 			Assert.False(TestApp.Visible("notice"));
+
+			Player.Click("button_quit");
+			Assert.True(Player.RunUntil(() => StandIn.SceneName == "myzuoping", 2));
+			Player.Frames(2);
+			Player.Click("上传按钮视频");
+			Assert.True(Player.RunUntil(() => GameObject.Find("上传视频作品").transform.childCount == 4 + 1));
+			Assert.Equal(new[] { "clip02", "8秒" }, new[] { 0, 1 }.Select(i => GameObject.Find("video0").transform.GetChild(i).GetComponent<TextMesh>().text));
+			Assert.Equal(app.Server.BaseUrl + "bucket/clip02.mp4", WorksTests.PlayedMovie("video0/Videoplay"));
 		}
 	}
 
@@ -93,17 +91,6 @@ public class UploadVideoTests
 			app.Server.Stop();
 			Player.Click("UpVideoButton");
 			Assert.Equal("网络异常请重试！", WaitNotice());
-		}
-	}
-
-	[Fact]
-	public void QuitReturnsToMyWorks()
-	{
-		using (TestApp app = new TestApp())
-		{
-			OpenUploadMenu();
-			Player.Click("button_quit");
-			Assert.Equal("myzuoping", StandIn.SceneName);
 		}
 	}
 }

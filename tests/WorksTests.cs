@@ -38,6 +38,17 @@ public class WorksTests
 	static string[] Review() { return new[] { Works.pinglun.transform.GetChild(0).GetChild(0).GetComponent<UnityEngine.UI.Text>().text, Works.pinglun.transform.GetChild(1).GetComponent<UnityEngine.UI.Text>().text }; }
 	static bool Clickable(string path) { return GameObject.Find(path).GetComponent<Collider>().enabled; }
 
+	/// <summary>The movie a click asks the full-screen player for.</summary>
+	public static string PlayedMovie(string button)
+	{
+		string movie = null;
+		Action<string> output = StandIn.Output;
+		StandIn.Output = l => { if (l.StartsWith("[movie] play ")) movie = l.Substring(13); output(l); };
+		try { Player.Click(button); }
+		finally { StandIn.Output = output; }
+		return movie;
+	}
+
 	static void Seed(TestApp app, string file, string json) { File.WriteAllText(Path.Combine(app.ServerDir, file), json); }
 	static JsonData Server(TestApp app, string file) { return JsonMapper.ToObject(File.ReadAllText(Path.Combine(app.ServerDir, file))); }
 
@@ -240,12 +251,7 @@ public class WorksTests
 			Assert.True(Player.RunUntil(() => Works.mvideo.transform.childCount == 4 + 2));
 			Assert.Equal("作品2", Child("video1", 0));
 
-			string movie = null;
-			Action<string> output = StandIn.Output;
-			StandIn.Output = l => { if (l.StartsWith("[movie] play ")) movie = l.Substring(13); output(l); };
-			try { Player.Click("video0/Videoplay"); }
-			finally { StandIn.Output = output; }
-			Assert.EndsWith("/bucket/1.wav", movie);
+			Assert.EndsWith("/bucket/1.wav", PlayedMovie("video0/Videoplay"));
 
 			Player.Click("video1/视频点评");
 			Player.Send("right", "Right");
