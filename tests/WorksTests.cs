@@ -5,16 +5,16 @@ using LitJson;
 using UnityEngine;
 using Xunit;
 
-/// <summary>My works (myzuoping). The start menu isn't in this build yet: each test sets the return
-/// scene as its uploadVideo button does, then loads the scene.</summary>
+/// <summary>My works (myzuoping), opened by the start menu's uploadVideo button.</summary>
 public class WorksTests
 {
 	static zuoping Works { get { return GameObject.Find("Main Camera").GetComponent<zuoping>(); } }
 
-	static void OpenWorks()
+	public static void OpenWorks()
 	{
-		knowledge.LH_GlobalParagram.sceneName_Manage = "FW_StartMenu";
-		Player.LoadScene("myzuoping");
+		Assert.True(Player.RunUntil(() => TestApp.MenuState() == 5));
+		Player.Click("uploadVideo");
+		Assert.True(Player.RunUntil(() => StandIn.SceneName == "myzuoping", 2));
 		Player.Frames(2);
 	}
 
@@ -37,6 +37,17 @@ public class WorksTests
 	/// <summary>The review popup's remark and score.</summary>
 	static string[] Review() { return new[] { Works.pinglun.transform.GetChild(0).GetChild(0).GetComponent<UnityEngine.UI.Text>().text, Works.pinglun.transform.GetChild(1).GetComponent<UnityEngine.UI.Text>().text }; }
 	static bool Clickable(string path) { return GameObject.Find(path).GetComponent<Collider>().enabled; }
+
+	/// <summary>The movie a click asks the full-screen player for.</summary>
+	public static string PlayedMovie(string button)
+	{
+		string movie = null;
+		Action<string> output = StandIn.Output;
+		StandIn.Output = l => { if (l.StartsWith("[movie] play ")) movie = l.Substring(13); output(l); };
+		try { Player.Click(button); }
+		finally { StandIn.Output = output; }
+		return movie;
+	}
 
 	static void Seed(TestApp app, string file, string json) { File.WriteAllText(Path.Combine(app.ServerDir, file), json); }
 	static JsonData Server(TestApp app, string file) { return JsonMapper.ToObject(File.ReadAllText(Path.Combine(app.ServerDir, file))); }
@@ -229,7 +240,7 @@ public class WorksTests
 	}
 
 	[Fact]
-	public void VideosArePlayedReviewedPushedAndDeletedAndShipingUpOpensTheVideoUpload()
+	public void VideosArePlayedReviewedPushedAndDeleted()
 	{
 		using (TestApp app = new TestApp())
 		{
@@ -240,12 +251,7 @@ public class WorksTests
 			Assert.True(Player.RunUntil(() => Works.mvideo.transform.childCount == 4 + 2));
 			Assert.Equal("作品2", Child("video1", 0));
 
-			string movie = null;
-			Action<string> output = StandIn.Output;
-			StandIn.Output = l => { if (l.StartsWith("[movie] play ")) movie = l.Substring(13); output(l); };
-			try { Player.Click("video0/Videoplay"); }
-			finally { StandIn.Output = output; }
-			Assert.EndsWith("/bucket/1.wav", movie);
+			Assert.EndsWith("/bucket/1.wav", PlayedMovie("video0/Videoplay"));
 
 			Player.Click("video1/视频点评");
 			Player.Send("right", "Right");
@@ -264,9 +270,6 @@ public class WorksTests
 			Assert.True(Player.RunUntil(() => Works.mvideo.transform.childCount == 4 + 1));
 			Assert.Equal(1, Server(app, "videos.json").Count);
 			Assert.Equal("作品2", Child("video0", 0));
-
-			Player.Click("shipingUP");
-			Assert.Equal("FW_UploadVideoMenu", StandIn.SceneName);
 		}
 	}
 
