@@ -11,48 +11,27 @@ using ICSharpCode.SharpZipLib.Zip;
 using UnityEngine;
 using Xunit;
 
-// The start menu is not in this build yet: each test sets the statics as FW_StartMenuNewScript
-// sets them before it opens the term menu or the data manager, then loads that scene.
 public class MenuTests
 {
 	static readonly string[] Term1 = { "test2", "exercise11", "key11", "lesson11", "video11", "writeword11", "exercise12", "key12", "lesson12", "video12", "writeword12" };
-
-	/// <summary>A lesson package: a folder named after it holding one file.</summary>
-	static void Package(string file, string name)
-	{
-		using (ZipOutputStream zip = new ZipOutputStream(File.Create(file)))
-		{
-			zip.PutNextEntry(new ZipEntry(name + "/"));
-			zip.PutNextEntry(new ZipEntry(name + "/1.mp3"));
-			zip.Write(new byte[] { 1, 2, 3 }, 0, 3);
-		}
-	}
 
 	static string ServerZip(TestApp app, string name) { return Path.Combine(app.ServerDir, "packages", name + ".zip"); }
 
 	static TestApp App(string[] names, string notZip = null)
 	{
 		TestApp app = new TestApp(start: false);
-		Directory.CreateDirectory(Path.Combine(app.ServerDir, "packages"));
-		foreach (string name in names) Package(ServerZip(app, name), name);
+		foreach (string name in names) app.Package(name);
 		if (notZip != null) File.WriteAllText(ServerZip(app, notZip), "not a zip");
 		app.Start("dev-" + Guid.NewGuid().ToString("N").Substring(0, 8));
 		return app;
 	}
 
-	/// <summary>As the start menu opens term i: its term download marked the test row, the server's
-	/// answer was read, InitLesson filled m_alVerList, then FW_MainMenu loads.</summary>
-	static void OpenTerm(int term)
+	/// <summary>Logs in and opens the data manager with the start menu's data button.</summary>
+	static void DataManager(TestApp app)
 	{
-		TestApp.Rows("UPDATE VerList SET download = 1 where name = 'test" + (term + 1) + "'");
-		FW_StartMenuNewScript.m_bOpenTerm[term] = true;
-		FW_StartMenuNewScript.m_nOpenToPhone[term] = 1;
-		FW_StartMenuNewScript.m_nSelectIndex = term;
-		FW_StartMenuNewScript.m_alVerList = new ArrayList();
-		typeof(FW_StartMenuNewScript).GetMethod("InitLesson", BindingFlags.Instance | BindingFlags.NonPublic)
-			.Invoke(FormatterServices.GetUninitializedObject(typeof(FW_StartMenuNewScript)), null);
-		Player.LoadScene("FW_MainMenu");
-		Player.Frames(2);
+		app.Login("13900002222");
+		Player.Click("data");
+		Assert.True(Player.RunUntil(() => StandIn.SceneName == "FW_DataManager"));
 	}
 
 	/// <summary>The queued events, whether still in UpdataList or already sent to the server.</summary>
@@ -94,7 +73,8 @@ public class MenuTests
 	{
 		using (TestApp app = App(Term1))
 		{
-			OpenTerm(1);
+			app.OpenTermMenu(1);
+			Assert.Contains("\"type\":\"termStart\",\"termIdx\":1", Events(app));
 			Assert.Equal("连托、连抹、连勾及刮奏", TestApp.Text("zhong_text"));
 			Assert.True(TestApp.Visible("download0") && TestApp.Visible("download1"));
 			Player.Down("lesson0");
@@ -115,7 +95,7 @@ public class MenuTests
 				Assert.False(Zipped(app, name));
 			});
 			Assert.Equal("0", Download("exercise12"));
-			Assert.Equal(5, TestApp.Rows("select * from fileList where term = 1").Count);
+			Assert.Equal(6, TestApp.Rows("select * from fileList where term = 1").Count);
 			Assert.False(TestApp.Visible("download0"));
 
 			Player.Click("notice_fileErrorok");
@@ -132,7 +112,7 @@ public class MenuTests
 	{
 		using (TestApp app = App(Term1, "writeword11"))
 		{
-			OpenTerm(1);
+			app.OpenTermMenu(1);
 			// the zip that doesn't unpack: the error, the lesson stays to download
 			Player.Click("lesson0");
 			Player.Click("notice_ok");
@@ -148,7 +128,7 @@ public class MenuTests
 			Assert.Equal("1", Download("writeword12"));
 			Player.Click("notice_fileErrorok");
 			// a zip whose MD5 differs from VerList's: the error, and the zip is deleted
-			Package(ServerZip(app, "writeword11"), "writeword11");
+			app.Package("writeword11");
 			Player.Click("lesson0");
 			Player.Click("notice_ok");
 			RunUntilNotice("下载文件错误，\n请重试.");
@@ -165,7 +145,7 @@ public class MenuTests
 			TcpListener stalled = Stalled("exercise11");
 			try
 			{
-				OpenTerm(1);
+				app.OpenTermMenu(1);
 				Player.Click("lesson0");
 				Player.Click("notice_ok");
 				Player.Frames(10);
@@ -181,7 +161,8 @@ public class MenuTests
 			Player.Click("作品");
 			Assert.Equal("myzuoping", StandIn.SceneName);
 			Assert.Equal("FW_MainMenu", knowledge.LH_GlobalParagram.sceneName_Manage);
-			Player.LoadScene("FW_MainMenu");
+			Player.Key("escape");
+			Assert.True(Player.RunUntil(() => StandIn.SceneName == "FW_MainMenu"));
 			Player.Click("button_quit");
 			Assert.True(Player.RunUntil(() => StandIn.SceneName == "FW_StartMenu"));
 			Assert.Contains("\"type\":\"termClose\",\"termIdx\":1", Events(app));
@@ -191,12 +172,8 @@ public class MenuTests
 	[Fact]
 	public void LessonMenuShowsTheLessonAndEachButtonQueuesItsEventAndOpensItsSceneAfterTheClick()
 	{
-		using (TestApp app = new TestApp())
+		using (TestApp app = TestApp.OpenLesson(1, 1))
 		{
-			// as the term menu sets them for term 1, lesson 1
-			FW_StartMenuNewScript.m_nSelectIndex = 1;
-			FW_LessonMenuScript.m_nSelectIndex = 1;
-			FW_LessonMenuScript.m_nLessonIdx = 1;
 			string[][] buttons =
 			{
 				new[] { "writebutton", "guzengceshi", "writeStart" }, new[] { "classbutton", "Start", "textStart" },
@@ -205,7 +182,8 @@ public class MenuTests
 			};
 			foreach (string[] b in buttons)
 			{
-				Player.LoadScene("FW_LessonMenu");
+				// back to the lesson menu, as the scenes' exits load it
+				if (StandIn.SceneName != "FW_LessonMenu") Player.LoadScene("FW_LessonMenu");
 				GameObject.Find("Main Camera").GetComponents<AudioSource>()[1].clip = AudioClip.Create("click", 44100 / 2, 1, 44100, false);
 				Player.Frames(1);
 				Assert.Equal("抹、托、勾、打 单 指 基 本 弹 奏", TestApp.Text("TitelText"));
@@ -228,8 +206,7 @@ public class MenuTests
 	{
 		using (TestApp app = App(new[] { "test3", "exercise21", "writeword21", "exercise11" }))
 		{
-			Player.LoadScene("FW_DataManager");
-			Player.Frames(1);
+			DataManager(app);
 			Assert.True(TestApp.Visible("notice_note"));
 			Player.Click("notice_note_ok");
 			Player.Down("dld3");
@@ -269,7 +246,7 @@ public class MenuTests
 		using (TestApp app = App(new[] { "exercise21", "test3", "writeword21" }))
 		{
 			File.Delete(ServerZip(app, "writeword21"));
-			Player.LoadScene("FW_DataManager");
+			DataManager(app);
 			Player.Click("notice_note_ok");
 			Player.Click("dld3");
 			Player.Click("notice_download_ok");
@@ -286,10 +263,10 @@ public class MenuTests
 		using (TestApp app = App(new[] { "test3" }))
 		{
 			TcpListener stalled = Stalled("test3");
+			DataManager(app);
 			StandIn.RealTime = false;
 			try
 			{
-				Player.LoadScene("FW_DataManager");
 				Player.Click("notice_note_ok");
 				Player.Click("dld3");
 				Player.Click("notice_download_ok");

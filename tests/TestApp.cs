@@ -4,6 +4,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using ICSharpCode.SharpZipLib.Zip;
 using Mono.Data.Sqlite;
 using Server;
 using UnityEngine;
@@ -87,6 +88,53 @@ public class TestApp : IDisposable
 		FW_StartMenuNewScript.m_nOpenToPhone[term] = 1;
 	}
 
+	/// <summary>A package zip on the server: a folder named after it holding one file.</summary>
+	public void Package(string name)
+	{
+		string file = Path.Combine(ServerDir, "packages", name + ".zip");
+		Directory.CreateDirectory(Path.GetDirectoryName(file));
+		using (ZipOutputStream zip = new ZipOutputStream(File.Create(file)))
+		{
+			zip.PutNextEntry(new ZipEntry(name + "/"));
+			zip.PutNextEntry(new ZipEntry(name + "/1.mp3"));
+			zip.Write(new byte[] { 1, 2, 3 }, 0, 3);
+		}
+	}
+
+	/// <summary>From the idle start menu: a login (the server's answer), the term opened, its test package
+	/// downloaded; the next click opens the term menu.</summary>
+	public void OpenTermMenu(int term)
+	{
+		Login("13900003333");
+		OpenTerm(term);
+		Player.Click("chin" + term);
+		Player.Click("notice_download_ok");
+		Assert.True(Player.RunUntil(() => Text("nonet_New Text") == FW_WordSources.strDownloadSuccess), Player.Show());
+		Player.Click("notice_nonet_ok");
+		Player.Click("chin" + term);
+		Assert.True(Player.RunUntil(() => StandIn.SceneName == "FW_MainMenu"), Player.Show());
+		Player.Frames(1);
+	}
+
+	/// <summary>A new app whose server holds all the term's packages, taken through the start menu and the
+	/// term menu (which downloads the lesson's packages) to the lesson menu.</summary>
+	public static TestApp OpenLesson(int term, int lesson)
+	{
+		TestApp app = new TestApp(start: false);
+		app.Package("test" + (term + 1));
+		for (int l = 1; l <= FW_MainMenuScript.nLessonNum[term]; l++)
+			foreach (string p in new[] { "exercise", "key", "lesson", "video", "writeword" }) app.Package(p + term + l);
+		app.Start("dev-lesson");
+		app.OpenTermMenu(term);
+		Player.Click("lesson" + lesson);
+		Player.Click("notice_ok");
+		Assert.True(Player.RunUntil(() => Visible("notice_fileError") && Text("New TextfileError") == "下载完成!", 30), Player.Show());
+		Player.Click("notice_fileErrorok");
+		Player.Click("lesson" + lesson);
+		Assert.True(Player.RunUntil(() => StandIn.SceneName == "FW_LessonMenu"), Player.Show());
+		return app;
+	}
+
 	public static string Text(string name) { return GameObject.Find(name).GetComponent<TextMesh>().text; }
 	public static bool Visible(string name) { return GameObject.Find(name).GetComponent<Renderer>().enabled; }
 
@@ -111,6 +159,7 @@ public class TestApp : IDisposable
 
 	public void Dispose()
 	{
+		Array.Clear(FW_StartMenuNewScript.m_nOpenToPhone, 0, 6);
 		Server.Stop();
 	}
 }
