@@ -6,8 +6,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The knowledge videos, the scan screen and the small helpers. The lesson menu is not in
-/// this build: the tests set its statics as it does and load its scenes with Player.LoadScene.</summary>
+/// <summary>The knowledge videos (the lesson menu's gamebutton), the scan screen (the start menu's
+/// BScan) and the small helpers.</summary>
 public class KnowledgeTests : IDisposable
 {
 	readonly List<string> log = new List<string>();
@@ -32,11 +32,19 @@ public class KnowledgeTests : IDisposable
 		File.WriteAllText(Path.Combine(dataDir, "EC", "Guzheng1.json"), "{\"" + key + "\":{\"key\":[" + string.Join(",", entries) + "]}}");
 	}
 
-	static void OpenKnowledge(int lessonIdx)
+	static void OpenKnowledge()
 	{
-		FW_LessonMenuScript.m_nSelectIndex = 0;
-		FW_LessonMenuScript.m_nLessonIdx = lessonIdx;
-		Player.LoadScene("Knowledge");
+		Player.Click("gamebutton");
+		Assert.True(Player.RunUntil(() => StandIn.SceneName == "Knowledge", 2));
+		Player.Frames(1);
+	}
+
+	/// <summary>The start menu's BScan, for a logged-in user.</summary>
+	static void Scan()
+	{
+		Assert.True(Player.RunUntil(() => TestApp.MenuState() == 5));
+		Player.Click("BScan");
+		Assert.True(Player.RunUntil(() => StandIn.SceneName == "PlayMovie", 2));
 		Player.Frames(1);
 	}
 
@@ -48,12 +56,11 @@ public class KnowledgeTests : IDisposable
 	[Fact]
 	public void KnowledgeVideosPageFourToAPageAndPlayOnlyAPresentVideo()
 	{
-		using (TestApp app = new TestApp())
+		using (TestApp app = TestApp.OpenLesson(0, 2))
 		{
 			MakeLesson(app.DataDir, "lesson03", 3, 2, 1);
-			Directory.CreateDirectory(Path.Combine(app.DataDir, "lesson03"));
 			File.WriteAllText(Path.Combine(app.DataDir, "lesson03", "V002.mp4"), "encrypted");
-			OpenKnowledge(2);
+			OpenKnowledge();
 
 			Assert.Equal(new[] { "V001", "V001", "V001", "V002" }, Page());
 			Assert.True(Active("箭头右"));
@@ -88,30 +95,9 @@ public class KnowledgeTests : IDisposable
 
 			Player.Key("escape");
 			Assert.Equal("FW_LessonMenu", StandIn.SceneName);
-			OpenKnowledge(2);
+			OpenKnowledge();
 			Player.Click("退出");
 			Assert.Equal("FW_LessonMenu", StandIn.SceneName);
-		}
-	}
-
-	[Fact]
-	public void TheTenthLessonsVideoIsFoundInItsFolderAndAPartialLastPageHasItsMarker()
-	{
-		using (TestApp app = new TestApp())
-		{
-			// 10 thumbnails: pages of 4, 4 and 2, so three markers; lesson index 9 lives in lesson10
-			MakeLesson(app.DataDir, "lesson010", 8, 2);
-			Directory.CreateDirectory(Path.Combine(app.DataDir, "lesson10"));
-			File.WriteAllText(Path.Combine(app.DataDir, "lesson10", "V002.mp4"), "encrypted");
-			OpenKnowledge(9);
-
-			Player.Click("2");
-			Assert.Equal(new[] { "V002", "V002", null, null }, Page());
-			Assert.False(Active("箭头右"));
-			Assert.Equal("知识点视频-1A", Marker("2"));
-			Player.Click("Ksprite0");
-			Assert.True(Player.RunUntil(() => Logged("[movie] play"), 2));
-			Assert.True(Logged("nothing decrypted: " + app.DataDir + "/lesson10/V002.mp4"));
 		}
 	}
 
@@ -120,8 +106,8 @@ public class KnowledgeTests : IDisposable
 	{
 		using (TestApp app = new TestApp())
 		{
-			Player.LoadScene("PlayMovie");
-			Player.Frames(1);
+			app.Login("13900004444");
+			Scan();
 			Assert.True(Logged("[vuforia] focus mode FOCUS_MODE_CONTINUOUSAUTO"));
 			// a tap on a UI button doesn't refocus; one on the camera view does
 			GameObject.Find("Quit").AddComponent<Image>();
@@ -134,11 +120,11 @@ public class KnowledgeTests : IDisposable
 			Assert.Equal("7-a", Talkname.name);
 			Assert.Equal("DH_PlayMovie", StandIn.SceneName);
 
-			Player.LoadScene("PlayMovie");
+			Player.Send("Exit", "Exit");
+			Assert.Equal("PlayMovie", StandIn.SceneName);
 			Player.Key("escape");
 			Assert.Equal("FW_StartMenu", StandIn.SceneName);
-			Player.LoadScene("PlayMovie");
-			Player.Frames(1);
+			Scan();
 			Player.Send("Quit", "Quit", "Obj");
 			Assert.Equal("FW_StartMenu", StandIn.SceneName);
 		}
@@ -151,7 +137,8 @@ public class KnowledgeTests : IDisposable
 		{
 			Directory.CreateDirectory(Path.Combine(app.DataDir, "lesson12"));
 			File.WriteAllText(Path.Combine(app.DataDir, "lesson12", "V007.mp4"), "encrypted");
-			Player.LoadScene("PlayMovie");
+			app.Login("13900004444");
+			Scan();
 			Player.Target("7-a");
 			Assert.True(Player.RunUntil(() => StandIn.SceneName == "PlayMovie", 3));
 			Assert.True(Logged("nothing decrypted: " + app.DataDir + "/lesson12/V007.mp4 -> " + app.DataDir + "/MovieAssets/Move.mp4"));

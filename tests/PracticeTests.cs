@@ -6,9 +6,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The practice scene (guzengceshi). The lesson menu is another issue's: each test starts the app
-/// to the start menu, sets FW_LessonMenuScript's statics as the lesson menu does (term 0, lesson 0)
-/// and loads the scene as its writebutton does.
+/// The practice scene (guzengceshi), opened by the lesson menu's writebutton (term 0, lesson 2)
+/// after the start and term menus.
 /// </summary>
 public class PracticeTests
 {
@@ -35,22 +34,26 @@ public class PracticeTests
 	/// </summary>
 	static TestApp Practice(int n = 10)
 	{
-		TestApp app = new TestApp();
-		string dir = Path.Combine(app.DataDir, "writeword01");
+		TestApp app = TestApp.OpenLesson(0, 1);
+		string dir = Path.Combine(app.DataDir, "writeword02");
 		Directory.CreateDirectory(dir);
 		Directory.CreateDirectory(Path.Combine(app.DataDir, "EC"));
 		string music = string.Join(",", Enumerable.Range(0, n).Select(k =>
 			"{\"id\":\"10" + k + "\",\"name\":\"曲" + k + "\",\"source1\":\"acc10" + k + "\",\"2chongzou\":[\"one10" + k + "\",\"two10" + k + "\"],\"source2\":\"\"}"));
-		File.WriteAllText(Path.Combine(app.DataDir, "EC", "Guzheng1.json"), "{\"lesson01\":{\"music\":[" + music + "],\"key\":[]}}");
+		File.WriteAllText(Path.Combine(app.DataDir, "EC", "Guzheng1.json"), "{\"lesson02\":{\"music\":[" + music + "],\"key\":[]}}");
 		foreach (string track in new[] { "acc100", "one100", "two100", "acc101", "one101", "two101" })
 			File.WriteAllBytes(Path.Combine(dir, track + ".mp3"), Tone(track.EndsWith("0") ? 2.5f : 2f, 440, true));
 		StandIn.MicrophoneFile = Path.Combine(app.DataDir, "mic.wav");
 		File.WriteAllBytes(StandIn.MicrophoneFile, Tone(10, 220, false));
-		FW_LessonMenuScript.m_nSelectIndex = 0;
-		FW_LessonMenuScript.m_nLessonIdx = 0;
-		Player.LoadScene("guzengceshi");
-		Player.Frames(2);
+		OpenPractice();
 		return app;
+	}
+
+	static void OpenPractice()
+	{
+		Player.Click("writebutton");
+		Assert.True(Player.RunUntil(() => StandIn.SceneName == "guzengceshi", 2));
+		Player.Frames(2);
 	}
 
 	static AudioSource Source(string name) { return GameObject.Find(name).GetComponent<AudioSource>(); }
@@ -152,7 +155,7 @@ public class PracticeTests
 			Assert.True(File.Exists(wav));
 			string[] row = TestApp.Rows("select * from RecordList").Single();
 			Assert.Equal(new[] { wav, "-1", "3", "100(筝二)", "曲0" }, new[] { row[0], row[4], row[6], row[7], row[8] });
-			Assert.EndsWith("/writeword01/acc100.mp3", row[1]);
+			Assert.EndsWith("/writeword02/acc100.mp3", row[1]);
 			Player.Click("PanelOfPopNotice/ONorOFFbetweenShowHide/ButtonOfOK");
 			Player.Click("PanelOfPop/ButtonOfSave");
 			Assert.True(NoticeShows("已保存。"));
@@ -224,8 +227,7 @@ public class PracticeTests
 			Player.Click("PanelOfSoundList/ButtonOfNextPage");
 			Player.Click("ButtonOfExit");
 			Assert.Equal("FW_LessonMenu", StandIn.SceneName);
-			Player.LoadScene("guzengceshi");
-			Player.Frames(2);
+			OpenPractice();
 			Player.Click("PanelOfSoundList/ButtonOfNextPage");
 			Assert.Equal(0f, GameObject.Find("PanelOfSoundList/GridOfSoundList").transform.GetChild(1).localPosition.z);
 		}

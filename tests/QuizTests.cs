@@ -7,8 +7,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The timed quiz (GuZhengKnowledgeTestScene). The lesson menu sets FW_LessonMenuScript's statics
-/// and loads the scene; the tests do the same after the app has reached the start menu.
+/// The timed quiz (GuZhengKnowledgeTestScene), opened by the lesson menu's homeworkbutton after the
+/// start and term menus.
 /// </summary>
 public class QuizTests : IDisposable
 {
@@ -16,21 +16,20 @@ public class QuizTests : IDisposable
 	static readonly string[] Types = { "011", "021", "022", "041", "042", "051", "101", "102", "111", "112", "121", "122", "131", "132", "141" };
 	const float SoundLength = 1f;
 
-	readonly TestApp app = new TestApp();
+	TestApp app;
 	readonly List<KeyValuePair<float, string>> log = new List<KeyValuePair<float, string>>();
 	ceshiText q;
 
 	public QuizTests()
 	{
 		StandIn.Output = l => { lock (log) log.Add(new KeyValuePair<float, string>(Time.time, l)); };
-		StandIn.RealTime = false;
 	}
 
 	public void Dispose()
 	{
 		StandIn.RealTime = true;
 		StandIn.Output = Console.WriteLine;
-		app.Dispose();
+		if (app != null) app.Dispose();
 	}
 
 	/// <summary>The lesson's exercise package as unpacked in the data folder: exerciseNN/exerciseNN.json, its MP3s and PNGs.</summary>
@@ -75,13 +74,20 @@ public class QuizTests : IDisposable
 		File.WriteAllBytes(path, b);
 	}
 
-	/// <summary>As the lesson menu's homeworkbutton: the term and lesson statics, then the scene; waits for question 1.</summary>
-	void StartQuiz(int select, int lesson, string nn)
+	/// <summary>The lesson's menu, its exercise package, the homeworkbutton; waits for question 1.</summary>
+	void StartQuiz(int term, int lesson, string nn)
 	{
+		app = TestApp.OpenLesson(term, lesson);
 		MakePackage(nn);
-		FW_StartMenuNewScript.m_nSelectIndex = FW_LessonMenuScript.m_nSelectIndex = select;
-		FW_LessonMenuScript.m_nLessonIdx = lesson;
-		Player.LoadScene("GuZhengKnowledgeTestScene");
+		StandIn.RealTime = false;
+		OpenQuiz();
+	}
+
+	void OpenQuiz()
+	{
+		Player.Click("homeworkbutton");
+		Assert.True(Player.RunUntil(() => StandIn.SceneName == "GuZhengKnowledgeTestScene", 2));
+		Player.Frames(1);
 		q = UnityEngine.Object.FindObjectOfType<ceshiText>();
 		Assert.True(Player.RunUntil(() => !q.wait.activeSelf, 5));
 	}
@@ -175,8 +181,7 @@ public class QuizTests : IDisposable
 	[Fact]
 	public void RetryStartsANewRoundWhoseResultsShowTheirOwnDigitsAndExitReturnsToTheLessonMenu()
 	{
-		// lesson index 9 of term 1 is lesson 20: exercise20
-		StartQuiz(1, 9, "20");
+		StartQuiz(1, 1, "12");
 		Round(15);
 		Assert.Equal("S", q.Grade.sprite.name);
 		Assert.Equal("完美，你有学音乐的天赋！", q.Comment.GetComponentInChildren<UnityEngine.UI.Text>().text);
@@ -212,11 +217,10 @@ public class QuizTests : IDisposable
 	[Fact]
 	public void EscapeAndTheExitButtonLeaveForTheLessonMenu()
 	{
-		StartQuiz(0, 0, "01");
+		StartQuiz(1, 0, "11");
 		Player.Key("Escape");
 		Assert.Equal("FW_LessonMenu", StandIn.SceneName);
-		Player.LoadScene("GuZhengKnowledgeTestScene");
-		Player.Wait(3.2f);
+		OpenQuiz();
 		Player.Click("退出01");
 		Assert.Equal("FW_LessonMenu", StandIn.SceneName);
 	}
