@@ -13,13 +13,8 @@ namespace UnityEngine
 	{
 		public static string persistentDataPath { get { Directory.CreateDirectory(StandIn.DataPath); return StandIn.DataPath; } }
 		public static string dataPath { get { return StandIn.AppPath; } }
-		public static string streamingAssetsPath { get { return "jar:file://" + StandIn.AppPath + "!/assets"; } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-		public static bool isPlaying { get { return true; } }
-		public static int targetFrameRate = 60;
-		public static bool runInBackground;
-		public static string loadedLevelName { get { return StandIn.SceneName; } }
 		public static void LoadLevel(string name) { StandIn.LoadScene(name); }
 		public static void Quit() { StandIn.Quit(); }
 		public static void OpenURL(string url) { StandIn.Log("[OpenURL] " + url); }
@@ -27,11 +22,9 @@ namespace UnityEngine
 
 	namespace SceneManagement
 	{
-		public struct Scene { public string name { get; internal set; } }
 		public static class SceneManager
 		{
 			public static void LoadScene(string name) { StandIn.LoadScene(name); }
-			public static Scene GetActiveScene() { return new Scene { name = StandIn.SceneName }; }
 		}
 	}
 
@@ -41,8 +34,6 @@ namespace UnityEngine
 		static readonly DateTime started = DateTime.Now;
 		public static float time { get; private set; }
 		public static float deltaTime { get { return 1f / 60; } }
-		public static float timeScale = 1;
-		public static int frameCount { get { return StandIn.Frame; } }
 		public static float timeSinceLevelLoad { get { return time - levelStart; } }
 		public static float realtimeSinceStartup { get { return (float)(DateTime.Now - started).TotalSeconds; } }
 		internal static void Advance() { time = StandIn.Frame / 60f; }
@@ -53,8 +44,6 @@ namespace UnityEngine
 	{
 		public static void Log(object message) { StandIn.Log(message == null ? "Null" : message.ToString()); }
 		public static void LogError(object message) { StandIn.Log("[error] " + message); }
-		public static void LogWarning(object message) { StandIn.Log("[warning] " + message); }
-		public static void LogException(Exception e) { StandIn.Log("[exception] " + e); }
 	}
 
 	public static class Screen
@@ -63,7 +52,7 @@ namespace UnityEngine
 		public static int height = 720;
 		public static int sleepTimeout;
 	}
-	public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
+	public static class SleepTimeout { public const int NeverSleep = -1; }
 	public static class QualitySettings { public static void SetQualityLevel(int level) { } }
 	public static class SystemInfo { public static string deviceUniqueIdentifier { get { return StandIn.DeviceId; } } }
 
@@ -105,12 +94,6 @@ namespace UnityEngine
 		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int def) { int v; return int.TryParse(Get(key), out v) ? v : def; }
 		public static void SetInt(string key, int value) { Set(key, value.ToString()); }
-		public static float GetFloat(string key) { float v; return float.TryParse(Get(key), out v) ? v : 0; }
-		public static void SetFloat(string key, float value) { Set(key, value.ToString("R")); }
-		public static bool HasKey(string key) { return Get(key) != null; }
-		public static void DeleteKey(string key) { lock (typeof(PlayerPrefs)) { Values.Remove(key); } Set("", ""); }
-		public static void DeleteAll() { lock (typeof(PlayerPrefs)) { Values.Clear(); } Set("", ""); }
-		public static void Save() { }
 	}
 
 	/// <summary>Reads the placeholder folder assets/Resources of the app folder; a missing path gives null.</summary>
@@ -129,7 +112,6 @@ namespace UnityEngine
 			if (t == typeof(Sprite)) { Texture2D tex = new Texture2D(1, 1); tex.LoadImage(File.ReadAllBytes(file)); return Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f)).Named(name); }
 			if (t == typeof(Texture2D) || t == typeof(Texture)) { Texture2D tex = new Texture2D(1, 1); tex.LoadImage(File.ReadAllBytes(file)); tex.name = name; return tex; }
 			if (t == typeof(AudioClip)) return AudioClip.Create(name, 0, 1, 44100, false);
-			if (t == typeof(TextAsset)) return new TextAsset(File.ReadAllText(file)) { name = name };
 			if (t == typeof(AnimationClip)) return AnimationClip.Asset(file, name);
 			if (t == typeof(RuntimeAnimatorController)) return new RuntimeAnimatorController { name = name };
 			GameObject prefab = new GameObject(name);
@@ -161,36 +143,19 @@ namespace UnityEngine
 			else if (FindFile(path) != null) files.Add(FindFile(path));
 			return files.Select(f => (T)Make(f, typeof(T))).ToArray();
 		}
-		public static void UnloadUnusedAssets() { }
-	}
-
-	public class TextAsset : Object
-	{
-		public TextAsset(string text) { this.text = text; }
-		public string text { get; private set; }
 	}
 
 	public static class Random
 	{
 		static readonly System.Random rnd = new System.Random();
 		public static int Range(int min, int max) { lock (rnd) return max <= min ? min : rnd.Next(min, max); }
-		public static float Range(float min, float max) { lock (rnd) return min + (float)rnd.NextDouble() * (max - min); }
-		public static float value { get { return Range(0f, 1f); } }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string h) { } }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float a, float b) { } }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string t) { } }
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
 		public Type m_Type0, m_Type1;
 		public RequireComponent(Type t) { m_Type0 = t; }
-		public RequireComponent(Type t, Type t2) { m_Type0 = t; m_Type1 = t2; }
 	}
-	[AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string m) { } }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
 }

@@ -28,27 +28,13 @@ namespace UnityEngine
 
 		/// <summary>As in Unity, the object goes at the end of the frame.</summary>
 		public static void Destroy(Object o) { StandIn.Later(0, () => StandIn.Destroy(o)); }
-		public static void Destroy(Object o, float t) { StandIn.Later(t, () => StandIn.Destroy(o)); }
-		public static void DestroyImmediate(Object o) { StandIn.Destroy(o); }
 		public static void DestroyObject(Object o) { StandIn.Destroy(o); }
-		public static void DontDestroyOnLoad(Object o)
-		{
-			GameObject go = o as GameObject ?? (o as Component)?.gameObject;
-			if (go != null) go.transform.root.gameObject.keep = true;
-		}
-		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
 		public static Object Instantiate(Object original)
 		{
 			GameObject go = original as GameObject ?? ((Component)original).gameObject;
 			GameObject copy = go.Clone(null);
 			if (original is GameObject) return copy;
 			return copy.GetComponent(original.GetType());
-		}
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			Object o = Instantiate(original);
-			((o as GameObject) ?? ((Component)o).gameObject).transform.position = position;
-			return o;
 		}
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 		public static Object FindObjectOfType(Type t)
@@ -64,12 +50,10 @@ namespace UnityEngine
 	public class GameObject : Object
 	{
 		internal readonly List<Component> components = new List<Component>();
-		internal bool keep;
 		bool m_active = true;
 		public string tag = "Untagged";
 		public int layer;
 		public Transform transform { get; internal set; }
-		public GameObject gameObject { get { return this; } }
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name, params Type[] types)
@@ -90,7 +74,6 @@ namespace UnityEngine
 			m_active = value;
 			if (value) foreach (MonoBehaviour mb in GetComponentsInChildren<MonoBehaviour>()) StandIn.Awaken(mb);
 		}
-		public bool CompareTag(string t) { return tag == t; }
 
 		/// <summary>The active object of that name or path; one the scene held is made when none exists.</summary>
 		public static GameObject Find(string name)
@@ -124,7 +107,6 @@ namespace UnityEngine
 			return true;
 		}
 		public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
 			return StandIn.AllObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
@@ -176,11 +158,6 @@ namespace UnityEngine
 		}
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 		public bool TryGetComponent<T>(out T component) { component = (T)(object)GetExisting(typeof(T)); return component != null; }
-		public Component GetComponent(string type)
-		{
-			Type t = StandIn.FindType(type);
-			return t == null ? null : GetComponent(t);
-		}
 		/// <summary>The components of that type; an object with none held a list of them in the scene: two are added.</summary>
 		public T[] GetComponents<T>()
 		{
@@ -214,10 +191,6 @@ namespace UnityEngine
 			foreach (MonoBehaviour mb in GetComponents<MonoBehaviour>())
 				StandIn.Call(mb, method, value);
 		}
-		public void BroadcastMessage(string method, object value)
-		{
-			foreach (MonoBehaviour mb in GetComponentsInChildren<MonoBehaviour>()) StandIn.Call(mb, method, value);
-		}
 
 		internal GameObject Clone(Transform parent)
 		{
@@ -248,15 +221,8 @@ namespace UnityEngine
 		public Transform transform { get { return gameObject.transform; } }
 		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
 		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
-		public Component GetComponent(Type t) { return gameObject.GetComponent(t); }
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-		public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
-		public void SendMessage(string method) { gameObject.SendMessage(method); }
-		public void SendMessage(string method, object value) { gameObject.SendMessage(method, value); }
-		public bool CompareTag(string t) { return gameObject.CompareTag(t); }
 		internal virtual Component Copy() { return (Component)MemberwiseClone(); }
 	}
 
@@ -292,28 +258,18 @@ namespace UnityEngine
 			co.Step();
 			return co;
 		}
-		public Coroutine StartCoroutine(string method)
-		{
-			return StartCoroutine((IEnumerator)GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(this, null));
-		}
-		public void StopCoroutine(Coroutine co) { if (co != null) co.done = true; }
-		public void StopCoroutine(IEnumerator routine) { lock (coroutines) foreach (Coroutine co in coroutines) if (co.routine == routine) co.done = true; }
-		public void StopAllCoroutines() { lock (coroutines) foreach (Coroutine co in coroutines) co.done = true; }
 
 		public void Invoke(string method, float time) { InvokeRepeating(method, time, -1); }
 		public void InvokeRepeating(string method, float time, float repeatRate)
 		{
 			lock (invokes) invokes.Add(new StandIn.Invocation { method = method, at = Time.time + time, rate = repeatRate });
 		}
-		public void CancelInvoke() { lock (invokes) invokes.Clear(); }
 		public void CancelInvoke(string method) { lock (invokes) invokes.RemoveAll(i => i.method == method); }
-		public bool IsInvoking(string method) { lock (invokes) return invokes.Any(i => i.method == method); }
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public enum Space { World, Self }
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal readonly List<Transform> children = new List<Transform>();
 		Transform m_parent;
@@ -342,7 +298,6 @@ namespace UnityEngine
 			lock (gameObject.components) gameObject.components[gameObject.components.IndexOf(this)] = r;
 			return r;
 		}
-		public Transform root { get { return m_parent == null ? this : m_parent.root; } }
 		public int childCount { get { return children.Count; } }
 		/// <summary>A child past the last is one the scene or prefab held: it is made.</summary>
 		public Transform GetChild(int index)
@@ -361,8 +316,6 @@ namespace UnityEngine
 			}
 			return t;
 		}
-		public Transform FindChild(string path) { return Find(path); }
-		public int GetSiblingIndex() { return m_parent == null ? 0 : m_parent.children.IndexOf(this); }
 		public void SetSiblingIndex(int index)
 		{
 			if (m_parent == null) return;
@@ -372,25 +325,15 @@ namespace UnityEngine
 				m_parent.children.Insert(Math.Max(0, Math.Min(index, m_parent.children.Count)), this);
 			}
 		}
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-		public void DetachChildren() { foreach (Transform c in children.ToArray()) c.SetParent(null); }
-		public bool IsChildOf(Transform p) { return this == p || (m_parent != null && m_parent.IsChildOf(p)); }
 
 		public Vector3 position
 		{
 			get { return m_parent == null ? localPosition : m_parent.position + localPosition; }
 			set { localPosition = m_parent == null ? value : value - m_parent.position; }
 		}
-		public Vector3 lossyScale { get { return localScale; } }
-		public Quaternion rotation { get { return localRotation; } set { localRotation = value; } }
 		public Vector3 eulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
-		public Vector3 localEulerAngles { get { return eulerAngles; } set { eulerAngles = value; } }
 		public void Rotate(Vector3 euler) { eulerAngles = eulerAngles + euler; }
 		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
 		public void Rotate(float x, float y, float z, Space relativeTo) { Rotate(new Vector3(x, y, z)); }
-		public void Translate(Vector3 v) { localPosition = localPosition + v; }
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
-		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 	}
 }

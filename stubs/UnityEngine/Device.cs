@@ -7,8 +7,6 @@ namespace UnityEngine
 	public static class Microphone
 	{
 		static AudioClip recording;
-		static float startedAt;
-		public static string[] devices { get { return new[] { "stand-in microphone" }; } }
 		public static AudioClip Start(string deviceName, bool loop, int lengthSec, int frequency)
 		{
 			recording = AudioClip.Create("Microphone", lengthSec * frequency, 1, frequency, false);
@@ -22,15 +20,10 @@ namespace UnityEngine
 				for (int i = 0; i < mono.Length; i++) mono[i] = data[i * source.channels];
 				recording.SetData(mono, 0);
 			}
-			startedAt = Time.time;
 			StandIn.Log("[microphone] recording " + lengthSec + " s" + (source != null ? " from " + file : " (silence)"));
 			return recording;
 		}
 		public static void End(string deviceName) { recording = null; StandIn.Log("[microphone] stopped"); }
 		public static bool IsRecording(string deviceName) { return recording != null; }
-		public static int GetPosition(string deviceName)
-		{
-			return recording == null ? 0 : System.Math.Min(recording.samples, (int)((Time.time - startedAt) * recording.frequency));
-		}
 	}
 }

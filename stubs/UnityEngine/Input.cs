@@ -60,14 +60,10 @@ namespace UnityEngine
 		public static bool GetMouseButton(int button) { return button == 0 && held; }
 		public static Vector3 mousePosition { get { return PointerObject == null ? Vector3.zero : PointerObject.transform.position; } }
 		public static bool GetKeyUp(KeyCode key) { return keysUp.Contains(key); }
-		public static bool GetKeyDown(KeyCode key) { return keysUp.Contains(key); }
-		public static bool GetKey(KeyCode key) { return keysUp.Contains(key); }
-		public static int touchCount { get { return held || down || up ? 1 : 0; } }
 		public static Touch GetTouch(int index)
 		{
 			return new Touch { fingerId = 0, position = mousePosition, tapCount = 1, phase = down ? TouchPhase.Began : up ? TouchPhase.Ended : TouchPhase.Stationary };
 		}
-		public static Touch[] touches { get { return touchCount == 0 ? new Touch[0] : new[] { GetTouch(0) }; } }
 	}
 
 	public struct Ray
@@ -81,21 +77,16 @@ namespace UnityEngine
 		public Collider collider { get; internal set; }
 		public Transform transform { get { return collider == null ? null : collider.transform; } }
 		public Vector3 point { get; internal set; }
-		public float distance { get; internal set; }
 	}
 
 	public struct LayerMask
 	{
 		public int value;
 		public static implicit operator int(LayerMask m) { return m.value; }
-		public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
-		public static int GetMask(params string[] names) { return ~0; }
-		public static int NameToLayer(string name) { return 0; }
 	}
 
 	public static class Physics
 	{
-		public const int DefaultRaycastLayers = ~0;
 		/// <summary>The ray hits the object under the pointer when its collider is enabled and its layer is in the mask.</summary>
 		internal static bool Hit(GameObject go, int mask)
 		{
@@ -104,7 +95,6 @@ namespace UnityEngine
 			return c != null && c.enabled;
 		}
 		public static bool Raycast(Ray ray, out RaycastHit hit) { return Raycast(ray, out hit, float.PositiveInfinity, ~0); }
-		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance) { return Raycast(ray, out hit, maxDistance, ~0); }
 		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance, int layerMask)
 		{
 			hit = new RaycastHit();
@@ -127,10 +117,7 @@ namespace UnityEngine
 				return go.GetComponent<Camera>();
 			}
 		}
-		public float orthographicSize = 5;
 		public Ray ScreenPointToRay(Vector3 position) { return new Ray(position, Vector3.forward); }
-		public Vector3 WorldToScreenPoint(Vector3 position) { return position; }
-		public Vector3 ScreenToWorldPoint(Vector3 position) { return position; }
 	}
 
 	public class Collider : Component
@@ -138,8 +125,5 @@ namespace UnityEngine
 		public bool enabled = true;
 		public bool isTrigger;
 	}
-	public class BoxCollider : Collider
-	{
-		public Vector3 size = Vector3.one, center;
-	}
+	public class BoxCollider : Collider { }
 }

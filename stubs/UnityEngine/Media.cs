@@ -19,7 +19,6 @@ namespace UnityEngine
 		public int frequency { get; private set; }
 		public int samples { get { return channels == 0 ? 0 : data.Length / channels; } }
 		public float length { get { return frequency == 0 ? 0 : (float)samples / frequency; } }
-		public bool LoadAudioData() { return true; }
 
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
 		{
@@ -93,15 +92,10 @@ namespace UnityEngine
 		static readonly List<AudioSource> playing = new List<AudioSource>();
 		public AudioClip clip;
 		public float volume = 1, pitch = 1;
-		public bool mute, loop, playOnAwake = true;
+		public bool mute, loop;
 		public bool isPlaying { get; private set; }
 		float m_time;
 		public float time { get { return m_time; } set { m_time = Math.Max(0, value); } }
-		public int timeSamples
-		{
-			get { return clip == null ? 0 : (int)(m_time * clip.frequency); }
-			set { m_time = clip == null || clip.frequency == 0 ? 0 : (float)value / clip.frequency; }
-		}
 		public void Play()
 		{
 			if (clip == null) return;
@@ -113,10 +107,8 @@ namespace UnityEngine
 		}
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { StandIn.Log("[audio] one shot " + clip.name); }
 		public void PlayOneShot(AudioClip c) { if (c != null) StandIn.Log("[audio] one shot " + c.name); }
-		public void PlayOneShot(AudioClip c, float volumeScale) { PlayOneShot(c); }
 		public void Stop() { isPlaying = false; m_time = 0; }
 		public void Pause() { isPlaying = false; }
-		public void UnPause() { if (clip != null && m_time < clip.length) { isPlaying = true; lock (playing) if (!playing.Contains(this)) playing.Add(this); } }
 		internal static void Advance()
 		{
 			AudioSource[] now;
@@ -139,9 +131,6 @@ namespace UnityEngine
 		readonly string boundary = "----standin" + Guid.NewGuid().ToString("N");
 		public void AddField(string name, string value) { fields.Add(new KeyValuePair<string, string>(name, value ?? "")); }
 		public void AddField(string name, int value) { AddField(name, value.ToString()); }
-		public void AddBinaryData(string name, byte[] contents) { AddBinaryData(name, contents, "file.dat", "application/octet-stream"); }
-		public void AddBinaryData(string name, byte[] contents, string fileName) { AddBinaryData(name, contents, fileName, "application/octet-stream"); }
-		public void AddBinaryData(string name, byte[] contents, string fileName, string mimeType) { files.Add(Tuple.Create(name, contents, fileName, mimeType)); }
 		public Dictionary<string, string> headers
 		{
 			get
@@ -178,16 +167,13 @@ namespace UnityEngine
 		AudioClip clip;
 		public string url { get; private set; }
 		public string error { get; private set; }
-		public Dictionary<string, string> responseHeaders { get; private set; }
 
 		public WWW(string url) : this(url, null, null) { }
 		public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
-		public WWW(string url, byte[] postData) : this(url, postData, new Dictionary<string, string>()) { }
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			if (StandIn.MainThread != null && Thread.CurrentThread != StandIn.MainThread) throw new InvalidOperationException("Create can only be called from the main thread.");
 			this.url = url;
-			responseHeaders = new Dictionary<string, string>();
 			new Thread(() => Run(postData, headers)) { IsBackground = true }.Start();
 		}
 
@@ -217,7 +203,6 @@ namespace UnityEngine
 					{
 						resp.GetResponseStream().CopyTo(ms);
 						m_bytes = ms.ToArray();
-						foreach (string k in resp.Headers.AllKeys) responseHeaders[k.ToUpperInvariant()] = resp.Headers[k];
 					}
 				}
 			}
@@ -233,9 +218,7 @@ namespace UnityEngine
 
 		public bool isDone { get { return done; } }
 		public override bool keepWaiting { get { return !done; } }
-		public float progress { get { return done ? 1 : 0; } }
 		public byte[] bytes { get { return done ? m_bytes : new byte[0]; } }
-		public int bytesDownloaded { get { return bytes.Length; } }
 		public string text { get { return done ? Encoding.UTF8.GetString(m_bytes) : ""; } }
 		public AudioClip audioClip { get { return GetAudioClip(true); } }
 		public AudioClip GetAudioClip(bool threeD) { return GetAudioClip(threeD, false); }
@@ -247,11 +230,6 @@ namespace UnityEngine
 			if (clip == null) clip = AudioClip.Decode(Path.GetFileNameWithoutExtension(url), m_bytes) ?? AudioClip.Create(Path.GetFileNameWithoutExtension(url), 0, 1, 44100, stream);
 			return clip;
 		}
-		public Texture2D texture
-		{
-			get { Texture2D t = new Texture2D(8, 8) { name = Path.GetFileNameWithoutExtension(url) }; t.LoadImage(bytes); return t; }
-		}
-		public void LoadImageIntoTexture(Texture2D tex) { tex.LoadImage(bytes); }
 		public static string EscapeURL(string s) { return Uri.EscapeDataString(s ?? "").Replace("%20", "+"); }
 		public void Dispose() { }
 	}

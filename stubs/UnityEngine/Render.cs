@@ -5,24 +5,20 @@ using System.IO;
 
 namespace UnityEngine
 {
-	public class Material : Object { public Color color = Color.white; public Texture mainTexture; }
+	public class Material : Object { public Color color = Color.white; }
 
 	public class Renderer : Component
 	{
 		/// <summary>The visibility flag that FW_StandScript.Show/HideGameObject toggle.</summary>
 		public bool enabled = true;
-		public int sortingOrder;
-		public string sortingLayerName = "Default";
 		Material m_material;
 		public Material material { get { return m_material ?? (m_material = new Material()); } set { m_material = value; } }
-		public Material sharedMaterial { get { return material; } set { material = value; } }
 		internal override Component Copy() { Renderer r = (Renderer)base.Copy(); r.m_material = null; return r; }
 	}
 	public class SpriteRenderer : Renderer
 	{
 		public Sprite sprite;
 		public Color color = Color.white;
-		public bool flipX, flipY;
 	}
 	public class MeshRenderer : Renderer { }
 
@@ -44,12 +40,9 @@ namespace UnityEngine
 		public virtual int height { get; set; }
 	}
 
-	public enum TextureFormat { RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-
 	public class Texture2D : Texture
 	{
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
-		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
 		/// <summary>Reads the size of a PNG or JPEG image; other data leaves the texture as it was.</summary>
 		public bool LoadImage(byte[] data)
 		{
@@ -74,7 +67,6 @@ namespace UnityEngine
 			return false;
 		}
 		static int Big(byte[] d, int i) { return (d[i] << 24) | (d[i + 1] << 16) | (d[i + 2] << 8) | d[i + 3]; }
-		public void Apply() { }
 	}
 
 	public class Sprite : Object
@@ -82,15 +74,11 @@ namespace UnityEngine
 		public Texture2D texture { get; private set; }
 		public Rect rect { get; private set; }
 		public Vector2 pivot { get; private set; }
-		public Bounds bounds { get { return new Bounds { size = new Vector3(rect.width / 100f, rect.height / 100f, 0) }; } }
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
 		{
 			return new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture.name };
 		}
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) { return Create(texture, rect, pivot); }
 		internal static Sprite Blank(string name) { return Create(new Texture2D(1, 1) { name = name }, new Rect(0, 0, 1, 1), new Vector2(0.5f, 0.5f)); }
 		internal Sprite Named(string n) { name = n; return this; }
 	}
-
-	public struct Bounds { public Vector3 center, size; public Vector3 extents { get { return size / 2; } } }
 }

@@ -58,16 +58,6 @@ namespace UnityEngine
 			return AllObjects().ToArray().SelectMany(g => g.GetComponents<MonoBehaviour>());
 		}
 
-		public static Type FindType(string name)
-		{
-			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
-			{
-				Type t = a.GetType(name);
-				if (t != null) return t;
-			}
-			return null;
-		}
-
 		internal static void Destroy(Object o)
 		{
 			if (ReferenceEquals(o, null) || o.destroyed) return;
@@ -184,7 +174,7 @@ namespace UnityEngine
 			{
 				string name = pendingScene;
 				pendingScene = null;
-				foreach (GameObject go in Roots()) if (!go.keep) Destroy(go);
+				foreach (GameObject go in Roots()) Destroy(go);
 				SceneName = name;
 				Time.levelStart = Time.time;
 				Log("[scene] " + name);
@@ -219,11 +209,10 @@ namespace UnityEngine
 
 	public class Coroutine : YieldInstruction
 	{
-		internal readonly IEnumerator routine;
 		internal bool done;
 		readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		object waitingOn;
-		internal Coroutine(IEnumerator routine) { this.routine = routine; stack.Push(routine); }
+		internal Coroutine(IEnumerator routine) { stack.Push(routine); }
 
 		bool Waiting()
 		{
@@ -266,7 +255,6 @@ namespace UnityEngine
 		internal float until;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
 	public abstract class CustomYieldInstruction : IEnumerator
 	{
 		public abstract bool keepWaiting { get; }

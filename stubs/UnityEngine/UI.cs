@@ -8,32 +8,18 @@ namespace UnityEngine
 {
 	public class RectTransform : Transform
 	{
-		public Vector2 sizeDelta = new Vector2(100, 100);
 		public Vector2 anchoredPosition { get { return localPosition; } set { localPosition = new Vector3(value.x, value.y, localPosition.z); } }
-		public Rect rect { get { return new Rect(0, 0, sizeDelta.x, sizeDelta.y); } }
 	}
 	public class Canvas : Behaviour { public float planeDistance = 100; }
 }
 
 namespace UnityEngine.Events
 {
-	public delegate void UnityAction();
 	public delegate void UnityAction<T>(T arg);
 
-	public class UnityEvent
-	{
-		readonly List<UnityAction> calls = new List<UnityAction>();
-		public void AddListener(UnityAction a) { calls.Add(a); }
-		public void RemoveListener(UnityAction a) { calls.Remove(a); }
-		public void RemoveAllListeners() { calls.Clear(); }
-		public void Invoke() { foreach (UnityAction a in calls.ToArray()) a(); }
-	}
 	public class UnityEvent<T>
 	{
 		readonly List<UnityAction<T>> calls = new List<UnityAction<T>>();
-		public void AddListener(UnityAction<T> a) { calls.Add(a); }
-		public void RemoveListener(UnityAction<T> a) { calls.Remove(a); }
-		public void RemoveAllListeners() { calls.Clear(); }
 		public void Invoke(T arg) { foreach (UnityAction<T> a in calls.ToArray()) a(arg); }
 	}
 }
@@ -44,15 +30,12 @@ namespace UnityEngine.EventSystems
 	public class BaseEventData { public GameObject selectedObject { get; set; } }
 	public class PointerEventData : BaseEventData
 	{
-		public Vector2 position { get; set; }
 		public GameObject pointerPress { get; set; }
-		public GameObject pointerEnter { get; set; }
 	}
 	public class EventSystem : UIBehaviour
 	{
 		public static EventSystem current { get { return GameObject.Find("EventSystem").GetComponent<EventSystem>(); } }
 		/// <summary>True when the pointer is over a UGUI object (one with a Graphic).</summary>
-		public bool IsPointerOverGameObject() { return IsPointerOverGameObject(-1); }
 		public bool IsPointerOverGameObject(int pointerId)
 		{
 			GameObject go = Input.PointerObject;
@@ -65,12 +48,7 @@ namespace UnityEngine.UI
 {
 	using UnityEngine.EventSystems;
 
-	public class Graphic : UIBehaviour
-	{
-		public Color color = Color.white;
-		public bool raycastTarget = true;
-		public RectTransform rectTransform { get { return GetComponent<RectTransform>(); } }
-	}
+	public class Graphic : UIBehaviour { }
 	public class MaskableGraphic : Graphic { }
 	public class Text : MaskableGraphic
 	{
@@ -82,34 +60,11 @@ namespace UnityEngine.UI
 	public class Image : MaskableGraphic
 	{
 		public Sprite sprite;
-		public float fillAmount = 1;
 	}
-	public class RawImage : MaskableGraphic { public Texture texture; }
 
 	public class Selectable : UIBehaviour
 	{
 		public bool interactable = true;
-		public Graphic targetGraphic;
-	}
-	public class Button : Selectable
-	{
-		public class ButtonClickedEvent : UnityEvent { }
-		public ButtonClickedEvent onClick = new ButtonClickedEvent();
-	}
-	public class Toggle : Selectable
-	{
-		public class ToggleEvent : UnityEvent<bool> { }
-		public ToggleEvent onValueChanged = new ToggleEvent();
-		bool m_isOn;
-		public bool isOn { get { return m_isOn; } set { if (m_isOn == value) return; m_isOn = value; onValueChanged.Invoke(value); } }
-	}
-	public class Slider : Selectable
-	{
-		public class SliderEvent : UnityEvent<float> { }
-		public SliderEvent onValueChanged = new SliderEvent();
-		public float minValue, maxValue = 1;
-		float m_value;
-		public float value { get { return m_value; } set { float v = Mathf.Clamp(value, minValue, maxValue); if (v == m_value) return; m_value = v; onValueChanged.Invoke(v); } }
 	}
 	public class InputField : Selectable
 	{
