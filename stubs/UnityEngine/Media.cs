@@ -124,38 +124,19 @@ namespace UnityEngine
 		}
 	}
 
+	/// <summary>A url-encoded form.</summary>
 	public sealed class WWWForm
 	{
 		readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
-		readonly List<Tuple<string, byte[], string, string>> files = new List<Tuple<string, byte[], string, string>>();
-		readonly string boundary = "----standin" + Guid.NewGuid().ToString("N");
 		public void AddField(string name, string value) { fields.Add(new KeyValuePair<string, string>(name, value ?? "")); }
 		public void AddField(string name, int value) { AddField(name, value.ToString()); }
 		public Dictionary<string, string> headers
 		{
-			get
-			{
-				return new Dictionary<string, string> { { "Content-Type", files.Count == 0 ? "application/x-www-form-urlencoded" : "multipart/form-data; boundary=" + boundary } };
-			}
+			get { return new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } }; }
 		}
 		public byte[] data
 		{
-			get
-			{
-				if (files.Count == 0)
-					return Encoding.UTF8.GetBytes(string.Join("&", fields.Select(f => Uri.EscapeDataString(f.Key) + "=" + Uri.EscapeDataString(f.Value))));
-				MemoryStream ms = new MemoryStream();
-				Action<string> w = s => { byte[] b = Encoding.UTF8.GetBytes(s); ms.Write(b, 0, b.Length); };
-				foreach (var f in fields) w("--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + f.Key + "\"\r\n\r\n" + f.Value + "\r\n");
-				foreach (var f in files)
-				{
-					w("--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + f.Item1 + "\"; filename=\"" + f.Item3 + "\"\r\nContent-Type: " + f.Item4 + "\r\n\r\n");
-					ms.Write(f.Item2, 0, f.Item2.Length);
-					w("\r\n");
-				}
-				w("--" + boundary + "--\r\n");
-				return ms.ToArray();
-			}
+			get { return Encoding.UTF8.GetBytes(string.Join("&", fields.Select(f => Uri.EscapeDataString(f.Key) + "=" + Uri.EscapeDataString(f.Value)))); }
 		}
 	}
 
