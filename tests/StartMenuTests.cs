@@ -24,18 +24,7 @@ public class StartMenuTests
 
 	static void OpenTerm0() { TestApp.OpenTerm(0); }
 
-	static void Zip(string file, params string[] entries)
-	{
-		Directory.CreateDirectory(Path.GetDirectoryName(file));
-		using (ZipOutputStream zip = new ZipOutputStream(File.Create(file)))
-			foreach (string e in entries)
-			{
-				zip.PutNextEntry(new ZipEntry(e));
-				if (e.EndsWith("/")) continue;
-				byte[] b = Encoding.UTF8.GetBytes("content of " + e);
-				zip.Write(b, 0, b.Length);
-			}
-	}
+	static void Zip(string file, params string[] entries) { TestApp.Zip(file, entries); }
 
 	[Fact]
 	public void PhoneLoginBindsTheStudentAndAWrongCodeFails()

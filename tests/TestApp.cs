@@ -4,6 +4,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Text;
 using ICSharpCode.SharpZipLib.Zip;
 using Mono.Data.Sqlite;
 using Server;
@@ -88,17 +89,24 @@ public class TestApp : IDisposable
 		FW_StartMenuNewScript.m_nOpenToPhone[term] = 1;
 	}
 
+	/// <summary>A zip of these entries ("dir/" a folder entry), each file holding "content of" its name.</summary>
+	public static void Zip(string file, params string[] entries)
+	{
+		Directory.CreateDirectory(Path.GetDirectoryName(file));
+		using (ZipOutputStream zip = new ZipOutputStream(File.Create(file)))
+			foreach (string e in entries)
+			{
+				zip.PutNextEntry(new ZipEntry(e));
+				if (e.EndsWith("/")) continue;
+				byte[] b = Encoding.UTF8.GetBytes("content of " + e);
+				zip.Write(b, 0, b.Length);
+			}
+	}
+
 	/// <summary>A package zip on the server: a folder named after it holding one file.</summary>
 	public void Package(string name)
 	{
-		string file = Path.Combine(ServerDir, "packages", name + ".zip");
-		Directory.CreateDirectory(Path.GetDirectoryName(file));
-		using (ZipOutputStream zip = new ZipOutputStream(File.Create(file)))
-		{
-			zip.PutNextEntry(new ZipEntry(name + "/"));
-			zip.PutNextEntry(new ZipEntry(name + "/1.mp3"));
-			zip.Write(new byte[] { 1, 2, 3 }, 0, 3);
-		}
+		Zip(Path.Combine(ServerDir, "packages", name + ".zip"), name + "/", name + "/1.mp3");
 	}
 
 	/// <summary>From the idle start menu: a login (the server's answer), the term opened, its test package
