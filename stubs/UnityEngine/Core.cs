@@ -27,8 +27,8 @@ namespace UnityEngine
 		public override int GetHashCode() { return base.GetHashCode(); }
 
 		/// <summary>As in Unity, the object goes at the end of the frame.</summary>
-		public static void Destroy(Object o) { StandIn.Later(0, () => StandIn.Destroy(o)); }
-		public static void DestroyObject(Object o) { StandIn.Destroy(o); }
+		public static void Destroy(Object o) { StandIn.DestroyLater(o); }
+		public static void DestroyObject(Object o) { Destroy(o); }
 		public static Object Instantiate(Object original)
 		{
 			GameObject go = original as GameObject ?? ((Component)original).gameObject;

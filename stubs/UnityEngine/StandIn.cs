@@ -14,7 +14,7 @@ namespace UnityEngine
 	{
 		static readonly object sync = new object();
 		static List<GameObject> roots = new List<GameObject>();
-		static readonly List<KeyValuePair<float, Action>> later = new List<KeyValuePair<float, Action>>();
+		static readonly List<Object> toDestroy = new List<Object>();
 		static string pendingScene;
 
 		/// <summary>Settings: the writable data folder, the app folder holding assets/, the device id, the microphone's WAV.</summary>
@@ -78,7 +78,8 @@ namespace UnityEngine
 			lock (comp.gameObject.components) comp.gameObject.components.Remove(comp);
 		}
 
-		internal static void Later(float seconds, Action a) { lock (later) later.Add(new KeyValuePair<float, Action>(Time.time + seconds, a)); }
+		/// <summary>Destroy takes effect at the end of the frame, as in Unity.</summary>
+		internal static void DestroyLater(Object o) { lock (toDestroy) toDestroy.Add(o); }
 
 		/// <summary>The inspector's wiring: null public (and serialized) fields and null slots of preset arrays get an object.</summary>
 		internal static void Attach(Component c)
@@ -163,9 +164,9 @@ namespace UnityEngine
 					if (mb.isActiveAndEnabled) Call(mb, i.method, null);
 				}
 			}
-			KeyValuePair<float, Action>[] dueLater;
-			lock (later) { dueLater = later.Where(p => p.Key <= Time.time).ToArray(); foreach (var p in dueLater) later.Remove(p); }
-			foreach (var p in dueLater) p.Value();
+			Object[] destroyed;
+			lock (toDestroy) { destroyed = toDestroy.ToArray(); toDestroy.Clear(); }
+			foreach (Object o in destroyed) Destroy(o);
 			foreach (MonoBehaviour mb in Scripts())
 				if (mb.started && mb.isActiveAndEnabled) Call(mb, "LateUpdate", null);
 			AudioSource.Advance();
@@ -196,7 +197,7 @@ namespace UnityEngine
 		{
 			foreach (GameObject go in Roots()) Destroy(go);
 			lock (sync) roots = new List<GameObject>();
-			lock (later) later.Clear();
+			lock (toDestroy) toDestroy.Clear();
 			pendingScene = null;
 			Quitting = false;
 			Frame = 0;
