@@ -1003,9 +1003,9 @@ public class zuoping : MonoBehaviour
 					Debug.Log ("iffanye=" + iffanye);
 					if (iffanye == 1)
 					{
-						// SongCount >= 8 means page 1 is full. Otherwise only SongCount - 4 rows
+						// SongCount > 8 means rows follow page 1. Otherwise only SongCount - 4 rows
 						// exist there and the down arrow is hidden.
-						if (SongCount >= 4 * (iffanye + 1))
+						if (SongCount > 4 * (iffanye + 1))
 						{
 							for (int i = 0; i < 4; i++)
 							{

@@ -181,7 +181,7 @@ public class WorksTests
 		using (TestApp app = new TestApp())
 		{
 			Music(app);
-			Uploaded(app, "songs.json", "songs", "12", "13", "12", "12", "12");
+			Uploaded(app, "songs.json", "songs", "12", "13", "12", "12", "12", "12", "12", "12");
 			Seed(app, "reviews.json", "{\"1\":[{\"score\":2,\"remark\":\"好\"},{\"score\":2.5,\"remark\":\"很好\"}]}");
 			// the lesson's exercise package is unpacked: accompaniment 3 is played from it
 			FW_LessonMenuScript.m_nSelectIndex = 1;
@@ -190,7 +190,7 @@ public class WorksTests
 			Wav(Path.Combine(app.DataDir, "exercise13", "exercise133.mp3"), 1);
 			OpenWorks();
 			Player.Click("上传按钮");
-			Assert.True(Player.RunUntil(() => Works.shangchuan.transform.childCount == 4 + 5));
+			Assert.True(Player.RunUntil(() => Works.shangchuan.transform.childCount == 4 + 8));
 
 			Assert.Equal(new[] { "作品1", "1分钟5秒", "2024-01-02 03:04" }, new[] { Child("upload0", 0), Child("upload0", 1), Child("upload0", 2) });
 			Assert.Equal(new[] { "星星01", "星星01", "星星02" }, new[] { 4, 5, 6 }.Select(i => GameObject.Find("upload0").transform.GetChild(i).GetComponent<SpriteRenderer>().sprite.name));
@@ -231,7 +231,7 @@ public class WorksTests
 			// a delete refetches the list, and the accompaniments follow it
 			Player.Click("upload0/删除");
 			Player.Click("确认01");
-			Assert.True(Player.RunUntil(() => Works.shangchuan.transform.childCount == 4 + 4));
+			Assert.True(Player.RunUntil(() => Works.shangchuan.transform.childCount == 4 + 7));
 			Assert.DoesNotContain(Server(app, "songs.json").Cast<JsonData>(), s => (int)s["id"] == 1);
 			Player.Click("upload0/上传play");
 			Assert.True(Player.RunUntil(() => Works.two.isPlaying));
