@@ -35,6 +35,12 @@ public class UnZipFloClass
                     continue;
                 }
                 text = Path.Combine(m_fileDir, theEntry.Name);
+                // An entry that leads out of the target folder (a ../ part or an absolute path)
+                // fails the unzip instead of being written there.
+                if (!Path.GetFullPath(text).StartsWith(Path.GetFullPath(m_fileDir).TrimEnd('/', '\\') + Path.DirectorySeparatorChar, StringComparison.Ordinal))
+                {
+                    throw new IOException("Zip entry outside the target folder: " + theEntry.Name);
+                }
                 if (text.EndsWith("/") || text.EndsWith("\\"))
                 {
                     if (!Directory.Exists(text))
@@ -47,6 +53,8 @@ public class UnZipFloClass
                 {
                     File.Delete(text);
                 }
+                // A file may come before its folder's entry, or with none at all.
+                Directory.CreateDirectory(Path.GetDirectoryName(text));
                 fileStream = File.Open(text, FileMode.OpenOrCreate);
                 int num = 2048;
                 byte[] array = new byte[2048];
@@ -64,8 +72,14 @@ public class UnZipFloClass
                 fileStream = null;
                 DateBase dateBase = new DateBase("URI=file:"+FW_LoadingNewScript.appDBPath);
                 string cmdText = "INSERT OR REPLACE INTO fileList(term,filePath,zipName) VALUES (" + m_nTermIdx + ",'" + text.Replace("'", "''") + "','" + (m_strFileName ?? string.Empty).Replace("'", "''") + "')";
-                dateBase.ExecuteQuery(cmdText);
-                dateBase.CloseSqlConnection();
+                try
+                {
+                    dateBase.ExecuteQuery(cmdText);
+                }
+                finally
+                {
+                    dateBase.CloseSqlConnection();
+                }
             }
         }
         catch (Exception ex)

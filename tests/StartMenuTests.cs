@@ -92,7 +92,7 @@ public class StartMenuTests
 	{
 		using (TestApp app = new TestApp(start: false))
 		{
-			Zip(Path.Combine(app.ServerDir, "packages", "test1.zip"), "t1.txt", "sub/", "sub/t2.txt");
+			Zip(Path.Combine(app.ServerDir, "packages", "test1.zip"), "t1.txt", "sub/", "sub/t2.txt", "nodir/t3.txt");
 			Zip(Path.Combine(app.ServerDir, "packages", "lesson01.zip"), "l.txt");
 			app.Start("device-dl");
 			Login(app);
@@ -109,8 +109,9 @@ public class StartMenuTests
 				Assert.True(Player.RunUntil(() => TestApp.Text("nonet_New Text") == FW_WordSources.strDownloadSuccess));
 
 				Assert.Equal("content of sub/t2.txt", File.ReadAllText(Path.Combine(app.DataDir, "sub", "t2.txt")));
+				Assert.Equal("content of nodir/t3.txt", File.ReadAllText(Path.Combine(app.DataDir, "nodir", "t3.txt")));
 				Assert.False(File.Exists(Path.Combine(app.DataDir, "test1.zip")));
-				Assert.Equal(2, TestApp.Rows("select * from fileList where term = 0 and zipName = 'test1'").Count);
+				Assert.Equal(3, TestApp.Rows("select * from fileList where term = 0 and zipName = 'test1'").Count);
 				Assert.Equal("1", TestApp.Rows("select download from VerList where name = 'test1'").Single()[0]);
 				Player.Click("notice_nonet_ok");
 				Assert.False(TestApp.Visible("diban"));
