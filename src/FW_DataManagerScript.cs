@@ -534,10 +534,18 @@ public class FW_DataManagerScript : MonoBehaviour
 			}
 			
 			// Files already missing from disk are skipped, yet their database rows are still
-			// removed.
-			if ( File.Exists( alDeleteFilePathList[nLessonIdx][a].ToString () ) )
+			// removed. A file that cannot be deleted now is queued and deleted again on quit.
+			try
 			{
-				File.Delete( alDeleteFilePathList[nLessonIdx][a].ToString () );
+				if ( File.Exists( alDeleteFilePathList[nLessonIdx][a].ToString () ) )
+				{
+					File.Delete( alDeleteFilePathList[nLessonIdx][a].ToString () );
+				}
+			}
+			catch( Exception e )
+			{
+				Debug.Log( "delete Exception: " + e.ToString () );
+				FW_LoadingNewScript.alDeleteFileList.Add( alDeleteFilePathList[nLessonIdx][a].ToString () );
 			}
 			
 		}

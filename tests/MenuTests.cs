@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -41,6 +42,13 @@ public class MenuTests
 	static float Scale(string name) { return GameObject.Find(name).transform.localScale.x; }
 	static string Download(string name) { return TestApp.Rows("select download from VerList where name = '" + name + "'").Single()[0]; }
 	static bool Zipped(TestApp app, string name) { return File.Exists(Path.Combine(app.DataDir, name + ".zip")); }
+
+	/// <summary>Makes a file undeletable (immutable for root, in a read-only folder for others), or deletable again.</summary>
+	static void Lock(string file, bool on)
+	{
+		foreach (string[] c in new[] { new[] { "chattr", (on ? "+i " : "-i ") + file }, new[] { "chmod", (on ? "555 " : "755 ") + Path.GetDirectoryName(file) } })
+			using (Process p = Process.Start(new ProcessStartInfo(c[0], c[1]) { UseShellExecute = false, RedirectStandardError = true })) p.WaitForExit();
+	}
 
 	/// <summary>Runs until the notice shows that text, keeping the counter texts and the percents seen on the way.</summary>
 	static HashSet<string> RunUntilNotice(string text, float seconds = 30)
@@ -221,10 +229,18 @@ public class MenuTests
 			Player.Click("notice_fileErrorok");
 			Player.Click("delete3");
 			Assert.Equal("你确定要删除\n本册的所有资源吗?", TestApp.Text("New Text_download"));
-			Player.Click("notice_download_ok");
-			Assert.True(Player.RunUntil(() => TestApp.Visible("delete2_grey3")));
+			// a file that can't be deleted now is left for the quit
+			string locked = Path.Combine(app.DataDir, "writeword21", "1.mp3");
+			Lock(locked, true);
+			try
+			{
+				Player.Click("notice_download_ok");
+				Assert.True(Player.RunUntil(() => TestApp.Visible("delete2_grey3")));
+				Assert.True(File.Exists(locked));
+				Assert.Contains(locked, FW_LoadingNewScript.alDeleteFileList.Cast<string>());
+			}
+			finally { Lock(locked, false); }
 			Assert.False(File.Exists(Path.Combine(app.DataDir, "exercise21", "1.mp3")));
-			Assert.False(File.Exists(Path.Combine(app.DataDir, "writeword21", "1.mp3")));
 			Assert.True(File.Exists(Path.Combine(app.DataDir, "test3", "1.mp3")));
 			Assert.Equal(new[] { "test3" }, TestApp.Rows("select distinct zipName from fileList").Select(r => r[0]));
 			Assert.Equal(new[] { "1", "0", "0" }, new[] { "test3", "exercise21", "writeword21" }.Select(Download));
