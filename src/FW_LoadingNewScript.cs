@@ -110,9 +110,8 @@ public class FW_LoadingNewScript : MonoBehaviour {
     }
 
     /// <summary>
-    /// Called every frame while nCase is 0. The outcome is read from the serialized JSON text, so
-    /// any response whose text contains "error" anywhere takes the error path, even a successful
-    /// one.
+    /// Called every frame while nCase is 0. MyWWW reports a failure as a string holding "error";
+    /// a server reply is an object, whatever its fields hold.
     /// </summary>
     void performBaseWWW()
     {
@@ -123,7 +122,7 @@ public class FW_LoadingNewScript : MonoBehaviour {
         {
             return;
         }
-        if (jd.ToJson().ToString().IndexOf("error") != -1)
+        if (jd.IsString && jd.ToString().IndexOf("error") != -1)
         {
             InitLoadingMenuError();
         }
@@ -378,11 +377,10 @@ public class FW_LoadingNewScript : MonoBehaviour {
         SqliteDataReader reader = db.ExecuteQuery("select * from studentInfo");
 
         // -1 marks "no local student". If the table has several rows, the last one read wins.
-        // GetInt16 limits a usable SID to 32767.
         m_nSID = -1;
         while (reader.Read())
         {
-            m_nSID = reader.GetInt16(0);
+            m_nSID = reader.GetInt32(0);
             m_strUserName = reader.GetString(1);
             m_strPassword = reader.GetString(2);
             m_strEMail = reader.GetString(3);
@@ -661,7 +659,7 @@ public class FW_LoadingNewScript : MonoBehaviour {
             for (int i = 0; i < list.Length; i++)
             {
                 FileInfo fi = new FileInfo(list[i]);
-                if (fi.Extension == "db3")
+                if (fi.Extension == ".db3")
                 {
                     getDB3 = list[i];
                     Debug.Log("list = " + getDB3);
@@ -670,7 +668,7 @@ public class FW_LoadingNewScript : MonoBehaviour {
             }
             if (getDB3 != string.Empty)
             {
-                m_strUID = getDB3;
+                m_strUID = Path.GetFileNameWithoutExtension(getDB3);
             }
             else
             {

@@ -82,12 +82,20 @@ public class UpdataForServer
                             jd["DataList"].Add(data);
                         }
                         Debug.Log("json.ToJson = " + jd.ToJson());
-                        HttpWebRequest request = (HttpWebRequest)WebRequest.Create(FW_WordSources.strUpdataForServer+ jd.ToJson());
+                        HttpWebRequest request = (HttpWebRequest)WebRequest.Create(FW_WordSources.strUpdataForServer+ Uri.EscapeDataString(jd.ToJson()));
                         request.Method = "GET";
                         request.ContentType = "application/x-www-form-urlencoded";
                         SetWebRequest(request);
-                        res = request.GetResponse();
-                        nCase = 1;
+                        try
+                        {
+                            res = request.GetResponse();
+                            nCase = 1;
+                        }
+                        catch (WebException)
+                        {
+                            // No network or no answer: the rows stay queued for the next round.
+                            nCase = -1;
+                        }
                     }
                     else
                     {

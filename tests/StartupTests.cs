@@ -29,6 +29,31 @@ public class StartupTests
 			app.Start("device-a");
 			Assert.Equal(sid, FW_LoadingNewScript.m_nSID);
 			Assert.Single(TestApp.Rows("select * from studentInfo"));
+
+			// a SID past 32767 reads back whole
+			TestApp.Rows("update studentInfo set SID = 40000");
+			app.Start("device-a");
+			Assert.Equal(40000, FW_LoadingNewScript.m_nSID);
+		}
+	}
+
+	[Fact]
+	public void QueuedEventsArriveWholeAndWaitOutAServerOutage()
+	{
+		using (TestApp app = new TestApp(start: false))
+		{
+			string events = Path.Combine(app.ServerDir, "events.jsonl");
+			app.Start("pad#2");
+			Assert.True(Player.RunUntil(() => TestApp.Rows("select * from UpdataList").Count == 0, 15));
+			Assert.Contains("\"UID\":\"pad#2\"", File.ReadAllText(events));
+
+			// started while the server is down, the launch event stays queued until it is back
+			app.Server.Stop();
+			app.Start("pad#2");
+			Player.Wait(7);
+			Assert.Single(TestApp.Rows("select * from UpdataList"));
+			app.Server.Start();
+			Assert.True(Player.RunUntil(() => TestApp.Rows("select * from UpdataList").Count == 0, 15));
 		}
 	}
 
