@@ -689,9 +689,9 @@ public class FW_MainMenuScript : MonoBehaviour
 				FW_StandScript.ShowGameObject(GameObject.Find("notice_fileError"));
 				GameObject.Find("New TextfileError").GetComponent<TextMesh>().text = FW_WordSources.strDownloadErroe;
 				FW_StandScript.HideGameObject(GameObject.Find("notice_fileErrorok_push"));
-				if (this.alHasDownloadFileName.Count > 0 && File.Exists(FW_StandScript.GetDatePath() + "/" + this.alHasDownloadFileName[0] + ".zip"))
+				if (File.Exists(DownLoad.StrFileName))
 				{
-					File.Delete(FW_StandScript.GetDatePath() + "/" + this.alHasDownloadFileName[0] + ".zip");
+					File.Delete(DownLoad.StrFileName);
 				}
 				this.goDownloadGe.GetComponent<SpriteRenderer>().enabled = false;
 				this.goDownloadShi.GetComponent<SpriteRenderer>().enabled = false;
@@ -810,9 +810,9 @@ public class FW_MainMenuScript : MonoBehaviour
 					GameObject.Find("New TextfileError").GetComponent<TextMesh>().text = FW_WordSources.strDownloadErroe;
 				}
 				FW_StandScript.HideGameObject(GameObject.Find("notice_fileErrorok_push"));
-				if (this.alHasDownloadFileName.Count > 0 && File.Exists(FW_StandScript.GetDatePath() + "/" + this.alHasDownloadFileName[0] + ".zip"))
+				if (File.Exists(DownLoad.StrFileName))
 				{
-					File.Delete(FW_StandScript.GetDatePath() + "/" + this.alHasDownloadFileName[0] + ".zip");
+					File.Delete(DownLoad.StrFileName);
 				}
 				this.goDownloadGe.GetComponent<SpriteRenderer>().enabled = false;
 				this.goDownloadShi.GetComponent<SpriteRenderer>().enabled = false;

@@ -31,6 +31,11 @@ public class MyWWW
 
 		if (www.isDone) 
         {
+			// A failed request is also done; its error is the cause the caller gets.
+			if (!string.IsNullOrEmpty(www.error))
+			{
+				return new JsonData("error " + www.error);
+			}
 			if (strNote == "loadDB3File" && www.error == null) 
             {
 				return new JsonData ("load ok");
@@ -56,7 +61,11 @@ public class MyWWW
         else if (www.error != null)
             return new JsonData("error " + www.error);
         if (Time.time - fWWWDelayCount > 10)
+        {
+            // The abandoned request is aborted and its resources released.
+            www.Dispose();
             return new JsonData("error timeout");
+        }
         else
             return new JsonData("WaitRequest");
     }
