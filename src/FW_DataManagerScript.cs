@@ -534,7 +534,7 @@ public class FW_DataManagerScript : MonoBehaviour
 			}
 			
 			// Files already missing from disk are skipped, yet their database rows are still
-			// removed. A file that cannot be deleted now is queued and deleted again on quit.
+			// removed. A file that cannot be deleted is left in place, and the rest go on.
 			try
 			{
 				if ( File.Exists( alDeleteFilePathList[nLessonIdx][a].ToString () ) )
@@ -545,7 +545,6 @@ public class FW_DataManagerScript : MonoBehaviour
 			catch( Exception e )
 			{
 				Debug.Log( "delete Exception: " + e.ToString () );
-				FW_LoadingNewScript.alDeleteFileList.Add( alDeleteFilePathList[nLessonIdx][a].ToString () );
 			}
 			
 		}

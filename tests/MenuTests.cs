@@ -229,7 +229,7 @@ public class MenuTests
 			Player.Click("notice_fileErrorok");
 			Player.Click("delete3");
 			Assert.Equal("你确定要删除\n本册的所有资源吗?", TestApp.Text("New Text_download"));
-			// a file that can't be deleted now is left for the quit
+			// a file that can't be deleted is left, and the delete ends
 			string locked = Path.Combine(app.DataDir, "writeword21", "1.mp3");
 			Lock(locked, true);
 			try
@@ -237,7 +237,6 @@ public class MenuTests
 				Player.Click("notice_download_ok");
 				Assert.True(Player.RunUntil(() => TestApp.Visible("delete2_grey3")));
 				Assert.True(File.Exists(locked));
-				Assert.Contains(locked, FW_LoadingNewScript.alDeleteFileList.Cast<string>());
 			}
 			finally { Lock(locked, false); }
 			Assert.False(File.Exists(Path.Combine(app.DataDir, "exercise21", "1.mp3")));
