@@ -171,9 +171,9 @@ public class newSetting : MonoBehaviour
     public void ReviseueserOK()
     {
         Click.PlayOneShot(Click.clip);
-        // Only the empty-field check is re-read at OK time; an empty nickname never reaches the
-        // server.
-        if (OnName.text == string.Empty)
+        // The nickname captured when the prompt opened is the one checked and sent, so an empty
+        // nickname never reaches the server.
+        if (CName == string.Empty)
         {
             NameNotice.SetActive(false);
             ReviseNotice.SetActive(true);
@@ -408,9 +408,8 @@ public class newSetting : MonoBehaviour
                             if (a.IndexOf("msg") >= 1)
                             {
                                 Debug.Log(jd["msg"].ToString());
-                                // The message is compared as exact text, so a change in the server
-                                // wording sends the reply to no branch and leaves isjoinclass at
-                                // 1.
+                                // The message is compared as exact text; any other message is shown
+                                // as the server wrote it.
                                 if (jd["msg"].ToString() == "You have already joined this class")
                                 {
                                     Debug.Log(www.text);
@@ -422,6 +421,12 @@ public class newSetting : MonoBehaviour
                                     // The fourth field is written as empty here and in the other
                                     // save calls.
                                     FW_LoadingNewScript.UpdataStudentInfo(FW_LoadingNewScript.m_nSID, FW_LoadingNewScript.m_strUserName, FW_LoadingNewScript.m_strPassword, string.Empty, FW_LoadingNewScript.m_strHeadID, FW_LoadingNewScript.m_strNickName, FW_LoadingNewScript.m_strClass);
+                                    isjoinclass = -1;
+                                }
+                                else
+                                {
+                                    ClassNotice.SetActive(true);
+                                    ClassNotice.transform.GetChild(2).gameObject.GetComponent<Text>().text = jd["msg"].ToString();
                                     isjoinclass = -1;
                                 }
                             }
@@ -570,7 +575,14 @@ public class newSetting : MonoBehaviour
                         Debug.Log(www.text);
                         string WWWeText = www.text;
                         JsonData jd = JsonMapper.ToObject(WWWeText);
-                        // Any non-empty reply is taken as success; the parsed code is not checked.
+                        // A nonzero code is a refusal: the notice says so and the saved nickname stays.
+                        if (int.Parse(jd["code"].ToString()) != 0)
+                        {
+                            ReviseNotice.SetActive(true);
+                            ReviseNotice.transform.GetChild(2).gameObject.GetComponent<Text>().text = "修改失败！";
+                            isname = -1;
+                            break;
+                        }
                         Name.text = CName;
                         InName.text = CName;
                         FW_LoadingNewScript.m_strNickName = CName;

@@ -56,6 +56,16 @@ public class SettingsTests
 			Assert.Equal("小明", me.Name.text);
 			Assert.Equal("小明", Student(app)["nick"].ToString());
 
+			// a blank nickname passes the app's check, the server refuses it: the notice says so
+			Player.Send("ReviseNotice", "ReviseNoticeOK");
+			Player.Send("InName", "InputRevise");
+			Player.Type("OnName", " ");
+			Player.Send("ReviseName", "InputReviseuser");
+			Player.Send("NameNotice", "ReviseueserOK");
+			Assert.True(Player.RunUntil(() => Notice(me.ReviseNotice) == "修改失败！"), Player.Show());
+			Assert.Equal("小明", me.Name.text);
+			Assert.Equal("小明", TestApp.Rows("select nickName from studentInfo").Single()[0]);
+
 			// no server: the notice says so and the saved nickname stays
 			app.Server.Stop();
 			Player.Send("ReviseNotice", "ReviseNoticeOK");
