@@ -1802,6 +1802,9 @@ public class zuoping : MonoBehaviour
 		if (postData.error != null)
 		{
 			Debug.Log (postData.error);
+			huangc.SetActive(false);
+			wangluo.SetActive(true);
+			zhezhao.SetActive(true);
 		}
 		else
 		{
@@ -1827,6 +1830,7 @@ public class zuoping : MonoBehaviour
 		if (postData.error != null)
 		{
 			Debug.Log (postData.error);
+			huangc.SetActive(false);
 			tuisong.SetActive(true);
 		}
 		else
@@ -1874,9 +1878,14 @@ public class zuoping : MonoBehaviour
 		WWW postData = new WWW(_url, _wForm);
 		Debug.Log (_url);
 		yield return postData;
+		// A network error closes the loading overlay and opens the network notice, as in GetSC.
 		if (postData.error != null)
 		{
 			Debug.Log (postData.error);
+			huangc.SetActive(false);
+			isNoticUp = true;
+			wangluo.SetActive(true);
+			zhezhao.SetActive(true);
 		}
 		else
 		{
@@ -2101,6 +2110,9 @@ public class zuoping : MonoBehaviour
 		if (postData.error != null)
 		{
 			Debug.Log (postData.error);
+			huangc.SetActive(false);
+			wangluo.SetActive(true);
+			zhezhao.SetActive(true);
 		}
 		else
 		{
@@ -2128,6 +2140,7 @@ public class zuoping : MonoBehaviour
 		if (postData.error != null)
 		{
 			Debug.Log (postData.error);
+			huangc.SetActive(false);
 			tuisong.SetActive(true);
 		}
 		else
@@ -2168,9 +2181,14 @@ public class zuoping : MonoBehaviour
 		WWW postData = new WWW(_url, _wForm);
 		Debug.Log (_url);
 		yield return postData;
+		// A network error closes the loading overlay and opens the network notice, as in GetSC.
 		if (postData.error != null)
 		{
 			Debug.Log (postData.error);
+			huangc.SetActive(false);
+			isNoticUp = true;
+			wangluo.SetActive(true);
+			zhezhao.SetActive(true);
 		}
 		else
 		{

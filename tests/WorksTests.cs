@@ -300,6 +300,35 @@ public class WorksTests
 	}
 
 	[Fact]
+	public void WithoutTheServerAPushOrAListFetchClosesTheLoadingOverlayAndSaysSo()
+	{
+		using (TestApp app = new TestApp())
+		{
+			Uploaded(app, "songs.json", "songs", "12");
+			OpenWorks();
+			Player.Click("上传按钮");
+			Assert.True(Player.RunUntil(() => Works.shangchuan.transform.childCount == 4 + 1));
+			app.Server.Stop();
+			FW_LoadingNewScript.m_strClass = "三班";
+			Player.Click("upload0/推送");
+			Player.Click("推送_ok");
+			FW_LoadingNewScript.m_strClass = string.Empty;
+			Assert.True(Player.RunUntil(() => Works.tuisong.activeSelf));
+			Assert.False(Works.huangc.activeSelf);
+			Player.Click("推送失败_ok");
+			Player.Click("录音");
+			foreach (string tab in new[] { "上传按钮", "上传按钮视频" })
+			{
+				Player.Click(tab);
+				Assert.True(Player.RunUntil(() => Works.wangluo.activeSelf), tab);
+				Assert.False(Works.huangc.activeSelf);
+				Player.Click("wangluo_ok");
+				Assert.True(Works.luying.activeSelf && !Works.wangluo.activeSelf);
+			}
+		}
+	}
+
+	[Fact]
 	public void AfterARefusedUploadOrPushTheScreenStillTakesClicks()
 	{
 		using (TestApp app = new TestApp())
