@@ -103,8 +103,19 @@ public class FW_UploadVideoMenuScript : MonoBehaviour
 				break;
 			case 2:
 				GameObject.Find("waitting").transform.Rotate(new Vector3(0,0,-1));
-				if(strRegisterURL!=null)
+				if(strRegisterURL==string.Empty)
 				{
+					FW_StandScript.ShowGameObject(GameObject.Find("notice")) ;
+					GameObject.Find("notice_text").GetComponent<TextMesh>().text="网络异常请重试！";
+					GameObject.Find("notice_ok_push").GetComponent<SpriteRenderer>().enabled=false;
+					wwwEmail = null ;
+					strRegisterURL = null ;
+					nCase = -1;
+				}
+				else if(strRegisterURL!=null)
+				{
+					wwwEmail = new MyWWW();
+					wwwEmail.strNote ="CheckLock";
 					wwwEmail.InitWWW(strRegisterURL) ;
 					strRegisterURL = null ;
 					nCase=3;
@@ -226,12 +237,11 @@ public class FW_UploadVideoMenuScript : MonoBehaviour
         string responStr = string.Empty;
             string data = customForm.Upload(url, out responStr);
 		Debug.Log (" responStr =  "+data);
-		wwwEmail = new MyWWW();
-		wwwEmail.strNote ="CheckLock";
-		string strURL =FW_WordSources.strUploadVideoFile+FW_LoadingNewScript.m_nSID+"&filename="+strVideoPath.Substring(strVideoPath.LastIndexOf("/")+1) 
-			+"&display=1&playtime="+((fVideoTime/1000.0f).ToString())+"&url=https://files-bucket.upload.example/"+strVideoPath.Substring(strVideoPath.LastIndexOf("/")+1) ;
+		string strURL =FW_WordSources.strUploadVideoFile+FW_LoadingNewScript.m_nSID+"&filename="+WWW.EscapeURL(strVideoPath.Substring(strVideoPath.LastIndexOf("/")+1)) 
+			+"&display=1&playtime="+((fVideoTime/1000.0f).ToString())+"&url=https://files-bucket.upload.example/"+WWW.EscapeURL(strVideoPath.Substring(strVideoPath.LastIndexOf("/")+1)) ;
 		Debug.Log(strURL);
-		strRegisterURL = strURL ;
+		// Only a file the bucket stored (200) is registered; an empty URL tells case 2 the upload failed.
+		strRegisterURL = data.StartsWith("200") ? strURL : string.Empty ;
 
     }
     string HmacSha1Sign(string secret, string strOrgData)
