@@ -44,11 +44,11 @@ public class Konwledge : MonoBehaviour
         FW_LoadingNewScript.InitCanvasMatch(); // 2015-12-9 适配分辨率
         GetJson();
         ispalyMovie = 0;
-        // Assumes at least four thumbnails were loaded and four renderers are assigned. With
-        // fewer, Knowsprite[i] throws.
+        // Assumes four renderers are assigned. With fewer than four thumbnails the slots past the
+        // last one are left empty.
         for (int i = 0; i < 4; i++)
         {
-            Ksprite[i].sprite = Knowsprite[i];
+            Ksprite[i].sprite = i < KLnum ? Knowsprite[i] : null;
             Ksprite[i].gameObject.AddComponent<BoxCollider>();
         }
 
@@ -138,7 +138,7 @@ public class Konwledge : MonoBehaviour
             {
                 if (Input.GetMouseButtonDown(0))
                     Click.Play();
-                if (Input.GetMouseButtonUp(0))
+                if (Input.GetMouseButtonUp(0) && hit.collider.GetComponent<SpriteRenderer>().sprite != null)
                 {
 
                     // GetJson set each thumbnail sprite's name to its entry's "source" string, so
@@ -272,6 +272,7 @@ public class Konwledge : MonoBehaviour
         StreamReader sr = new StreamReader(FW_StandScript.GetDatePath() + "/EC/Guzheng" + (FW_LessonMenuScript.m_nSelectIndex + 1) + ".json");
 
         Json = sr.ReadToEnd();
+        sr.Close();
         JsonData jd = JsonMapper.ToObject(Json);
         JsonData jd2 = jd["lesson" + FW_LessonMenuScript.m_nSelectIndex + (FW_LessonMenuScript.m_nLessonIdx + 1)];
         JsonData Key = jd2["key"];

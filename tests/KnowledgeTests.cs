@@ -95,7 +95,11 @@ public class KnowledgeTests : IDisposable
 
 			Player.Key("escape");
 			Assert.Equal("FW_LessonMenu", StandIn.SceneName);
+			// a lesson of two thumbnails fills two slots and leaves two empty
+			MakeLesson(app.DataDir, "lesson03", 2);
 			OpenKnowledge();
+			Assert.Equal(new[] { "V001", "V001", null, null }, Page());
+			Assert.False(Logged("Exception in Konwledge"));
 			Player.Click("退出");
 			Assert.Equal("FW_LessonMenu", StandIn.SceneName);
 		}
