@@ -323,6 +323,7 @@ public class ceshiText : MonoBehaviour
             sr = new StreamReader(FW_StandScript.GetDatePath() + "/exercise" + (FW_LessonMenuScript.m_nSelectIndex + 1) + "" + (FW_LessonMenuScript.m_nLessonIdx - 9 + "/exercise" + (FW_LessonMenuScript.m_nSelectIndex + 1) + "" + (FW_LessonMenuScript.m_nLessonIdx - 9) + ".json"));
         }
         Json = sr.ReadToEnd();
+        sr.Close();
         JsonData js = JsonMapper.ToObject(Json);
         JsonData jd = js["content"];
         Debug.Log(jd.Count);
