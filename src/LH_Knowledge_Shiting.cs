@@ -133,13 +133,14 @@ public class LH_Knowledge_Shiting : MonoBehaviour
     private void IsPlayingOver()
     {   
         // A missing clip counts as finished so the toggle is switched off instead of staying on
-        // forever.
+        // forever. A clip that stopped counts too: a frame slower than 20 ms can pass the end,
+        // and then time is back at 0.
         if (accompanimentBtnGO.GetComponent<AudioSource>().clip == null)
         {
             isSoundPlayingOver = true;
             Debug.Log("Clip of Audio Source is null!!!");
         }
-        else if (Mathf.Abs((accompanimentBtnGO.GetComponent<AudioSource>().time) - accompanimentBtnGO.GetComponent<AudioSource>().clip.length) <= 20.0f / 1000f)
+        else if (Mathf.Abs((accompanimentBtnGO.GetComponent<AudioSource>().time) - accompanimentBtnGO.GetComponent<AudioSource>().clip.length) <= 20.0f / 1000f || !accompanimentBtnGO.GetComponent<AudioSource>().isPlaying)
         {
             isSoundPlayingOver = true;
         }

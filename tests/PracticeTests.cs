@@ -60,6 +60,16 @@ public class PracticeTests
 	static string Clip(string name) { AudioClip c = Source(name).clip; return c == null ? null : c.name; }
 	static bool NoticeShows(string text) { GameObject n = GameObject.Find(Notice); return n != null && TestApp.Text(Notice) == text; }
 
+	/// <summary>NAME's clip plays its last frames at 30 a second (1/30 s a frame): none falls within 0.02 s of its end.</summary>
+	static void EndAt30Fps(string name)
+	{
+		AudioSource s = Source(name);
+		s.pitch = 2;
+		s.time = s.clip.length - 0.03f;
+		Player.Frames(2);
+		s.pitch = 1;
+	}
+
 	/// <summary>Plays the first piece to its end with the microphone on: the review popup opens.</summary>
 	static void RecordATake()
 	{
@@ -147,6 +157,9 @@ public class PracticeTests
 			Assert.InRange(Source(Zheng1).time, 0.8f, 1.2f);
 			Assert.InRange(GameObject.Find("PanelOfPop/PanelOfPlay/SpriteOfWhiteBar").transform.localPosition.x, 1.3f, 2);
 			Assert.Equal("00:01/00:03", TestApp.Text("PanelOfPop/PanelOfPlay/TextOfPlayTime"));
+			// its end is found at 30 frames a second too: the toggle turns off and nothing starts again
+			EndAt30Fps(PopPlay);
+			Assert.False(GameObject.Find(PopPlay).GetComponent<LH_ToggleScript>().IsToggleOn || Source(PopPlay).isPlaying || Source(Acc).isPlaying);
 
 			Player.Click("PanelOfPop/ButtonOfSave");
 			Assert.True(NoticeShows("保存成功。"));
@@ -200,19 +213,24 @@ public class PracticeTests
 			Player.Click("PanelOfPopNotice/ONorOFFbetweenShowHide/ButtonOfOK");
 			Assert.Null(GameObject.Find("PanelOfPopNotice/ONorOFFbetweenShowHide"));
 
-			// the preview plays the tracks without the microphone; play and finish take no clicks
+			// the preview plays the tracks without the microphone; play and finish take no clicks until
+			// its end, found at 30 frames a second too
 			Player.Click("PanelOfRightUp/ToggleOfShiting");
 			Assert.True(Source(Acc).isPlaying && !Microphone.IsRecording(null));
 			Player.Click(Play);
 			Player.Click("PanelOfRightUp/ButtonOfFinish");
 			Assert.False(GameObject.Find(Play).GetComponent<LH_ToggleScript>().IsToggleOn);
 			Assert.False(GameObject.Find("PanelOfRightUp/ButtonOfFinish").GetComponent<LH_3DButtonScript>().IsDoSth);
-			Assert.True(Player.RunUntil(() => !Source(Acc).isPlaying, 3.5f));
+			EndAt30Fps(Acc);
 			Player.Frames(2);
 			Assert.True(GameObject.Find(Play).GetComponent<LH_ToggleScript>().enabled);
 
-			// the popup's stop button closes it and keeps the take, its close button discards it
-			RecordATake();
+			// a take whose end comes at 30 frames a second opens the popup too; its stop button closes
+			// it and keeps the take, its close button discards it
+			Player.Click(Play);
+			Player.Wait(0.5f);
+			EndAt30Fps(Acc);
+			Assert.NotNull(GameObject.Find("PanelOfPop"));
 			Player.Click("PanelOfPop/ButtonOfQuartet");
 			Assert.Null(GameObject.Find("PanelOfPop"));
 			Assert.NotNull(LH_Knowledge_PlayPracticeSoundScript.clip_record);

@@ -442,12 +442,15 @@ namespace knowledge
 
         void IsPlayingOver()
         {
+            // While the toggle is on, a backing track that stopped has ended too: a frame slower
+            // than 0.02 s can pass the end, and then time is back at 0.
             if (accompanimentBtnGO.GetComponent<AudioSource>().clip == null )
             {
                 isSoundPlayingOver = true;
                 Debug.Log("Clip of Audio Source is null!!!");
             }
-            else if (Mathf.Abs(accompanimentBtnGO.GetComponent<AudioSource>().time - accompanimentBtnGO.GetComponent<AudioSource>().clip.length) <= 0.02f)
+            else if (Mathf.Abs(accompanimentBtnGO.GetComponent<AudioSource>().time - accompanimentBtnGO.GetComponent<AudioSource>().clip.length) <= 0.02f
+                || (GetComponent<LH_ToggleScript>().IsToggleOn && !accompanimentBtnGO.GetComponent<AudioSource>().isPlaying))
             {
                 isSoundPlayingOver = true;
 

@@ -173,13 +173,15 @@ namespace knowledge
         void CheckisPlayOver()
         {
             // With no clip the take counts as over, and the progress display is skipped by
-            // CheckIsPlayingSound.
+            // CheckIsPlayingSound. A take that stopped while the pause sprite shows is over too: a
+            // frame slower than 0.02 s can pass the end, and then time is back at 0.
             if (GetComponent<AudioSource>().clip == null)
             {
                 isPlayOver = true;
                 Debug.Log("Clip of Audio Source is null!!!");
             }
-            else if (Mathf.Abs(GetComponent<AudioSource>().time - GetComponent<AudioSource>().clip.length) <= 0.02f)
+            else if (Mathf.Abs(GetComponent<AudioSource>().time - GetComponent<AudioSource>().clip.length) <= 0.02f
+                || (!GetComponent<AudioSource>().isPlaying && GetComponentInChildren<SpriteRenderer>().sprite.name == PressDown_PauseSp.name))
             {//当前播放进度 and 音乐总长度 差值不超过0.02f
                 isPlayOver = true;
 
