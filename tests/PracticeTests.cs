@@ -80,7 +80,7 @@ public class PracticeTests
 	[Fact]
 	public void ThePieceListPagesByNineChoosesTheFirstAndLoadsTheClickedPiecesTracks()
 	{
-		using (Practice())
+		using (TestApp app = Practice())
 		{
 			Transform grid = GameObject.Find("PanelOfSoundList/GridOfSoundList").transform;
 			Assert.Equal(new[] { 9, 1 }, new[] { grid.GetChild(0).childCount, grid.GetChild(1).childCount });
@@ -102,6 +102,22 @@ public class PracticeTests
 			// a piece whose tracks can't be read gets none, not the previous piece's
 			Player.Click("102/sp_subjectBG");
 			Assert.Equal(new string[] { null, null, null }, new[] { Clip(Acc), Clip(Zheng1), Clip(Zheng2) });
+
+			// the first piece, opened again without its second zither track, gets none there
+			File.Delete(Path.Combine(app.DataDir, "writeword02", "two100.mp3"));
+			Player.Click("ButtonOfExit");
+			OpenPractice();
+			Assert.Equal(new[] { "acc100", "one100", null }, new[] { Clip(Acc), Clip(Zheng1), Clip(Zheng2) });
+
+			// a piece kept on the second page: the first page still holds its nine in order, one a row
+			Player.Click("ButtonOfExit");
+			LH_Knowledge_CreateSoundListScript.nSoundListGridPage = 1;
+			OpenPractice();
+			LH_Knowledge_CreateSoundListScript.nSoundListGridPage = 0;
+			Transform page = GameObject.Find("PanelOfSoundList/GridOfSoundList").transform.GetChild(0);
+			Assert.Equal(new[] { "100", "108" }, new[] { page.GetChild(0).name, page.GetChild(8).name });
+			Assert.Equal(2.5f - 8 * 0.36f, page.GetChild(8).localPosition.y, 3);
+			Assert.Equal("曲9", TestApp.Text("PanelOfRightUp/TextOfSoundListName"));
 		}
 	}
 

@@ -57,9 +57,8 @@ namespace knowledge
         void Init()
         {
             page_Index = 0;
-            // The first subject's sibling index starts at the stored page value, not at zero, so a
-            // nonzero page shifts where new subjects are inserted on the first page.
-            subjectIndex_inPage = nSoundListGridPage;
+            // The first subject takes slot 0 of the first page, whichever page is stored.
+            subjectIndex_inPage = 0;
             subjectIndex_inSoundList = 0;
 
             soundListGrid = GameObject.Find("PanelOfSoundList/GridOfSoundList");
