@@ -182,7 +182,11 @@ namespace knowledge
                         LH_Knowledge_InitElement.onoff_noticeShowHideGO.SetActive(true);
                     }
 
-                    str_uploadSoundName = json["songName"].ToString();
+                    // A reply without songName keeps the stored name.
+                    if (json.ContainsKey("songName"))
+                    {
+                        str_uploadSoundName = json["songName"].ToString();
+                    }
                 }
                 else
                 {//上传失败
