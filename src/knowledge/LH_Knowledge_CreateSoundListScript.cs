@@ -127,6 +127,7 @@ namespace knowledge
             // Reads the whole file in one call; a missing file throws here and stops the build.
             StreamReader streamReader = new StreamReader(filePath);
             string content = streamReader.ReadToEnd();
+            streamReader.Close();
             return content;
         }
 

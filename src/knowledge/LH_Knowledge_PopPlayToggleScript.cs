@@ -157,14 +157,14 @@ namespace knowledge
             pop_playWhiteBarGO.transform.localPosition = new Vector3(0.0f + 4.0f * currentPlayPoint, 0.0f, 0.0f);
 
             // Elapsed time comes from this AudioSource, but the total comes from clip_record; the
-            // two agree only when this source is playing clip_record. Example: 75 s of 130 s shows
-            // "01:15/02:10".
+            // two agree only when this source is playing clip_record. Both are rounded to whole
+            // seconds before the split. Example: 75 s of 129.6 s shows "01:15/02:10".
             pop_playTimeTextGO.GetComponent<TextMesh>().text
                 = string.Format("{0:00}:{1:00}/{2:00}:{3:00}",
-                (int)GetComponent<AudioSource>().time / 60,
-                GetComponent<AudioSource>().time % 60,
-                (int)LH_Knowledge_PlayPracticeSoundScript.clip_record.length / 60,
-                LH_Knowledge_PlayPracticeSoundScript.clip_record.length % 60);
+                (int)(GetComponent<AudioSource>().time + 0.5f) / 60,
+                (int)(GetComponent<AudioSource>().time + 0.5f) % 60,
+                (int)(LH_Knowledge_PlayPracticeSoundScript.clip_record.length + 0.5f) / 60,
+                (int)(LH_Knowledge_PlayPracticeSoundScript.clip_record.length + 0.5f) % 60);
         }
 
         /// <summary>
