@@ -60,6 +60,16 @@ public class PracticeTests
 	static string Clip(string name) { AudioClip c = Source(name).clip; return c == null ? null : c.name; }
 	static bool NoticeShows(string text) { GameObject n = GameObject.Find(Notice); return n != null && TestApp.Text(Notice) == text; }
 
+	/// <summary>NAME's clip plays its last frames at 30 a second (1/30 s a frame): none falls within 0.02 s of its end.</summary>
+	static void EndAt30Fps(string name)
+	{
+		AudioSource s = Source(name);
+		s.pitch = 2;
+		s.time = s.clip.length - 0.03f;
+		Player.Frames(2);
+		s.pitch = 1;
+	}
+
 	/// <summary>Plays the first piece to its end with the microphone on: the review popup opens.</summary>
 	static void RecordATake()
 	{
@@ -70,7 +80,7 @@ public class PracticeTests
 	[Fact]
 	public void ThePieceListPagesByNineChoosesTheFirstAndLoadsTheClickedPiecesTracks()
 	{
-		using (Practice())
+		using (TestApp app = Practice())
 		{
 			Transform grid = GameObject.Find("PanelOfSoundList/GridOfSoundList").transform;
 			Assert.Equal(new[] { 9, 1 }, new[] { grid.GetChild(0).childCount, grid.GetChild(1).childCount });
@@ -92,6 +102,22 @@ public class PracticeTests
 			// a piece whose tracks can't be read gets none, not the previous piece's
 			Player.Click("102/sp_subjectBG");
 			Assert.Equal(new string[] { null, null, null }, new[] { Clip(Acc), Clip(Zheng1), Clip(Zheng2) });
+
+			// the first piece, opened again without its second zither track, gets none there
+			File.Delete(Path.Combine(app.DataDir, "writeword02", "two100.mp3"));
+			Player.Click("ButtonOfExit");
+			OpenPractice();
+			Assert.Equal(new[] { "acc100", "one100", null }, new[] { Clip(Acc), Clip(Zheng1), Clip(Zheng2) });
+
+			// a piece kept on the second page: the first page still holds its nine in order, one a row
+			Player.Click("ButtonOfExit");
+			LH_Knowledge_CreateSoundListScript.nSoundListGridPage = 1;
+			OpenPractice();
+			LH_Knowledge_CreateSoundListScript.nSoundListGridPage = 0;
+			Transform page = GameObject.Find("PanelOfSoundList/GridOfSoundList").transform.GetChild(0);
+			Assert.Equal(new[] { "100", "108" }, new[] { page.GetChild(0).name, page.GetChild(8).name });
+			Assert.Equal(2.5f - 8 * 0.36f, page.GetChild(8).localPosition.y, 3);
+			Assert.Equal("曲9", TestApp.Text("PanelOfRightUp/TextOfSoundListName"));
 		}
 	}
 
@@ -147,6 +173,9 @@ public class PracticeTests
 			Assert.InRange(Source(Zheng1).time, 0.8f, 1.2f);
 			Assert.InRange(GameObject.Find("PanelOfPop/PanelOfPlay/SpriteOfWhiteBar").transform.localPosition.x, 1.3f, 2);
 			Assert.Equal("00:01/00:03", TestApp.Text("PanelOfPop/PanelOfPlay/TextOfPlayTime"));
+			// its end is found at 30 frames a second too: the toggle turns off and nothing starts again
+			EndAt30Fps(PopPlay);
+			Assert.False(GameObject.Find(PopPlay).GetComponent<LH_ToggleScript>().IsToggleOn || Source(PopPlay).isPlaying || Source(Acc).isPlaying);
 
 			Player.Click("PanelOfPop/ButtonOfSave");
 			Assert.True(NoticeShows("保存成功。"));
@@ -200,19 +229,24 @@ public class PracticeTests
 			Player.Click("PanelOfPopNotice/ONorOFFbetweenShowHide/ButtonOfOK");
 			Assert.Null(GameObject.Find("PanelOfPopNotice/ONorOFFbetweenShowHide"));
 
-			// the preview plays the tracks without the microphone; play and finish take no clicks
+			// the preview plays the tracks without the microphone; play and finish take no clicks until
+			// its end, found at 30 frames a second too
 			Player.Click("PanelOfRightUp/ToggleOfShiting");
 			Assert.True(Source(Acc).isPlaying && !Microphone.IsRecording(null));
 			Player.Click(Play);
 			Player.Click("PanelOfRightUp/ButtonOfFinish");
 			Assert.False(GameObject.Find(Play).GetComponent<LH_ToggleScript>().IsToggleOn);
 			Assert.False(GameObject.Find("PanelOfRightUp/ButtonOfFinish").GetComponent<LH_3DButtonScript>().IsDoSth);
-			Assert.True(Player.RunUntil(() => !Source(Acc).isPlaying, 3.5f));
+			EndAt30Fps(Acc);
 			Player.Frames(2);
 			Assert.True(GameObject.Find(Play).GetComponent<LH_ToggleScript>().enabled);
 
-			// the popup's stop button closes it and keeps the take, its close button discards it
-			RecordATake();
+			// a take whose end comes at 30 frames a second opens the popup too; its stop button closes
+			// it and keeps the take, its close button discards it
+			Player.Click(Play);
+			Player.Wait(0.5f);
+			EndAt30Fps(Acc);
+			Assert.NotNull(GameObject.Find("PanelOfPop"));
 			Player.Click("PanelOfPop/ButtonOfQuartet");
 			Assert.Null(GameObject.Find("PanelOfPop"));
 			Assert.NotNull(LH_Knowledge_PlayPracticeSoundScript.clip_record);

@@ -157,14 +157,14 @@ namespace knowledge
             pop_playWhiteBarGO.transform.localPosition = new Vector3(0.0f + 4.0f * currentPlayPoint, 0.0f, 0.0f);
 
             // Elapsed time comes from this AudioSource, but the total comes from clip_record; the
-            // two agree only when this source is playing clip_record. Example: 75 s of 130 s shows
-            // "01:15/02:10".
+            // two agree only when this source is playing clip_record. Both are rounded to whole
+            // seconds before the split. Example: 75 s of 129.6 s shows "01:15/02:10".
             pop_playTimeTextGO.GetComponent<TextMesh>().text
                 = string.Format("{0:00}:{1:00}/{2:00}:{3:00}",
-                (int)GetComponent<AudioSource>().time / 60,
-                GetComponent<AudioSource>().time % 60,
-                (int)LH_Knowledge_PlayPracticeSoundScript.clip_record.length / 60,
-                LH_Knowledge_PlayPracticeSoundScript.clip_record.length % 60);
+                (int)(GetComponent<AudioSource>().time + 0.5f) / 60,
+                (int)(GetComponent<AudioSource>().time + 0.5f) % 60,
+                (int)(LH_Knowledge_PlayPracticeSoundScript.clip_record.length + 0.5f) / 60,
+                (int)(LH_Knowledge_PlayPracticeSoundScript.clip_record.length + 0.5f) % 60);
         }
 
         /// <summary>
@@ -173,13 +173,15 @@ namespace knowledge
         void CheckisPlayOver()
         {
             // With no clip the take counts as over, and the progress display is skipped by
-            // CheckIsPlayingSound.
+            // CheckIsPlayingSound. A take that stopped while the pause sprite shows is over too: a
+            // frame slower than 0.02 s can pass the end, and then time is back at 0.
             if (GetComponent<AudioSource>().clip == null)
             {
                 isPlayOver = true;
                 Debug.Log("Clip of Audio Source is null!!!");
             }
-            else if (Mathf.Abs(GetComponent<AudioSource>().time - GetComponent<AudioSource>().clip.length) <= 0.02f)
+            else if (Mathf.Abs(GetComponent<AudioSource>().time - GetComponent<AudioSource>().clip.length) <= 0.02f
+                || (!GetComponent<AudioSource>().isPlaying && GetComponentInChildren<SpriteRenderer>().sprite.name == PressDown_PauseSp.name))
             {//当前播放进度 and 音乐总长度 差值不超过0.02f
                 isPlayOver = true;
 
