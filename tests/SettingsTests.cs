@@ -27,6 +27,16 @@ public class SettingsTests
 			.Cast<JsonData>().Single(s => (int)s["sid"] == FW_LoadingNewScript.m_nSID);
 	}
 
+	/// <summary>Closes the last notice, then asks for NAME as the nickname and confirms it.</summary>
+	static void Rename(string name)
+	{
+		Player.Send("ReviseNotice", "ReviseNoticeOK");
+		Player.Send("InName", "InputRevise");
+		Player.Type("OnName", name);
+		Player.Send("ReviseName", "InputReviseuser");
+		Player.Send("NameNotice", "ReviseueserOK");
+	}
+
 	[Fact]
 	public void ChangingTheNicknameStoresItShowsItAndSavesItButAnEmptyNameIsRefused()
 	{
@@ -45,11 +55,7 @@ public class SettingsTests
 			Assert.Equal("小明", me.InName.text);
 			Assert.Equal("小明", TestApp.Rows("select nickName from studentInfo").Single()[0]);
 
-			Player.Send("ReviseNotice", "ReviseNoticeOK");
-			Player.Send("InName", "InputRevise");
-			Player.Type("OnName", "");
-			Player.Send("ReviseName", "InputReviseuser");
-			Player.Send("NameNotice", "ReviseueserOK");
+			Rename("");
 			Assert.Equal("昵称不能为空！", Notice(me.ReviseNotice));
 			Player.Wait(1);
 			Assert.Equal("昵称不能为空！", Notice(me.ReviseNotice));
@@ -57,22 +63,14 @@ public class SettingsTests
 			Assert.Equal("小明", Student(app)["nick"].ToString());
 
 			// a blank nickname passes the app's check, the server refuses it: the notice says so
-			Player.Send("ReviseNotice", "ReviseNoticeOK");
-			Player.Send("InName", "InputRevise");
-			Player.Type("OnName", " ");
-			Player.Send("ReviseName", "InputReviseuser");
-			Player.Send("NameNotice", "ReviseueserOK");
+			Rename(" ");
 			Assert.True(Player.RunUntil(() => Notice(me.ReviseNotice) == "修改失败！"), Player.Show());
 			Assert.Equal("小明", me.Name.text);
 			Assert.Equal("小明", TestApp.Rows("select nickName from studentInfo").Single()[0]);
 
 			// no server: the notice says so and the saved nickname stays
 			app.Server.Stop();
-			Player.Send("ReviseNotice", "ReviseNoticeOK");
-			Player.Send("InName", "InputRevise");
-			Player.Type("OnName", "小红");
-			Player.Send("ReviseName", "InputReviseuser");
-			Player.Send("NameNotice", "ReviseueserOK");
+			Rename("小红");
 			Assert.True(Player.RunUntil(() => Notice(me.ReviseNotice) == "没有互联网连接。\n请确保Internet连接并重试。"), Player.Show());
 			Assert.Equal("小明", me.Name.text);
 			Assert.Equal("小明", TestApp.Rows("select nickName from studentInfo").Single()[0]);
