@@ -124,7 +124,7 @@ public class FW_MainMenuScript : MonoBehaviour
 
 	private int nDownloadSum;
 
-	private int nIdxPPPPPPPP;
+	private int nVerIdx;
 
 	private void Start()
 	{
@@ -352,8 +352,8 @@ public class FW_MainMenuScript : MonoBehaviour
 					UnityEngine.Debug.Log(sqlQuery);
 					dateBase.ExecuteQuery(sqlQuery);
 					dateBase.CloseSqlConnection();
-					UnityEngine.Debug.Log("Download to true idx = " + this.nIdxPPPPPPPP);
-					((VerInfo)FW_StartMenuNewScript.m_alVerList[this.nIdxPPPPPPPP]).bDownload = 1;
+					UnityEngine.Debug.Log("Download to true idx = " + this.nVerIdx);
+					((VerInfo)FW_StartMenuNewScript.m_alVerList[this.nVerIdx]).bDownload = 1;
 					// The zip path must be built before the head entries are removed from
 					// alHasDownloadFileName and alHasDownloadFileMD5.
 					string path = string.Empty;
@@ -522,46 +522,46 @@ public class FW_MainMenuScript : MonoBehaviour
 				FW_StandScript.ShowGameObject(GameObject.Find("DownloadGe"));
 				this.alDownload.Clear();
 				this.alDownloadName.Clear();
-				// nIdxPPPPPPPP is overwritten here by each missing entry. DownloadFile sets it
+				// nVerIdx is overwritten here by each missing entry. DownloadFile sets it
 				// again from the file name when each download completes.
 				if (((VerInfo)FW_StartMenuNewScript.m_alVerList[0]).bDownload != 1)
 				{
-					this.nIdxPPPPPPPP = 0;
+					this.nVerIdx = 0;
 					this.alDownloadName.Add(((VerInfo)FW_StartMenuNewScript.m_alVerList[0]).strName);
 					this.alDownload.Add(((VerInfo)FW_StartMenuNewScript.m_alVerList[0]).strAddr);
 					UnityEngine.Debug.Log(((VerInfo)FW_StartMenuNewScript.m_alVerList[0]).strAddr);
 				}
 				if (((VerInfo)FW_StartMenuNewScript.m_alVerList[1 + FW_MainMenuScript.nLessonIdx * 5]).bDownload != 1)
 				{
-					this.nIdxPPPPPPPP = 1 + FW_MainMenuScript.nLessonIdx * 5;
+					this.nVerIdx = 1 + FW_MainMenuScript.nLessonIdx * 5;
 					this.alDownloadName.Add(((VerInfo)FW_StartMenuNewScript.m_alVerList[1 + FW_MainMenuScript.nLessonIdx * 5]).strName);
 					this.alDownload.Add(((VerInfo)FW_StartMenuNewScript.m_alVerList[1 + FW_MainMenuScript.nLessonIdx * 5]).strAddr);
 					UnityEngine.Debug.Log(((VerInfo)FW_StartMenuNewScript.m_alVerList[1 + FW_MainMenuScript.nLessonIdx * 5]).strAddr);
 				}
 				if (((VerInfo)FW_StartMenuNewScript.m_alVerList[2 + FW_MainMenuScript.nLessonIdx * 5]).bDownload != 1)
 				{
-					this.nIdxPPPPPPPP = 2 + FW_MainMenuScript.nLessonIdx * 5;
+					this.nVerIdx = 2 + FW_MainMenuScript.nLessonIdx * 5;
 					this.alDownloadName.Add(((VerInfo)FW_StartMenuNewScript.m_alVerList[2 + FW_MainMenuScript.nLessonIdx * 5]).strName);
 					this.alDownload.Add(((VerInfo)FW_StartMenuNewScript.m_alVerList[2 + FW_MainMenuScript.nLessonIdx * 5]).strAddr);
 					UnityEngine.Debug.Log(((VerInfo)FW_StartMenuNewScript.m_alVerList[2 + FW_MainMenuScript.nLessonIdx * 5]).strAddr);
 				}
 				if (((VerInfo)FW_StartMenuNewScript.m_alVerList[3 + FW_MainMenuScript.nLessonIdx * 5]).bDownload != 1)
 				{
-					this.nIdxPPPPPPPP = 3 + FW_MainMenuScript.nLessonIdx * 5;
+					this.nVerIdx = 3 + FW_MainMenuScript.nLessonIdx * 5;
 					this.alDownloadName.Add(((VerInfo)FW_StartMenuNewScript.m_alVerList[3 + FW_MainMenuScript.nLessonIdx * 5]).strName);
 					this.alDownload.Add(((VerInfo)FW_StartMenuNewScript.m_alVerList[3 + FW_MainMenuScript.nLessonIdx * 5]).strAddr);
 					UnityEngine.Debug.Log(((VerInfo)FW_StartMenuNewScript.m_alVerList[3 + FW_MainMenuScript.nLessonIdx * 5]).strAddr);
 				}
 				if (((VerInfo)FW_StartMenuNewScript.m_alVerList[4 + FW_MainMenuScript.nLessonIdx * 5]).bDownload != 1)
 				{
-					this.nIdxPPPPPPPP = 4 + FW_MainMenuScript.nLessonIdx * 5;
+					this.nVerIdx = 4 + FW_MainMenuScript.nLessonIdx * 5;
 					this.alDownloadName.Add(((VerInfo)FW_StartMenuNewScript.m_alVerList[4 + FW_MainMenuScript.nLessonIdx * 5]).strName);
 					this.alDownload.Add(((VerInfo)FW_StartMenuNewScript.m_alVerList[4 + FW_MainMenuScript.nLessonIdx * 5]).strAddr);
 					UnityEngine.Debug.Log(((VerInfo)FW_StartMenuNewScript.m_alVerList[4 + FW_MainMenuScript.nLessonIdx * 5]).strAddr);
 				}
 				if (((VerInfo)FW_StartMenuNewScript.m_alVerList[5 + FW_MainMenuScript.nLessonIdx * 5]).bDownload != 1)
 				{
-					this.nIdxPPPPPPPP = 5 + FW_MainMenuScript.nLessonIdx * 5;
+					this.nVerIdx = 5 + FW_MainMenuScript.nLessonIdx * 5;
 					this.alDownloadName.Add(((VerInfo)FW_StartMenuNewScript.m_alVerList[5 + FW_MainMenuScript.nLessonIdx * 5]).strName);
 					this.alDownload.Add(((VerInfo)FW_StartMenuNewScript.m_alVerList[5 + FW_MainMenuScript.nLessonIdx * 5]).strAddr);
 					UnityEngine.Debug.Log(((VerInfo)FW_StartMenuNewScript.m_alVerList[5 + FW_MainMenuScript.nLessonIdx * 5]).strAddr);
@@ -709,36 +709,36 @@ public class FW_MainMenuScript : MonoBehaviour
 			this.ReflashDownloadPercent(this.dl.percent);
 			this.alHasDownloadFileName.Add(this.alDownloadName[0].ToString());
 			// The name is matched against entry 0 and then against entries 1 to 5 of the selected
-			// lesson. nIdxPPPPPPPP records which version list entry to mark as downloaded once
+			// lesson. nVerIdx records which version list entry to mark as downloaded once
 			// unpacking succeeds in state -8.
 			if (this.alDownloadName[0].ToString() == ((VerInfo)FW_StartMenuNewScript.m_alVerList[0]).strName)
 			{
-				this.nIdxPPPPPPPP = 0;
+				this.nVerIdx = 0;
 				this.alHasDownloadFileMD5.Add(((VerInfo)FW_StartMenuNewScript.m_alVerList[0]).strMD5);
 			}
 			else if (this.alDownloadName[0].ToString() == ((VerInfo)FW_StartMenuNewScript.m_alVerList[1 + FW_MainMenuScript.nLessonIdx * 5]).strName)
 			{
-				this.nIdxPPPPPPPP = 1 + FW_MainMenuScript.nLessonIdx * 5;
+				this.nVerIdx = 1 + FW_MainMenuScript.nLessonIdx * 5;
 				this.alHasDownloadFileMD5.Add(((VerInfo)FW_StartMenuNewScript.m_alVerList[1 + FW_MainMenuScript.nLessonIdx * 5]).strMD5);
 			}
 			else if (this.alDownloadName[0].ToString() == ((VerInfo)FW_StartMenuNewScript.m_alVerList[2 + FW_MainMenuScript.nLessonIdx * 5]).strName)
 			{
-				this.nIdxPPPPPPPP = 2 + FW_MainMenuScript.nLessonIdx * 5;
+				this.nVerIdx = 2 + FW_MainMenuScript.nLessonIdx * 5;
 				this.alHasDownloadFileMD5.Add(((VerInfo)FW_StartMenuNewScript.m_alVerList[2 + FW_MainMenuScript.nLessonIdx * 5]).strMD5);
 			}
 			else if (this.alDownloadName[0].ToString() == ((VerInfo)FW_StartMenuNewScript.m_alVerList[3 + FW_MainMenuScript.nLessonIdx * 5]).strName)
 			{
-				this.nIdxPPPPPPPP = 3 + FW_MainMenuScript.nLessonIdx * 5;
+				this.nVerIdx = 3 + FW_MainMenuScript.nLessonIdx * 5;
 				this.alHasDownloadFileMD5.Add(((VerInfo)FW_StartMenuNewScript.m_alVerList[3 + FW_MainMenuScript.nLessonIdx * 5]).strMD5);
 			}
 			else if (this.alDownloadName[0].ToString() == ((VerInfo)FW_StartMenuNewScript.m_alVerList[4 + FW_MainMenuScript.nLessonIdx * 5]).strName)
 			{
-				this.nIdxPPPPPPPP = 4 + FW_MainMenuScript.nLessonIdx * 5;
+				this.nVerIdx = 4 + FW_MainMenuScript.nLessonIdx * 5;
 				this.alHasDownloadFileMD5.Add(((VerInfo)FW_StartMenuNewScript.m_alVerList[4 + FW_MainMenuScript.nLessonIdx * 5]).strMD5);
 			}
 			else if (this.alDownloadName[0].ToString() == ((VerInfo)FW_StartMenuNewScript.m_alVerList[5 + FW_MainMenuScript.nLessonIdx * 5]).strName)
 			{
-				this.nIdxPPPPPPPP = 5 + FW_MainMenuScript.nLessonIdx * 5;
+				this.nVerIdx = 5 + FW_MainMenuScript.nLessonIdx * 5;
 				this.alHasDownloadFileMD5.Add(((VerInfo)FW_StartMenuNewScript.m_alVerList[5 + FW_MainMenuScript.nLessonIdx * 5]).strMD5);
 			}
 			this.alDownloadName.RemoveAt(0);
