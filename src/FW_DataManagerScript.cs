@@ -64,7 +64,7 @@ public class FW_DataManagerScript : MonoBehaviour
 	/// <summary>
 	/// Time.time of the last observed progress increase, used for the 30 second stall check.
 	/// </summary>
-	private float fPercent = 0;
+	private float fPercentTime = 0;
 	private int nPercentCount = 0;
 	
 	private int nDownloadNum = 0;
@@ -277,7 +277,7 @@ public class FW_DataManagerScript : MonoBehaviour
 					
 					
 					// The stall timer restarts together with the new download.
-					fPercent = Time.time;
+					fPercentTime = Time.time;
 					nPercentCount = dl.percent;
 					
 				}
@@ -624,7 +624,7 @@ public class FW_DataManagerScript : MonoBehaviour
 			
 			nReDownloadNum = 0;
 			
-			fPercent = Time.time;
+			fPercentTime = Time.time;
 			nPercentCount = dl.percent;
 			
 		}
@@ -872,12 +872,12 @@ public class FW_DataManagerScript : MonoBehaviour
 		if( nPercentCount < dl.percent )
 		{
 			nPercentCount = dl.percent;
-			fPercent = Time.time;
+			fPercentTime = Time.time;
 		}
 		else
 		{
 			// If progress has not risen for 30 seconds, the download is dropped and restarted.
-			if( Time.time - fPercent > 30 )
+			if( Time.time - fPercentTime > 30 )
 			{
 				// Stall restarts are allowed while the counter is 0 to 5, so up to six restarts
 				// happen before the error is shown.
@@ -901,7 +901,7 @@ public class FW_DataManagerScript : MonoBehaviour
 					
 					GameObject.Find("New Text").GetComponent<TextMesh>().text = "ReDownload  " + nReDownloadNum;
 					
-					fPercent = Time.time;
+					fPercentTime = Time.time;
 					dl.percent = 0;
 					nPercentCount = dl.percent;
 					
@@ -1031,7 +1031,7 @@ public class FW_DataManagerScript : MonoBehaviour
 				
 				GameObject.Find("New Text").GetComponent<TextMesh>().text = "ReDownload  " + nReDownloadNum;
 				
-				fPercent = Time.time;
+				fPercentTime = Time.time;
 				dl.percent = 0;
 				nPercentCount = dl.percent;
 				

@@ -116,7 +116,7 @@ public class FW_MainMenuScript : MonoBehaviour
 
 	private DownLoad dl;
 
-	private float fPercent;
+	private float fPercentTime;
 
 	private int nPercentCount;
 
@@ -413,7 +413,7 @@ public class FW_MainMenuScript : MonoBehaviour
 						this.dl.OneThread();
 						// The stall timer and its baseline percent are reset for the new file.
 						// Without this, the previous file's 100 % would count as no progress.
-						this.fPercent = Time.time;
+						this.fPercentTime = Time.time;
 						this.nPercentCount = this.dl.percent;
 					}
 				}
@@ -592,7 +592,7 @@ public class FW_MainMenuScript : MonoBehaviour
 				// thread is started.
 				FW_MainMenuScript.nCase = 2;
 				this.nReDownloadNum = 0;
-				this.fPercent = Time.time;
+				this.fPercentTime = Time.time;
 				this.nPercentCount = this.dl.percent;
 				this.dl.Init();
 				this.dl.OneThread();
@@ -657,9 +657,9 @@ public class FW_MainMenuScript : MonoBehaviour
 		if (this.nPercentCount < this.dl.percent)
 		{
 			this.nPercentCount = this.dl.percent;
-			this.fPercent = Time.time;
+			this.fPercentTime = Time.time;
 		}
-		else if (Time.time - this.fPercent > 30f)
+		else if (Time.time - this.fPercentTime > 30f)
 		{
 			// nReDownloadNum is shared with the -1 branch below, so stalls and reported failures
 			// draw on the same count, and it is reset only when a new download batch starts in
@@ -675,7 +675,7 @@ public class FW_MainMenuScript : MonoBehaviour
 				UnityEngine.Debug.Log(DownLoad.StrFileName);
 				this.dl = new DownLoad();
 				UnityEngine.Debug.Log(DownLoad.StrUrl);
-				this.fPercent = Time.time;
+				this.fPercentTime = Time.time;
 				this.dl.percent = 0;
 				this.nPercentCount = this.dl.percent;
 				this.dl.Init();
@@ -824,7 +824,7 @@ public class FW_MainMenuScript : MonoBehaviour
 			UnityEngine.Debug.Log(DownLoad.StrFileName);
 			this.dl = new DownLoad();
 			UnityEngine.Debug.Log(DownLoad.StrUrl);
-			this.fPercent = Time.time;
+			this.fPercentTime = Time.time;
 			this.dl.percent = 0;
 			this.nPercentCount = this.dl.percent;
 			this.dl.Init();

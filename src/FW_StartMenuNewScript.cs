@@ -55,7 +55,7 @@ public class FW_StartMenuNewScript : MonoBehaviour
     MyWWW wwwEmail;                     //请求邮件
     //打开下载和更新按钮 判断下载进度
     DownLoad dl;
-    float fPercent;
+    float fPercentTime;
     int nPercentCount;
     string[] FileProperties;
     //邮箱设置
@@ -404,7 +404,7 @@ public class FW_StartMenuNewScript : MonoBehaviour
                     nCase = 2;
                     // The stall timer and the last seen percent start here. downLoadFile compares
                     // against them.
-                    fPercent = Time.time;
+                    fPercentTime = Time.time;
                     nPercentCount = dl.percent;
                 }
                 else if (FW_StandScript.IsUpBtn(GameObject.Find("notice_download_cancel")) == 2)
@@ -891,11 +891,11 @@ public class FW_StartMenuNewScript : MonoBehaviour
         if (nPercentCount < dl.percent)
         {
             nPercentCount = dl.percent;
-            fPercent = Time.time;
+            fPercentTime = Time.time;
         }
         else
         {
-            if (Time.time - fPercent > 30)
+            if (Time.time - fPercentTime > 30)
             {
                 //超过时间30s 下载速度为零
                 dl.m_bRun = false;
