@@ -765,9 +765,8 @@ public class FW_StartMenuNewScript : MonoBehaviour
             WWWForm form = new WWWForm();
             form.AddField("type", "phoneLogin");
             form.AddField("phone", strPhone);
-            strPhone = GameObject.Find("InputField_Code").GetComponent<InputField>().text;
             form.AddField("sid", FW_LoadingNewScript.m_nSID);
-            form.AddField("validateCode", strPhone);
+            form.AddField("validateCode", GameObject.Find("InputField_Code").GetComponent<InputField>().text);
 
             www = new MyWWW();
             www.strNote = "perfomPhoneLogin";
@@ -790,8 +789,7 @@ public class FW_StartMenuNewScript : MonoBehaviour
             Debug.Log(strPhone);
             // The token is the MD5 of the phone joined to itself with a dash. For example, "139"
             // gives Md5Sum("139-139").
-            strPhone = FW_StandScript.Md5Sum(strPhone + "-" + strPhone);
-            form.AddField("token", strPhone);
+            form.AddField("token", FW_StandScript.Md5Sum(strPhone + "-" + strPhone));
 
             www = new MyWWW();
             www.strNote = "GetPhoneCode";
