@@ -777,39 +777,39 @@ public class FW_DataManagerScript : MonoBehaviour
 		
 		for( int a=0 ; a<3 ; a++ )
 		{
-			GameObject str = new GameObject();
-			str.AddComponent<SpriteRenderer>( );
-			str.GetComponent<SpriteRenderer>().sprite = spNum[0];
-			str.transform.parent = GameObject.Find( "Canvas" ).transform;
+			GameObject goDigit = new GameObject();
+			goDigit.AddComponent<SpriteRenderer>( );
+			goDigit.GetComponent<SpriteRenderer>().sprite = spNum[0];
+			goDigit.transform.parent = GameObject.Find( "Canvas" ).transform;
 			
 			// The three digit objects sit at x = 17 (ones), -10 (tens) and -30 (hundreds).
-			str.transform.localPosition = new Vector3( a == 0 ? 17 : -10 - (a - 1) * 20, -119, -9513 );
-			str.transform.localScale = new Vector3( 70, 80, 1 );
+			goDigit.transform.localPosition = new Vector3( a == 0 ? 17 : -10 - (a - 1) * 20, -119, -9513 );
+			goDigit.transform.localScale = new Vector3( 70, 80, 1 );
 			
-			str.name = "DownloadGe";
+			goDigit.name = "DownloadGe";
 			
 			
-			str.GetComponent<SpriteRenderer>().enabled = false;
+			goDigit.GetComponent<SpriteRenderer>().enabled = false;
 			
 			switch( a )
 			{
 				case 0:
 				{
-					goDownloadGe = str;
+					goDownloadGe = goDigit;
 					goDownloadGe.name = "DownloadGe";
 				}
 				break;
 				
 				case 1:
 				{
-					goDownloadShi = str;
+					goDownloadShi = goDigit;
 					goDownloadShi.name = "DownloadShi";
 				}
 				break;
 				
 				case 2:
 				{
-					goDownloadBai = str;
+					goDownloadBai = goDigit;
 					goDownloadBai.name = "DownloadBai";
 				}
 				break;
