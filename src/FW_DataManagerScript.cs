@@ -79,7 +79,7 @@ public class FW_DataManagerScript : MonoBehaviour
 		
 		FW_LoadingNewScript.InitCanvasMatch( );
 		
-		as00 = (AudioSource[])(GameObject.Find("Main Camera").GetComponents<AudioSource>());
+		as00 = GameObject.Find("Main Camera").GetComponents<AudioSource>();
 		
 		alNameList = new ArrayList[6];
 		alDownLoadList = new ArrayList[6];
@@ -453,8 +453,8 @@ public class FW_DataManagerScript : MonoBehaviour
 			
 			while(sqliteReader00.Read())
 			{
-				alDeleteFilePathList[nLessonIdx].Add( ((object)sqliteReader00[1]).ToString () );
-				alDeleteZipList[nLessonIdx].Add( ((object)sqliteReader00[2]).ToString () );
+				alDeleteFilePathList[nLessonIdx].Add( sqliteReader00[1].ToString () );
+				alDeleteZipList[nLessonIdx].Add( sqliteReader00[2].ToString () );
 				
 			}
 
@@ -583,11 +583,11 @@ public class FW_DataManagerScript : MonoBehaviour
 			{
 				// Rows with an empty download URL are skipped. Column 0 is the name, 2 the URL and
 				// 5 the MD5.
-				if( ((object)sqliteReader00[2]).ToString () != string.Empty )
+				if( sqliteReader00[2].ToString () != string.Empty )
 				{
-					alNameList[nLessonIdx].Add( ((object)sqliteReader00[0]).ToString () );
-					alDownLoadList[nLessonIdx].Add( ((object)sqliteReader00[2]).ToString () );
-					alMD5List[nLessonIdx].Add( ((object)sqliteReader00[5]).ToString () );
+					alNameList[nLessonIdx].Add( sqliteReader00[0].ToString () );
+					alDownLoadList[nLessonIdx].Add( sqliteReader00[2].ToString () );
+					alMD5List[nLessonIdx].Add( sqliteReader00[5].ToString () );
 				}
 			}
 			db.CloseSqlConnection( );
@@ -700,11 +700,11 @@ public class FW_DataManagerScript : MonoBehaviour
 			SqliteDataReader sqliteReader00 = db.ExecuteQuery("select * from VerList where term = " + a + " and (download = " + 0 + " or download = " + 2 +")" );
 			while(sqliteReader00.Read())
 			{
-				if( ((object)sqliteReader00[2]).ToString () != string.Empty )
+				if( sqliteReader00[2].ToString () != string.Empty )
 				{
-					alNameList[a].Add( ((object)sqliteReader00[0]).ToString () );
-					alDownLoadList[a].Add( ((object)sqliteReader00[2]).ToString () );
-					alMD5List[a].Add( ((object)sqliteReader00[5]).ToString () );
+					alNameList[a].Add( sqliteReader00[0].ToString () );
+					alDownLoadList[a].Add( sqliteReader00[2].ToString () );
+					alMD5List[a].Add( sqliteReader00[5].ToString () );
 				}
 			}
 			db.CloseSqlConnection( );
@@ -739,10 +739,10 @@ public class FW_DataManagerScript : MonoBehaviour
 			
 			while(sqliteReader00.Read())
 			{
-				if( ((object)sqliteReader00[2]).ToString () != string.Empty )
+				if( sqliteReader00[2].ToString () != string.Empty )
 				{
-					alDeleteFilePathList[a].Add( ((object)sqliteReader00[1]).ToString () );
-					alDeleteZipList[a].Add( ((object)sqliteReader00[2]).ToString () );
+					alDeleteFilePathList[a].Add( sqliteReader00[1].ToString () );
+					alDeleteZipList[a].Add( sqliteReader00[2].ToString () );
 				}
 			}
 			db.CloseSqlConnection( );

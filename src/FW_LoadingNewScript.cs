@@ -118,7 +118,7 @@ public class FW_LoadingNewScript : MonoBehaviour {
         JsonData jd = www.WaitRequest();
         //"WaitRequest" means the web request
         //is still in progress.
-        if (jd.ToJson().ToString().IndexOf("WaitRequest") != -1)//等待请求
+        if (jd.ToJson().IndexOf("WaitRequest") != -1)//等待请求
         {
             return;
         }

@@ -751,7 +751,7 @@ public class FW_MainMenuScript : MonoBehaviour
 			};
 			UnityEngine.Debug.Log(FW_StandScript.GetDatePath() + "/" + this.alHasDownloadFileName[0] + ".zip");
 			UnityEngine.Debug.Log(FW_StandScript.GetDatePath() + "/");
-			string strActualMD5 = Convert.ToString(UnZipFloClass.GetMD5HashFromFile(files[0]));
+			string strActualMD5 = UnZipFloClass.GetMD5HashFromFile(files[0]);
 			string strExpectedMD5 = (this.alHasDownloadFileMD5.Count > 0) ? Convert.ToString(this.alHasDownloadFileMD5[0]) : string.Empty;
 			// A missing hash on either side counts as a mismatch. The comparison ignores
 			// surrounding spaces and letter case, so an uppercase hex digest matches a lowercase

@@ -110,10 +110,10 @@ public class FW_StartMenuNewScript : MonoBehaviour
             JsonData jd = wwwEmail.WaitRequest();
             // The notice request is polled while the menu is idle. A response containing "error"
             // ends it without handling it. Only other responses reach performEmail.
-            if (jd.ToJson().ToString().IndexOf("WaitRequest") != -1)
+            if (jd.ToJson().IndexOf("WaitRequest") != -1)
             {
             }
-            else if (jd.ToJson().ToString().IndexOf("error") != -1)
+            else if (jd.ToJson().IndexOf("error") != -1)
             {
                 wwwEmail = null;
             }
@@ -469,11 +469,11 @@ public class FW_StartMenuNewScript : MonoBehaviour
     {
         //请求一产数据
         JsonData jd = www.WaitRequest();
-        if (jd.ToJson().ToString().IndexOf("WaitRequest") != -1)
+        if (jd.ToJson().IndexOf("WaitRequest") != -1)
         {
             return;
         }
-        else if (jd.ToJson().ToString().IndexOf("error") != -1)
+        else if (jd.ToJson().IndexOf("error") != -1)
         {
             InitStartMenuError();
         }
@@ -980,11 +980,11 @@ public class FW_StartMenuNewScript : MonoBehaviour
         // Each digit picks one of the sprites loaded from LessonNum, so at least ten sprites are
         // needed. For example, 57 shows 5 and 7 with the hundreds digit hidden. 5 shows only 5.
         // 100 shows 1, 0 and 0.
-        nShow = (int)(nPer % 10);
+        nShow = nPer % 10;
         goDownloadGe.GetComponent<SpriteRenderer>().sprite = spNum[nShow];
         goDownloadGe.GetComponent<SpriteRenderer>().enabled = true;
 
-        nShow = (int)(nPer / 10 % 10);
+        nShow = nPer / 10 % 10;
         goDownloadShi.GetComponent<SpriteRenderer>().sprite = spNum[nShow];
 
         // The tens digit is hidden only for values below 10. At 100 its 0 must still be shown.
@@ -997,7 +997,7 @@ public class FW_StartMenuNewScript : MonoBehaviour
             goDownloadShi.GetComponent<SpriteRenderer>().enabled = true;
         }
         
-        nShow = (int)(nPer / 100 % 10);
+        nShow = nPer / 100 % 10;
         goDownloadBai.GetComponent<SpriteRenderer>().sprite = spNum[nShow];
 
         if (nPer == 100)
