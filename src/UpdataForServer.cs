@@ -16,7 +16,7 @@ public class UpdataForServer
     int nCase = 0;
     public void OneThread()
     {
-        new Thread(download) { IsBackground = true }.Start();
+        new Thread(Upload) { IsBackground = true }.Start();
     }
 
     private static void SetWebRequest(HttpWebRequest request)
@@ -35,7 +35,7 @@ public class UpdataForServer
         dateBase.ExecuteQuery(strSql);
         dateBase.CloseSqlConnection();
     }
-    protected void download()
+    protected void Upload()
     {
 
         DateBase dateBase = null;
