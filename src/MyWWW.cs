@@ -5,17 +5,17 @@ using System;
 public class MyWWW
 {
     WWW www;
-    float fWWWDelayCount;
+    float fWWWStartTime;
     public string strNote;
     public void InitWWW(string strUrl)
     {
         www = new WWW(strUrl);
-        fWWWDelayCount = Time.time;
+        fWWWStartTime = Time.time;
     }
     public void InitWWW(string strUrl, WWWForm wwwform)
     {
         www = new WWW(strUrl, wwwform);
-        fWWWDelayCount = Time.time;
+        fWWWStartTime = Time.time;
     }
     public byte[] getBytes()
     {
@@ -60,7 +60,7 @@ public class MyWWW
         }
         else if (www.error != null)
             return new JsonData("error " + www.error);
-        if (Time.time - fWWWDelayCount > 10)
+        if (Time.time - fWWWStartTime > 10)
         {
             // The abandoned request is aborted and its resources released.
             www.Dispose();
