@@ -8,7 +8,7 @@ using System.Text;
 
 public class UnZipFloClass
 {
-    private void UnZip1()
+    private void UnZip()
     {
         Thread.Sleep(500);
         m_strException = string.Empty;
@@ -23,7 +23,7 @@ public class UnZipFloClass
         }
         ZipInputStream zipInputStream = null;
         ZipEntry theEntry = null;
-        string text;
+        string strFilePath;
         FileStream fileStream = null;
         try
         {
@@ -34,36 +34,36 @@ public class UnZipFloClass
                 {
                     continue;
                 }
-                text = Path.Combine(m_fileDir, theEntry.Name);
+                strFilePath = Path.Combine(m_fileDir, theEntry.Name);
                 // An entry that leads out of the target folder (a ../ part or an absolute path)
                 // fails the unzip instead of being written there.
-                if (!Path.GetFullPath(text).StartsWith(Path.GetFullPath(m_fileDir).TrimEnd('/', '\\') + Path.DirectorySeparatorChar, StringComparison.Ordinal))
+                if (!Path.GetFullPath(strFilePath).StartsWith(Path.GetFullPath(m_fileDir).TrimEnd('/', '\\') + Path.DirectorySeparatorChar, StringComparison.Ordinal))
                 {
                     throw new IOException("Zip entry outside the target folder: " + theEntry.Name);
                 }
-                if (text.EndsWith("/") || text.EndsWith("\\"))
+                if (strFilePath.EndsWith("/") || strFilePath.EndsWith("\\"))
                 {
-                    if (!Directory.Exists(text))
+                    if (!Directory.Exists(strFilePath))
                     {
-                        Directory.CreateDirectory(text);
+                        Directory.CreateDirectory(strFilePath);
                     }
                     continue;
                 }
-                if (File.Exists(text))
+                if (File.Exists(strFilePath))
                 {
-                    File.Delete(text);
+                    File.Delete(strFilePath);
                 }
                 // A file may come before its folder's entry, or with none at all.
-                Directory.CreateDirectory(Path.GetDirectoryName(text));
-                fileStream = File.Open(text, FileMode.OpenOrCreate);
-                int num = 2048;
-                byte[] array = new byte[2048];
+                Directory.CreateDirectory(Path.GetDirectoryName(strFilePath));
+                fileStream = File.Open(strFilePath, FileMode.OpenOrCreate);
+                int size = 2048;
+                byte[] data = new byte[2048];
                 while (true)
                 {
-                    num = zipInputStream.Read(array, 0, array.Length);
-                    if (num > 0)
+                    size = zipInputStream.Read(data, 0, data.Length);
+                    if (size > 0)
                     {
-                        fileStream.Write(array, 0, num);
+                        fileStream.Write(data, 0, size);
                         continue;
                     }
                     break;
@@ -71,7 +71,7 @@ public class UnZipFloClass
                 fileStream.Close();
                 fileStream = null;
                 DateBase dateBase = new DateBase("URI=file:"+FW_LoadingNewScript.appDBPath);
-                string cmdText = "INSERT OR REPLACE INTO fileList(term,filePath,zipName) VALUES (" + m_nTermIdx + ",'" + text.Replace("'", "''") + "','" + (m_strFileName ?? string.Empty).Replace("'", "''") + "')";
+                string cmdText = "INSERT OR REPLACE INTO fileList(term,filePath,zipName) VALUES (" + m_nTermIdx + ",'" + strFilePath.Replace("'", "''") + "','" + (m_strFileName ?? string.Empty).Replace("'", "''") + "')";
                 try
                 {
                     dateBase.ExecuteQuery(cmdText);
@@ -84,7 +84,7 @@ public class UnZipFloClass
         }
         catch (Exception ex)
         {
-            Debug.Log("Unzip1() Exception = " + ex);
+            Debug.Log("UnZip() Exception = " + ex);
             m_strException = ex.ToString();
             bRun = false;
             return;
@@ -131,20 +131,20 @@ public class UnZipFloClass
         goWaitting.transform.position = new Vector3(0, 0, 1f);
         goWaitting.name = "goWaitting";
         bRun = true;
-        new Thread(UnZip1) { IsBackground = true }.Start();
+        new Thread(UnZip) { IsBackground = true }.Start();
     }
     public static string GetMD5HashFromFile(string filePath)
     {
         try
         {
             FileStream fileStream = new FileStream(filePath, FileMode.Open);
-            MD5 mD = new MD5CryptoServiceProvider();
-            byte[] array = mD.ComputeHash(fileStream);
+            MD5 md5 = new MD5CryptoServiceProvider();
+            byte[] hash = md5.ComputeHash(fileStream);
             fileStream.Close();
             StringBuilder stringBuilder = new StringBuilder();
-            for (int i = 0; i < array.Length; i++)
+            for (int i = 0; i < hash.Length; i++)
             {
-                stringBuilder.Append(array[i].ToString("x2"));
+                stringBuilder.Append(hash[i].ToString("x2"));
             }
             return stringBuilder.ToString().ToUpper();
         }
