@@ -852,7 +852,7 @@ public class FW_LoadingNewScript : MonoBehaviour {
     /// <summary>
     /// Removes every record row with this path.
     /// </summary>
-    public static void DelecordList(string strRecordPath)
+    public static void DeleteRecordList(string strRecordPath)
     {
         DateBase db = new DateBase("URI=file:" + appDBPath);
 

@@ -1406,7 +1406,7 @@ public class zuoping : MonoBehaviour
 					if (deltename.IndexOf("w") > -1)//本地作品
 					{
 						str = int.Parse(deltename.Replace("works", string.Empty));
-						FW_LoadingNewScript.DelecordList(RecordSongList[str].strRecordPath);
+						FW_LoadingNewScript.DeleteRecordList(RecordSongList[str].strRecordPath);
 						DelteMusic.SetActive(false);
 						if (one.clip != null && one.clip.name == RecordSongList[str].strRecordPath && one.isPlaying == true)
 						{
