@@ -12,7 +12,7 @@ public class FW_WordSources
 
 
 
-    public static AudioType atForXXX = AudioType.MPEG;
+    public static AudioType atAudioType = AudioType.MPEG;
     public static String strAudioExe = ".mp3";
     public static string strVideoExe = ".mp4";
 

@@ -16,7 +16,7 @@ namespace knowledge
         public static string guzhengone_LoadPath;
         public static string guzhengtwo_LoadPath;
         public static string clip_Suffix = FW_WordSources.strAudioExe;
-        public static AudioType clip_AudioType = FW_WordSources.atForXXX;
+        public static AudioType clip_AudioType = FW_WordSources.atAudioType;
 
         public static string currentSoundID;
         public static string currentSoundName;
