@@ -40,8 +40,6 @@ public class FW_LessonMenuScript : MonoBehaviour
 	void Start ()
 	{
 		FW_LoadingNewScript.InitCanvasMatch ();
-		var offset = GameObject.Find ("Canvas").transform.localScale.z;
-		var offsetDis = GameObject.Find ("Canvas").GetComponent<Canvas> ().planeDistance;
 		as00 = GameObject.Find ("Main Camera").GetComponents<AudioSource> ();
 		GameObject.Find ("TitelText").GetComponent<TextMesh> ().text = 
 			strTitel [m_nLessonIdx + nTitelNum [FW_StartMenuNewScript.m_nSelectIndex]];

@@ -136,7 +136,6 @@ public class FW_MainMenuScript : MonoBehaviour
 		{
 			FW_StartMenuNewScript.m_nSelectIndex = 0;
 		}
-		int num = (FW_StartMenuNewScript.m_nSelectIndex + 5) % 6;
 		Vector3 localScale = GameObject.Find("zhong").transform.localScale;
 		localScale.x = FW_MainMenuScript.fZhongScal[FW_StartMenuNewScript.m_nSelectIndex];
 		GameObject.Find("zhong").transform.localScale = localScale;
@@ -356,8 +355,7 @@ public class FW_MainMenuScript : MonoBehaviour
 					((VerInfo)FW_StartMenuNewScript.m_alVerList[this.nVerIdx]).bDownload = 1;
 					// The zip path must be built before the head entries are removed from
 					// alHasDownloadFileName and alHasDownloadFileMD5.
-					string path = string.Empty;
-					path = FW_StandScript.GetDatePath() + "/" + this.alHasDownloadFileName[0] + ".zip";
+					string path = FW_StandScript.GetDatePath() + "/" + this.alHasDownloadFileName[0] + ".zip";
 					this.alHasDownloadFileName.RemoveAt(0);
 					this.alHasDownloadFileMD5.RemoveAt(0);
 					// nCase is set back to 2 before the next download starts, so that download is
