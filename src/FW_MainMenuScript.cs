@@ -155,15 +155,15 @@ public class FW_MainMenuScript : MonoBehaviour
 			{
 				GameObject.Find("term00" + i).GetComponent<SpriteRenderer>().sprite = this.spLesson[i];
 				Vector3 localPosition2 = GameObject.Find("term00" + i).transform.localPosition;
-				int num2 = 0;
+				int nLessonOffset = 0;
 				// Lesson positions for all terms are stored in one flat table. The offset is the
 				// sum of the lesson counts of earlier terms. For example, term 2 starts at 4 + 2 =
 				// 6 and uses entries 6 and 7. The counts add up to 20, which is the table length.
 				for (int j = 0; j < FW_StartMenuNewScript.m_nSelectIndex; j++)
 				{
-					num2 += FW_MainMenuScript.nLessonNum[j];
+					nLessonOffset += FW_MainMenuScript.nLessonNum[j];
 				}
-				localPosition2 = FW_MainMenuScript.v3LessonPos[i + num2];
+				localPosition2 = FW_MainMenuScript.v3LessonPos[i + nLessonOffset];
 				GameObject.Find("lesson" + i).transform.localPosition = localPosition2;
 			}
 			else
@@ -904,13 +904,13 @@ public class FW_MainMenuScript : MonoBehaviour
 		{
 			return;
 		}
-		int num = nPer % 10;
-		this.goDownloadGe.GetComponent<SpriteRenderer>().sprite = this.spNum[num];
+		int nShow = nPer % 10;
+		this.goDownloadGe.GetComponent<SpriteRenderer>().sprite = this.spNum[nShow];
 		this.goDownloadGe.GetComponent<SpriteRenderer>().enabled = true;
-		num = nPer / 10 % 10;
-		this.goDownloadShi.GetComponent<SpriteRenderer>().sprite = this.spNum[num];
+		nShow = nPer / 10 % 10;
+		this.goDownloadShi.GetComponent<SpriteRenderer>().sprite = this.spNum[nShow];
 		// A tens digit of 0 is shown only for 100, so that 100 does not read as "1 0".
-		if (num != 0 || nPer >= 100)
+		if (nShow != 0 || nPer >= 100)
 		{
 			this.goDownloadShi.GetComponent<SpriteRenderer>().enabled = true;
 		}
@@ -918,8 +918,8 @@ public class FW_MainMenuScript : MonoBehaviour
 		{
 			this.goDownloadShi.GetComponent<SpriteRenderer>().enabled = false;
 		}
-		num = nPer / 100 % 10;
-		this.goDownloadBai.GetComponent<SpriteRenderer>().sprite = this.spNum[num];
+		nShow = nPer / 100 % 10;
+		this.goDownloadBai.GetComponent<SpriteRenderer>().sprite = this.spNum[nShow];
 		if (nPer == 100)
 		{
 			this.goDownloadBai.GetComponent<SpriteRenderer>().enabled = true;
