@@ -8,8 +8,8 @@ using UnityEngine.EventSystems;
 /// OnMouseDown/OnMouseUp set fixed scales 0.9 and 1.
 /// </summary>
 public class HT_BOnDownScalScript : MonoBehaviour
-#region 成员变量
 {
+    #region 成员变量
     Vector3 v3;
     Vector2 v2;
     #endregion

@@ -4,8 +4,8 @@ using LitJson;
 using UnityEngine.EventSystems;
 
 public class HT_BOnDownScalScript_8 : MonoBehaviour
-#region 成员变量
 {
+    #region 成员变量
     Vector3 v3;
     Vector2 v2;
     #endregion
