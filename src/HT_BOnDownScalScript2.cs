@@ -6,7 +6,7 @@ public class HT_BOnDownScalScript2 : MonoBehaviour {
 
     Vector3 v3 = new Vector3();
 
-    Vector2 v2 = new Vector3();
+    Vector2 v2 = new Vector2();
 
 	// Use this for initialization
 	void Start () {
@@ -22,11 +22,11 @@ public class HT_BOnDownScalScript2 : MonoBehaviour {
     /// </summary>
     public void Down(BaseEventData data)
     {
-        v3 =base.gameObject.GetComponent<RectTransform>().localScale;
-        base.gameObject.GetComponent<RectTransform>().localScale = new Vector3(
-            base.gameObject.GetComponent<RectTransform>().localScale.x * 0.9f, 
-            base.gameObject.GetComponent<RectTransform>().localScale.y * 0.9f, 
-            base.gameObject.GetComponent<RectTransform>().localScale.z * 0.9f);
+        v3 =gameObject.GetComponent<RectTransform>().localScale;
+        gameObject.GetComponent<RectTransform>().localScale = new Vector3(
+            gameObject.GetComponent<RectTransform>().localScale.x * 0.9f, 
+            gameObject.GetComponent<RectTransform>().localScale.y * 0.9f, 
+            gameObject.GetComponent<RectTransform>().localScale.z * 0.9f);
        
 
     }
@@ -38,14 +38,14 @@ public class HT_BOnDownScalScript2 : MonoBehaviour {
     {
         GameObject.Find("Main Camera").GetComponent<AudioSource>().Play();
 
-        base.gameObject.GetComponent<RectTransform>().localScale = v3;
+        gameObject.GetComponent<RectTransform>().localScale = v3;
     }
 
     private void OnMouseDown()
     {
 
         // Mouse-driven objects are expected to rest at scale 2; 1.8 is the same 90% press.
-        base.gameObject.transform.localScale = new Vector3(1.8f,1.8f,1.8f);
+        gameObject.transform.localScale = new Vector3(1.8f,1.8f,1.8f);
 
     }
 
@@ -54,7 +54,7 @@ public class HT_BOnDownScalScript2 : MonoBehaviour {
 
 
 
-        base.gameObject.transform.localScale = new Vector3(2.0f, 2.0f, 2.0f);
+        gameObject.transform.localScale = new Vector3(2.0f, 2.0f, 2.0f);
     }
 
 
