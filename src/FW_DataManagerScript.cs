@@ -449,12 +449,12 @@ public class FW_DataManagerScript : MonoBehaviour
 			db = new DateBase("URI=file:" + FW_LoadingNewScript.appDBPath);
 			// The delete list is rebuilt from the database just before deleting. Entries whose
 			// zipName contains "test" are left untouched.
-			SqliteDataReader sqliteReader00 = db.ExecuteQuery("select * from fileList where term = " + nLessonIdx + " and zipName not like '%test%'" );
+			SqliteDataReader reader = db.ExecuteQuery("select * from fileList where term = " + nLessonIdx + " and zipName not like '%test%'" );
 			
-			while(sqliteReader00.Read())
+			while(reader.Read())
 			{
-				alDeleteFilePathList[nLessonIdx].Add( sqliteReader00[1].ToString () );
-				alDeleteZipList[nLessonIdx].Add( sqliteReader00[2].ToString () );
+				alDeleteFilePathList[nLessonIdx].Add( reader[1].ToString () );
+				alDeleteZipList[nLessonIdx].Add( reader[2].ToString () );
 				
 			}
 
@@ -578,16 +578,16 @@ public class FW_DataManagerScript : MonoBehaviour
 			alMD5List[nLessonIdx].Clear();
 			
 			db = new DateBase("URI=file:" + FW_LoadingNewScript.appDBPath);
-			SqliteDataReader sqliteReader00 = db.ExecuteQuery("select * from VerList where term = " + nLessonIdx + " and (download = " + 0 + " or download = " + 2 +")" );
-			while(sqliteReader00.Read())
+			SqliteDataReader reader = db.ExecuteQuery("select * from VerList where term = " + nLessonIdx + " and (download = " + 0 + " or download = " + 2 +")" );
+			while(reader.Read())
 			{
 				// Rows with an empty download URL are skipped. Column 0 is the name, 2 the URL and
 				// 5 the MD5.
-				if( sqliteReader00[2].ToString () != string.Empty )
+				if( reader[2].ToString () != string.Empty )
 				{
-					alNameList[nLessonIdx].Add( sqliteReader00[0].ToString () );
-					alDownLoadList[nLessonIdx].Add( sqliteReader00[2].ToString () );
-					alMD5List[nLessonIdx].Add( sqliteReader00[5].ToString () );
+					alNameList[nLessonIdx].Add( reader[0].ToString () );
+					alDownLoadList[nLessonIdx].Add( reader[2].ToString () );
+					alMD5List[nLessonIdx].Add( reader[5].ToString () );
 				}
 			}
 			db.CloseSqlConnection( );
@@ -697,14 +697,14 @@ public class FW_DataManagerScript : MonoBehaviour
 			
 			
 			db = new DateBase("URI=file:" + FW_LoadingNewScript.appDBPath);
-			SqliteDataReader sqliteReader00 = db.ExecuteQuery("select * from VerList where term = " + a + " and (download = " + 0 + " or download = " + 2 +")" );
-			while(sqliteReader00.Read())
+			SqliteDataReader reader = db.ExecuteQuery("select * from VerList where term = " + a + " and (download = " + 0 + " or download = " + 2 +")" );
+			while(reader.Read())
 			{
-				if( sqliteReader00[2].ToString () != string.Empty )
+				if( reader[2].ToString () != string.Empty )
 				{
-					alNameList[a].Add( sqliteReader00[0].ToString () );
-					alDownLoadList[a].Add( sqliteReader00[2].ToString () );
-					alMD5List[a].Add( sqliteReader00[5].ToString () );
+					alNameList[a].Add( reader[0].ToString () );
+					alDownLoadList[a].Add( reader[2].ToString () );
+					alMD5List[a].Add( reader[5].ToString () );
 				}
 			}
 			db.CloseSqlConnection( );
@@ -735,14 +735,14 @@ public class FW_DataManagerScript : MonoBehaviour
 			alDeleteZipList[a] = new ArrayList();
 			
 			db = new DateBase("URI=file:" + FW_LoadingNewScript.appDBPath);
-			SqliteDataReader sqliteReader00 = db.ExecuteQuery("select * from fileList where term = " + a + " and zipName not like '%test%'" );
+			SqliteDataReader reader = db.ExecuteQuery("select * from fileList where term = " + a + " and zipName not like '%test%'" );
 			
-			while(sqliteReader00.Read())
+			while(reader.Read())
 			{
-				if( sqliteReader00[2].ToString () != string.Empty )
+				if( reader[2].ToString () != string.Empty )
 				{
-					alDeleteFilePathList[a].Add( sqliteReader00[1].ToString () );
-					alDeleteZipList[a].Add( sqliteReader00[2].ToString () );
+					alDeleteFilePathList[a].Add( reader[1].ToString () );
+					alDeleteZipList[a].Add( reader[2].ToString () );
 				}
 			}
 			db.CloseSqlConnection( );
