@@ -421,7 +421,7 @@ public class FW_LoadingNewScript : MonoBehaviour {
             // Each row is read by position: name, version, address, term, MD5.
             vi.fVer = float.Parse(jd["rows"][i][1].ToString());
             vi.strAddr = jd["rows"][i][2].ToString();
-            vi.bDownload = 0;
+            vi.nDownload = 0;
             vi.nTerm = int.Parse(jd["rows"][i][3].ToString());
             vi.strMD5 = jd["rows"][i][4].ToString();
             alVerList.Add(vi);
@@ -437,7 +437,7 @@ public class FW_LoadingNewScript : MonoBehaviour {
                 vi.strName = reader.GetString(0);
                 vi.fVer = reader.GetFloat(1);
                 vi.strAddr = reader.GetString(2);
-                vi.bDownload = int.Parse(reader[3].ToString());
+                vi.nDownload = int.Parse(reader[3].ToString());
                 vi.nTerm = int.Parse(reader[4].ToString());
                 vi.strMD5 = reader.GetString(5);
                 alOldVerList.Add(vi);
@@ -462,30 +462,30 @@ public class FW_LoadingNewScript : MonoBehaviour {
                         viTmp.fVer = ((VerInfo)alVerList[i]).fVer;
                         viTmp.strAddr = ((VerInfo)alVerList[i]).strAddr;
 
-                        if (((VerInfo)alOldVerList[k]).bDownload == 1)
+                        if (((VerInfo)alOldVerList[k]).nDownload == 1)
                         {
-                            viTmp.bDownload = 2;
+                            viTmp.nDownload = 2;
                         }
                         else
                         {
-                            if (((VerInfo)alOldVerList[k]).bDownload == 2)
+                            if (((VerInfo)alOldVerList[k]).nDownload == 2)
                             {
-                                viTmp.bDownload = 2;
+                                viTmp.nDownload = 2;
                             }
                             else
                             {
-                                viTmp.bDownload = 0;
+                                viTmp.nDownload = 0;
                             }
                         }
                         if (viTmp.strName.IndexOf("key") != -1 || viTmp.strName.IndexOf("video") != -1)
                         {
-                            viTmp.bDownload = 1;
+                            viTmp.nDownload = 1;
                         }
 
                         viTmp.nTerm = ((VerInfo)alVerList[i]).nTerm;
                         viTmp.strMD5 = ((VerInfo)alVerList[i]).strMD5;
 
-                        if (viTmp.bDownload != 1)
+                        if (viTmp.nDownload != 1)
                         {
                             alAddTmp.Add(viTmp);
                         }
@@ -506,7 +506,7 @@ public class FW_LoadingNewScript : MonoBehaviour {
                 viTmp.strName = ((VerInfo)alVerList[i]).strName;
                 viTmp.fVer = ((VerInfo)alVerList[i]).fVer;
                 viTmp.strAddr = ((VerInfo)alVerList[i]).strAddr;
-                viTmp.bDownload = 0;
+                viTmp.nDownload = 0;
                 viTmp.nTerm = ((VerInfo)alVerList[i]).nTerm;
                 viTmp.strMD5 = ((VerInfo)alVerList[i]).strMD5;
                 alAddTmp.Add(viTmp);
@@ -579,7 +579,7 @@ public class FW_LoadingNewScript : MonoBehaviour {
             strCom += "('" + EscapeSql(((VerInfo)alOldVerList[0]).strName) + "'"
                 + "," + ((VerInfo)alOldVerList[0]).fVer
                 + ",'" + EscapeSql(strAddr) + "'"
-                + "," + ((VerInfo)alOldVerList[0]).bDownload
+                + "," + ((VerInfo)alOldVerList[0]).nDownload
                 + "," + ((VerInfo)alOldVerList[0]).nTerm
                 + ",'" + EscapeSql(((VerInfo)alOldVerList[0]).strMD5) + "'"
                 + "," + lessonIndex + "),";

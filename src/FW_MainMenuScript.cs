@@ -208,17 +208,17 @@ public class FW_MainMenuScript : MonoBehaviour
 		FW_StandScript.HideGameObject(GameObject.Find("notice_fileError"));
 		FW_StandScript.HideGameObject(GameObject.Find("notice_nonet"));
 		// The version list holds one shared entry at index 0 followed by five entries per lesson.
-		// Lesson k uses entries k*5+1 to k*5+5. If all five have bDownload 1, both markers are
+		// Lesson k uses entries k*5+1 to k*5+5. If all five have nDownload 1, both markers are
 		// hidden. If any has 2, both the download icon and New! stay visible. Otherwise only New!
 		// is hidden and the download icon stays.
 		for (int k = 0; k < FW_MainMenuScript.nLessonNum[FW_StartMenuNewScript.m_nSelectIndex]; k++)
 		{
-			if (((VerInfo)FW_StartMenuNewScript.m_alVerList[k * 5 + 1]).bDownload == 1 && ((VerInfo)FW_StartMenuNewScript.m_alVerList[k * 5 + 2]).bDownload == 1 && ((VerInfo)FW_StartMenuNewScript.m_alVerList[k * 5 + 3]).bDownload == 1 && ((VerInfo)FW_StartMenuNewScript.m_alVerList[k * 5 + 4]).bDownload == 1 && ((VerInfo)FW_StartMenuNewScript.m_alVerList[k * 5 + 5]).bDownload == 1)
+			if (((VerInfo)FW_StartMenuNewScript.m_alVerList[k * 5 + 1]).nDownload == 1 && ((VerInfo)FW_StartMenuNewScript.m_alVerList[k * 5 + 2]).nDownload == 1 && ((VerInfo)FW_StartMenuNewScript.m_alVerList[k * 5 + 3]).nDownload == 1 && ((VerInfo)FW_StartMenuNewScript.m_alVerList[k * 5 + 4]).nDownload == 1 && ((VerInfo)FW_StartMenuNewScript.m_alVerList[k * 5 + 5]).nDownload == 1)
 			{
 				GameObject.Find("download" + k).GetComponent<Renderer>().enabled = false;
 				GameObject.Find("New!" + k).GetComponent<Renderer>().enabled = false;
 			}
-			else if (((VerInfo)FW_StartMenuNewScript.m_alVerList[k * 5 + 1]).bDownload == 2 || ((VerInfo)FW_StartMenuNewScript.m_alVerList[k * 5 + 2]).bDownload == 2 || ((VerInfo)FW_StartMenuNewScript.m_alVerList[k * 5 + 3]).bDownload == 2 || ((VerInfo)FW_StartMenuNewScript.m_alVerList[k * 5 + 4]).bDownload == 2 || ((VerInfo)FW_StartMenuNewScript.m_alVerList[k * 5 + 5]).bDownload == 2)
+			else if (((VerInfo)FW_StartMenuNewScript.m_alVerList[k * 5 + 1]).nDownload == 2 || ((VerInfo)FW_StartMenuNewScript.m_alVerList[k * 5 + 2]).nDownload == 2 || ((VerInfo)FW_StartMenuNewScript.m_alVerList[k * 5 + 3]).nDownload == 2 || ((VerInfo)FW_StartMenuNewScript.m_alVerList[k * 5 + 4]).nDownload == 2 || ((VerInfo)FW_StartMenuNewScript.m_alVerList[k * 5 + 5]).nDownload == 2)
 			{
 				continue;
 			}
@@ -352,7 +352,7 @@ public class FW_MainMenuScript : MonoBehaviour
 					dateBase.ExecuteQuery(sqlQuery);
 					dateBase.CloseSqlConnection();
 					UnityEngine.Debug.Log("Download to true idx = " + this.nVerIdx);
-					((VerInfo)FW_StartMenuNewScript.m_alVerList[this.nVerIdx]).bDownload = 1;
+					((VerInfo)FW_StartMenuNewScript.m_alVerList[this.nVerIdx]).nDownload = 1;
 					// The zip path must be built before the head entries are removed from
 					// alHasDownloadFileName and alHasDownloadFileMD5.
 					string path = FW_StandScript.GetDatePath() + "/" + this.alHasDownloadFileName[0] + ".zip";
@@ -508,7 +508,7 @@ public class FW_MainMenuScript : MonoBehaviour
 			break;
 		// State 1 is the confirm dialog. On OK, the download queue is filled in order: the shared
 		// entry 0 of the version list first, then the lesson's entries 1 to 5, and only entries
-		// whose bDownload is not 1 are added. nDownloadSum is fixed from this count for the "n /
+		// whose nDownload is not 1 are added. nDownloadSum is fixed from this count for the "n /
 		// sum" title.
 		case 1:
 			if (FW_StandScript.IsUpBtn(GameObject.Find("notice_ok")) == 2)
@@ -522,42 +522,42 @@ public class FW_MainMenuScript : MonoBehaviour
 				this.alDownloadName.Clear();
 				// nVerIdx is overwritten here by each missing entry. DownloadFile sets it
 				// again from the file name when each download completes.
-				if (((VerInfo)FW_StartMenuNewScript.m_alVerList[0]).bDownload != 1)
+				if (((VerInfo)FW_StartMenuNewScript.m_alVerList[0]).nDownload != 1)
 				{
 					this.nVerIdx = 0;
 					this.alDownloadName.Add(((VerInfo)FW_StartMenuNewScript.m_alVerList[0]).strName);
 					this.alDownload.Add(((VerInfo)FW_StartMenuNewScript.m_alVerList[0]).strAddr);
 					UnityEngine.Debug.Log(((VerInfo)FW_StartMenuNewScript.m_alVerList[0]).strAddr);
 				}
-				if (((VerInfo)FW_StartMenuNewScript.m_alVerList[1 + FW_MainMenuScript.nLessonIdx * 5]).bDownload != 1)
+				if (((VerInfo)FW_StartMenuNewScript.m_alVerList[1 + FW_MainMenuScript.nLessonIdx * 5]).nDownload != 1)
 				{
 					this.nVerIdx = 1 + FW_MainMenuScript.nLessonIdx * 5;
 					this.alDownloadName.Add(((VerInfo)FW_StartMenuNewScript.m_alVerList[1 + FW_MainMenuScript.nLessonIdx * 5]).strName);
 					this.alDownload.Add(((VerInfo)FW_StartMenuNewScript.m_alVerList[1 + FW_MainMenuScript.nLessonIdx * 5]).strAddr);
 					UnityEngine.Debug.Log(((VerInfo)FW_StartMenuNewScript.m_alVerList[1 + FW_MainMenuScript.nLessonIdx * 5]).strAddr);
 				}
-				if (((VerInfo)FW_StartMenuNewScript.m_alVerList[2 + FW_MainMenuScript.nLessonIdx * 5]).bDownload != 1)
+				if (((VerInfo)FW_StartMenuNewScript.m_alVerList[2 + FW_MainMenuScript.nLessonIdx * 5]).nDownload != 1)
 				{
 					this.nVerIdx = 2 + FW_MainMenuScript.nLessonIdx * 5;
 					this.alDownloadName.Add(((VerInfo)FW_StartMenuNewScript.m_alVerList[2 + FW_MainMenuScript.nLessonIdx * 5]).strName);
 					this.alDownload.Add(((VerInfo)FW_StartMenuNewScript.m_alVerList[2 + FW_MainMenuScript.nLessonIdx * 5]).strAddr);
 					UnityEngine.Debug.Log(((VerInfo)FW_StartMenuNewScript.m_alVerList[2 + FW_MainMenuScript.nLessonIdx * 5]).strAddr);
 				}
-				if (((VerInfo)FW_StartMenuNewScript.m_alVerList[3 + FW_MainMenuScript.nLessonIdx * 5]).bDownload != 1)
+				if (((VerInfo)FW_StartMenuNewScript.m_alVerList[3 + FW_MainMenuScript.nLessonIdx * 5]).nDownload != 1)
 				{
 					this.nVerIdx = 3 + FW_MainMenuScript.nLessonIdx * 5;
 					this.alDownloadName.Add(((VerInfo)FW_StartMenuNewScript.m_alVerList[3 + FW_MainMenuScript.nLessonIdx * 5]).strName);
 					this.alDownload.Add(((VerInfo)FW_StartMenuNewScript.m_alVerList[3 + FW_MainMenuScript.nLessonIdx * 5]).strAddr);
 					UnityEngine.Debug.Log(((VerInfo)FW_StartMenuNewScript.m_alVerList[3 + FW_MainMenuScript.nLessonIdx * 5]).strAddr);
 				}
-				if (((VerInfo)FW_StartMenuNewScript.m_alVerList[4 + FW_MainMenuScript.nLessonIdx * 5]).bDownload != 1)
+				if (((VerInfo)FW_StartMenuNewScript.m_alVerList[4 + FW_MainMenuScript.nLessonIdx * 5]).nDownload != 1)
 				{
 					this.nVerIdx = 4 + FW_MainMenuScript.nLessonIdx * 5;
 					this.alDownloadName.Add(((VerInfo)FW_StartMenuNewScript.m_alVerList[4 + FW_MainMenuScript.nLessonIdx * 5]).strName);
 					this.alDownload.Add(((VerInfo)FW_StartMenuNewScript.m_alVerList[4 + FW_MainMenuScript.nLessonIdx * 5]).strAddr);
 					UnityEngine.Debug.Log(((VerInfo)FW_StartMenuNewScript.m_alVerList[4 + FW_MainMenuScript.nLessonIdx * 5]).strAddr);
 				}
-				if (((VerInfo)FW_StartMenuNewScript.m_alVerList[5 + FW_MainMenuScript.nLessonIdx * 5]).bDownload != 1)
+				if (((VerInfo)FW_StartMenuNewScript.m_alVerList[5 + FW_MainMenuScript.nLessonIdx * 5]).nDownload != 1)
 				{
 					this.nVerIdx = 5 + FW_MainMenuScript.nLessonIdx * 5;
 					this.alDownloadName.Add(((VerInfo)FW_StartMenuNewScript.m_alVerList[5 + FW_MainMenuScript.nLessonIdx * 5]).strName);

@@ -837,7 +837,7 @@ public class FW_StartMenuNewScript : MonoBehaviour
             VI.strName = reader.GetString(0);
             VI.fVer = reader.GetFloat(1);
             VI.strAddr = reader.GetString(2);
-            VI.bDownload = int.Parse(reader[3].ToString());
+            VI.nDownload = int.Parse(reader[3].ToString());
             VI.nTerm = int.Parse(reader[4].ToString());
             VI.strMD5 = reader.GetString(5);
             Debug.Log("i = -1  " + reader.GetString(2));
@@ -859,7 +859,7 @@ public class FW_StartMenuNewScript : MonoBehaviour
                     VI.strName = reader.GetString(0);
                     VI.fVer = reader.GetFloat(1);
                     VI.strAddr = reader.GetString(2);
-                    VI.bDownload = int.Parse(reader[3].ToString());
+                    VI.nDownload = int.Parse(reader[3].ToString());
                     VI.nTerm = int.Parse(reader[4].ToString());
                     VI.strMD5 = reader.GetString(5);
                     Debug.Log("i = " + i + "   " + reader.GetString(2));

@@ -10,7 +10,7 @@ class VerInfo
 	public string strName;
 	public float fVer;
 	public string strAddr;
-	public int bDownload;
+	public int nDownload;
 	public string strMD5;
 	public int nTerm;
 	
