@@ -769,8 +769,8 @@ public class FW_LoadingNewScript : MonoBehaviour {
     /// </summary>
     public static void InitCanvasMatch()
     {
-        float fScreenHeight = float.Parse(Screen.height.ToString());
-        float fScreenWidth = float.Parse(Screen.width.ToString());
+        float fScreenHeight = Screen.height;
+        float fScreenWidth = Screen.width;
         if (fScreenWidth / fScreenHeight <= 1.86f)
         {
             GameObject.Find("Canvas").GetComponent<CanvasScaler>().matchWidthOrHeight = 0;
