@@ -684,7 +684,7 @@ public class FW_LoadingNewScript : MonoBehaviour {
             m_strUID = strUUID;
         }
 
-        //考试文件夹
+        //删除失败、退出时再删的文件
         alDeleteFileList = new ArrayList();
 
     }

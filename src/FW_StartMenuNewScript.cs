@@ -50,7 +50,7 @@ public class FW_StartMenuNewScript : MonoBehaviour
     public static int[] m_nOpenToPhone = new int[6];
     string m_strSettingRemind;
 
-    private int nCase;                  //状态	-3 单击 播放声音等待  -2 二按钮 -1 单按钮 0 等待服务器返回 1 担负与弄注册界面 2文件下载 3解压文件 4解压完毕 5 一般状态
+    private int nCase;                  //状态	-3 单击 播放声音等待  -2 二按钮 -1 单按钮 0 等待服务器返回 1 登录注册界面 2文件下载 3解压文件 4解压完毕 5 一般状态
     MyWWW www;                          // 简单的 WWW 类
     MyWWW wwwEmail;                     //请求邮件
     //打开下载和更新按钮 判断下载进度
