@@ -26,6 +26,8 @@ public class FW_StandScript
 
     static void SetVisible(GameObject go, bool bVisible)
     {
+        // The object's own renderer is asked for first, so that it is among those toggled even
+        // before anything else has read it.
         go.GetComponent<Renderer>();
         foreach (Renderer r in go.GetComponentsInChildren<Renderer>(true))
         {
