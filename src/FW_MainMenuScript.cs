@@ -154,7 +154,7 @@ public class FW_MainMenuScript : MonoBehaviour
 			if (i < FW_MainMenuScript.nLessonNum[FW_StartMenuNewScript.m_nSelectIndex])
 			{
 				GameObject.Find("term00" + i).GetComponent<SpriteRenderer>().sprite = this.spLesson[i];
-				Vector3 localPosition2 = GameObject.Find("term00" + i).transform.localPosition;
+				Vector3 lessonPosition = GameObject.Find("term00" + i).transform.localPosition;
 				int nLessonOffset = 0;
 				// Lesson positions for all terms are stored in one flat table. The offset is the
 				// sum of the lesson counts of earlier terms. For example, term 2 starts at 4 + 2 =
@@ -163,8 +163,8 @@ public class FW_MainMenuScript : MonoBehaviour
 				{
 					nLessonOffset += FW_MainMenuScript.nLessonNum[j];
 				}
-				localPosition2 = FW_MainMenuScript.v3LessonPos[i + nLessonOffset];
-				GameObject.Find("lesson" + i).transform.localPosition = localPosition2;
+				lessonPosition = FW_MainMenuScript.v3LessonPos[i + nLessonOffset];
+				GameObject.Find("lesson" + i).transform.localPosition = lessonPosition;
 			}
 			else
 			{
