@@ -64,7 +64,7 @@ public class FW_DataManagerScript : MonoBehaviour
 	/// <summary>
 	/// Time.time of the last observed progress increase, used for the 30 second stall check.
 	/// </summary>
-	private float fPercent = 0;
+	private float fPercentTime = 0;
 	private int nPercentCount = 0;
 	
 	private int nDownloadNum = 0;
@@ -79,7 +79,7 @@ public class FW_DataManagerScript : MonoBehaviour
 		
 		FW_LoadingNewScript.InitCanvasMatch( );
 		
-		as00 = (AudioSource[])(GameObject.Find("Main Camera").GetComponents<AudioSource>());
+		as00 = GameObject.Find("Main Camera").GetComponents<AudioSource>();
 		
 		alNameList = new ArrayList[6];
 		alDownLoadList = new ArrayList[6];
@@ -277,7 +277,7 @@ public class FW_DataManagerScript : MonoBehaviour
 					
 					
 					// The stall timer restarts together with the new download.
-					fPercent = Time.time;
+					fPercentTime = Time.time;
 					nPercentCount = dl.percent;
 					
 				}
@@ -449,12 +449,12 @@ public class FW_DataManagerScript : MonoBehaviour
 			db = new DateBase("URI=file:" + FW_LoadingNewScript.appDBPath);
 			// The delete list is rebuilt from the database just before deleting. Entries whose
 			// zipName contains "test" are left untouched.
-			SqliteDataReader sqliteReader00 = db.ExecuteQuery("select * from fileList where term = " + nLessonIdx + " and zipName not like '%test%'" );
+			SqliteDataReader reader = db.ExecuteQuery("select * from fileList where term = " + nLessonIdx + " and zipName not like '%test%'" );
 			
-			while(sqliteReader00.Read())
+			while(reader.Read())
 			{
-				alDeleteFilePathList[nLessonIdx].Add( ((object)sqliteReader00[1]).ToString () );
-				alDeleteZipList[nLessonIdx].Add( ((object)sqliteReader00[2]).ToString () );
+				alDeleteFilePathList[nLessonIdx].Add( reader[1].ToString () );
+				alDeleteZipList[nLessonIdx].Add( reader[2].ToString () );
 				
 			}
 
@@ -578,16 +578,16 @@ public class FW_DataManagerScript : MonoBehaviour
 			alMD5List[nLessonIdx].Clear();
 			
 			db = new DateBase("URI=file:" + FW_LoadingNewScript.appDBPath);
-			SqliteDataReader sqliteReader00 = db.ExecuteQuery("select * from VerList where term = " + nLessonIdx + " and (download = " + 0 + " or download = " + 2 +")" );
-			while(sqliteReader00.Read())
+			SqliteDataReader reader = db.ExecuteQuery("select * from VerList where term = " + nLessonIdx + " and (download = " + 0 + " or download = " + 2 +")" );
+			while(reader.Read())
 			{
 				// Rows with an empty download URL are skipped. Column 0 is the name, 2 the URL and
 				// 5 the MD5.
-				if( ((object)sqliteReader00[2]).ToString () != string.Empty )
+				if( reader[2].ToString () != string.Empty )
 				{
-					alNameList[nLessonIdx].Add( ((object)sqliteReader00[0]).ToString () );
-					alDownLoadList[nLessonIdx].Add( ((object)sqliteReader00[2]).ToString () );
-					alMD5List[nLessonIdx].Add( ((object)sqliteReader00[5]).ToString () );
+					alNameList[nLessonIdx].Add( reader[0].ToString () );
+					alDownLoadList[nLessonIdx].Add( reader[2].ToString () );
+					alMD5List[nLessonIdx].Add( reader[5].ToString () );
 				}
 			}
 			db.CloseSqlConnection( );
@@ -624,7 +624,7 @@ public class FW_DataManagerScript : MonoBehaviour
 			
 			nReDownloadNum = 0;
 			
-			fPercent = Time.time;
+			fPercentTime = Time.time;
 			nPercentCount = dl.percent;
 			
 		}
@@ -697,14 +697,14 @@ public class FW_DataManagerScript : MonoBehaviour
 			
 			
 			db = new DateBase("URI=file:" + FW_LoadingNewScript.appDBPath);
-			SqliteDataReader sqliteReader00 = db.ExecuteQuery("select * from VerList where term = " + a + " and (download = " + 0 + " or download = " + 2 +")" );
-			while(sqliteReader00.Read())
+			SqliteDataReader reader = db.ExecuteQuery("select * from VerList where term = " + a + " and (download = " + 0 + " or download = " + 2 +")" );
+			while(reader.Read())
 			{
-				if( ((object)sqliteReader00[2]).ToString () != string.Empty )
+				if( reader[2].ToString () != string.Empty )
 				{
-					alNameList[a].Add( ((object)sqliteReader00[0]).ToString () );
-					alDownLoadList[a].Add( ((object)sqliteReader00[2]).ToString () );
-					alMD5List[a].Add( ((object)sqliteReader00[5]).ToString () );
+					alNameList[a].Add( reader[0].ToString () );
+					alDownLoadList[a].Add( reader[2].ToString () );
+					alMD5List[a].Add( reader[5].ToString () );
 				}
 			}
 			db.CloseSqlConnection( );
@@ -735,14 +735,14 @@ public class FW_DataManagerScript : MonoBehaviour
 			alDeleteZipList[a] = new ArrayList();
 			
 			db = new DateBase("URI=file:" + FW_LoadingNewScript.appDBPath);
-			SqliteDataReader sqliteReader00 = db.ExecuteQuery("select * from fileList where term = " + a + " and zipName not like '%test%'" );
+			SqliteDataReader reader = db.ExecuteQuery("select * from fileList where term = " + a + " and zipName not like '%test%'" );
 			
-			while(sqliteReader00.Read())
+			while(reader.Read())
 			{
-				if( ((object)sqliteReader00[2]).ToString () != string.Empty )
+				if( reader[2].ToString () != string.Empty )
 				{
-					alDeleteFilePathList[a].Add( ((object)sqliteReader00[1]).ToString () );
-					alDeleteZipList[a].Add( ((object)sqliteReader00[2]).ToString () );
+					alDeleteFilePathList[a].Add( reader[1].ToString () );
+					alDeleteZipList[a].Add( reader[2].ToString () );
 				}
 			}
 			db.CloseSqlConnection( );
@@ -777,39 +777,39 @@ public class FW_DataManagerScript : MonoBehaviour
 		
 		for( int a=0 ; a<3 ; a++ )
 		{
-			GameObject str = new GameObject();
-			str.AddComponent<SpriteRenderer>( );
-			str.GetComponent<SpriteRenderer>().sprite = spNum[0];
-			str.transform.parent = GameObject.Find( "Canvas" ).transform;
+			GameObject goDigit = new GameObject();
+			goDigit.AddComponent<SpriteRenderer>( );
+			goDigit.GetComponent<SpriteRenderer>().sprite = spNum[0];
+			goDigit.transform.parent = GameObject.Find( "Canvas" ).transform;
 			
 			// The three digit objects sit at x = 17 (ones), -10 (tens) and -30 (hundreds).
-			str.transform.localPosition = new Vector3( a == 0 ? 17 : -10 - (a - 1) * 20, -119, -9513 );
-			str.transform.localScale = new Vector3( 70, 80, 1 );
+			goDigit.transform.localPosition = new Vector3( a == 0 ? 17 : -10 - (a - 1) * 20, -119, -9513 );
+			goDigit.transform.localScale = new Vector3( 70, 80, 1 );
 			
-			str.name = "DownloadGe";
+			goDigit.name = "DownloadGe";
 			
 			
-			str.GetComponent<SpriteRenderer>().enabled = false;
+			goDigit.GetComponent<SpriteRenderer>().enabled = false;
 			
 			switch( a )
 			{
 				case 0:
 				{
-					goDownloadGe = str;
+					goDownloadGe = goDigit;
 					goDownloadGe.name = "DownloadGe";
 				}
 				break;
 				
 				case 1:
 				{
-					goDownloadShi = str;
+					goDownloadShi = goDigit;
 					goDownloadShi.name = "DownloadShi";
 				}
 				break;
 				
 				case 2:
 				{
-					goDownloadBai = str;
+					goDownloadBai = goDigit;
 					goDownloadBai.name = "DownloadBai";
 				}
 				break;
@@ -872,12 +872,12 @@ public class FW_DataManagerScript : MonoBehaviour
 		if( nPercentCount < dl.percent )
 		{
 			nPercentCount = dl.percent;
-			fPercent = Time.time;
+			fPercentTime = Time.time;
 		}
 		else
 		{
 			// If progress has not risen for 30 seconds, the download is dropped and restarted.
-			if( Time.time - fPercent > 30 )
+			if( Time.time - fPercentTime > 30 )
 			{
 				// Stall restarts are allowed while the counter is 0 to 5, so up to six restarts
 				// happen before the error is shown.
@@ -901,7 +901,7 @@ public class FW_DataManagerScript : MonoBehaviour
 					
 					GameObject.Find("New Text").GetComponent<TextMesh>().text = "ReDownload  " + nReDownloadNum;
 					
-					fPercent = Time.time;
+					fPercentTime = Time.time;
 					dl.percent = 0;
 					nPercentCount = dl.percent;
 					
@@ -1031,7 +1031,7 @@ public class FW_DataManagerScript : MonoBehaviour
 				
 				GameObject.Find("New Text").GetComponent<TextMesh>().text = "ReDownload  " + nReDownloadNum;
 				
-				fPercent = Time.time;
+				fPercentTime = Time.time;
 				dl.percent = 0;
 				nPercentCount = dl.percent;
 				

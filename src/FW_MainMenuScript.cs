@@ -116,7 +116,7 @@ public class FW_MainMenuScript : MonoBehaviour
 
 	private DownLoad dl;
 
-	private float fPercent;
+	private float fPercentTime;
 
 	private int nPercentCount;
 
@@ -124,7 +124,7 @@ public class FW_MainMenuScript : MonoBehaviour
 
 	private int nDownloadSum;
 
-	private int nIdxPPPPPPPP;
+	private int nVerIdx;
 
 	private void Start()
 	{
@@ -136,7 +136,6 @@ public class FW_MainMenuScript : MonoBehaviour
 		{
 			FW_StartMenuNewScript.m_nSelectIndex = 0;
 		}
-		int num = (FW_StartMenuNewScript.m_nSelectIndex + 5) % 6;
 		Vector3 localScale = GameObject.Find("zhong").transform.localScale;
 		localScale.x = FW_MainMenuScript.fZhongScal[FW_StartMenuNewScript.m_nSelectIndex];
 		GameObject.Find("zhong").transform.localScale = localScale;
@@ -155,17 +154,17 @@ public class FW_MainMenuScript : MonoBehaviour
 			if (i < FW_MainMenuScript.nLessonNum[FW_StartMenuNewScript.m_nSelectIndex])
 			{
 				GameObject.Find("term00" + i).GetComponent<SpriteRenderer>().sprite = this.spLesson[i];
-				Vector3 localPosition2 = GameObject.Find("term00" + i).transform.localPosition;
-				int num2 = 0;
+				Vector3 lessonPosition = GameObject.Find("term00" + i).transform.localPosition;
+				int nLessonOffset = 0;
 				// Lesson positions for all terms are stored in one flat table. The offset is the
 				// sum of the lesson counts of earlier terms. For example, term 2 starts at 4 + 2 =
 				// 6 and uses entries 6 and 7. The counts add up to 20, which is the table length.
 				for (int j = 0; j < FW_StartMenuNewScript.m_nSelectIndex; j++)
 				{
-					num2 += FW_MainMenuScript.nLessonNum[j];
+					nLessonOffset += FW_MainMenuScript.nLessonNum[j];
 				}
-				localPosition2 = FW_MainMenuScript.v3LessonPos[i + num2];
-				GameObject.Find("lesson" + i).transform.localPosition = localPosition2;
+				lessonPosition = FW_MainMenuScript.v3LessonPos[i + nLessonOffset];
+				GameObject.Find("lesson" + i).transform.localPosition = lessonPosition;
 			}
 			else
 			{
@@ -209,17 +208,17 @@ public class FW_MainMenuScript : MonoBehaviour
 		FW_StandScript.HideGameObject(GameObject.Find("notice_fileError"));
 		FW_StandScript.HideGameObject(GameObject.Find("notice_nonet"));
 		// The version list holds one shared entry at index 0 followed by five entries per lesson.
-		// Lesson k uses entries k*5+1 to k*5+5. If all five have bDownload 1, both markers are
+		// Lesson k uses entries k*5+1 to k*5+5. If all five have nDownload 1, both markers are
 		// hidden. If any has 2, both the download icon and New! stay visible. Otherwise only New!
 		// is hidden and the download icon stays.
 		for (int k = 0; k < FW_MainMenuScript.nLessonNum[FW_StartMenuNewScript.m_nSelectIndex]; k++)
 		{
-			if (((VerInfo)FW_StartMenuNewScript.m_alVerList[k * 5 + 1]).bDownload == 1 && ((VerInfo)FW_StartMenuNewScript.m_alVerList[k * 5 + 2]).bDownload == 1 && ((VerInfo)FW_StartMenuNewScript.m_alVerList[k * 5 + 3]).bDownload == 1 && ((VerInfo)FW_StartMenuNewScript.m_alVerList[k * 5 + 4]).bDownload == 1 && ((VerInfo)FW_StartMenuNewScript.m_alVerList[k * 5 + 5]).bDownload == 1)
+			if (((VerInfo)FW_StartMenuNewScript.m_alVerList[k * 5 + 1]).nDownload == 1 && ((VerInfo)FW_StartMenuNewScript.m_alVerList[k * 5 + 2]).nDownload == 1 && ((VerInfo)FW_StartMenuNewScript.m_alVerList[k * 5 + 3]).nDownload == 1 && ((VerInfo)FW_StartMenuNewScript.m_alVerList[k * 5 + 4]).nDownload == 1 && ((VerInfo)FW_StartMenuNewScript.m_alVerList[k * 5 + 5]).nDownload == 1)
 			{
 				GameObject.Find("download" + k).GetComponent<Renderer>().enabled = false;
 				GameObject.Find("New!" + k).GetComponent<Renderer>().enabled = false;
 			}
-			else if (((VerInfo)FW_StartMenuNewScript.m_alVerList[k * 5 + 1]).bDownload == 2 || ((VerInfo)FW_StartMenuNewScript.m_alVerList[k * 5 + 2]).bDownload == 2 || ((VerInfo)FW_StartMenuNewScript.m_alVerList[k * 5 + 3]).bDownload == 2 || ((VerInfo)FW_StartMenuNewScript.m_alVerList[k * 5 + 4]).bDownload == 2 || ((VerInfo)FW_StartMenuNewScript.m_alVerList[k * 5 + 5]).bDownload == 2)
+			else if (((VerInfo)FW_StartMenuNewScript.m_alVerList[k * 5 + 1]).nDownload == 2 || ((VerInfo)FW_StartMenuNewScript.m_alVerList[k * 5 + 2]).nDownload == 2 || ((VerInfo)FW_StartMenuNewScript.m_alVerList[k * 5 + 3]).nDownload == 2 || ((VerInfo)FW_StartMenuNewScript.m_alVerList[k * 5 + 4]).nDownload == 2 || ((VerInfo)FW_StartMenuNewScript.m_alVerList[k * 5 + 5]).nDownload == 2)
 			{
 				continue;
 			}
@@ -352,12 +351,11 @@ public class FW_MainMenuScript : MonoBehaviour
 					UnityEngine.Debug.Log(sqlQuery);
 					dateBase.ExecuteQuery(sqlQuery);
 					dateBase.CloseSqlConnection();
-					UnityEngine.Debug.Log("Download to true idx = " + this.nIdxPPPPPPPP);
-					((VerInfo)FW_StartMenuNewScript.m_alVerList[this.nIdxPPPPPPPP]).bDownload = 1;
+					UnityEngine.Debug.Log("Download to true idx = " + this.nVerIdx);
+					((VerInfo)FW_StartMenuNewScript.m_alVerList[this.nVerIdx]).nDownload = 1;
 					// The zip path must be built before the head entries are removed from
 					// alHasDownloadFileName and alHasDownloadFileMD5.
-					string path = string.Empty;
-					path = FW_StandScript.GetDatePath() + "/" + this.alHasDownloadFileName[0] + ".zip";
+					string path = FW_StandScript.GetDatePath() + "/" + this.alHasDownloadFileName[0] + ".zip";
 					this.alHasDownloadFileName.RemoveAt(0);
 					this.alHasDownloadFileMD5.RemoveAt(0);
 					// nCase is set back to 2 before the next download starts, so that download is
@@ -413,7 +411,7 @@ public class FW_MainMenuScript : MonoBehaviour
 						this.dl.OneThread();
 						// The stall timer and its baseline percent are reset for the new file.
 						// Without this, the previous file's 100 % would count as no progress.
-						this.fPercent = Time.time;
+						this.fPercentTime = Time.time;
 						this.nPercentCount = this.dl.percent;
 					}
 				}
@@ -510,7 +508,7 @@ public class FW_MainMenuScript : MonoBehaviour
 			break;
 		// State 1 is the confirm dialog. On OK, the download queue is filled in order: the shared
 		// entry 0 of the version list first, then the lesson's entries 1 to 5, and only entries
-		// whose bDownload is not 1 are added. nDownloadSum is fixed from this count for the "n /
+		// whose nDownload is not 1 are added. nDownloadSum is fixed from this count for the "n /
 		// sum" title.
 		case 1:
 			if (FW_StandScript.IsUpBtn(GameObject.Find("notice_ok")) == 2)
@@ -522,46 +520,46 @@ public class FW_MainMenuScript : MonoBehaviour
 				FW_StandScript.ShowGameObject(GameObject.Find("DownloadGe"));
 				this.alDownload.Clear();
 				this.alDownloadName.Clear();
-				// nIdxPPPPPPPP is overwritten here by each missing entry. DownloadFile sets it
+				// nVerIdx is overwritten here by each missing entry. DownloadFile sets it
 				// again from the file name when each download completes.
-				if (((VerInfo)FW_StartMenuNewScript.m_alVerList[0]).bDownload != 1)
+				if (((VerInfo)FW_StartMenuNewScript.m_alVerList[0]).nDownload != 1)
 				{
-					this.nIdxPPPPPPPP = 0;
+					this.nVerIdx = 0;
 					this.alDownloadName.Add(((VerInfo)FW_StartMenuNewScript.m_alVerList[0]).strName);
 					this.alDownload.Add(((VerInfo)FW_StartMenuNewScript.m_alVerList[0]).strAddr);
 					UnityEngine.Debug.Log(((VerInfo)FW_StartMenuNewScript.m_alVerList[0]).strAddr);
 				}
-				if (((VerInfo)FW_StartMenuNewScript.m_alVerList[1 + FW_MainMenuScript.nLessonIdx * 5]).bDownload != 1)
+				if (((VerInfo)FW_StartMenuNewScript.m_alVerList[1 + FW_MainMenuScript.nLessonIdx * 5]).nDownload != 1)
 				{
-					this.nIdxPPPPPPPP = 1 + FW_MainMenuScript.nLessonIdx * 5;
+					this.nVerIdx = 1 + FW_MainMenuScript.nLessonIdx * 5;
 					this.alDownloadName.Add(((VerInfo)FW_StartMenuNewScript.m_alVerList[1 + FW_MainMenuScript.nLessonIdx * 5]).strName);
 					this.alDownload.Add(((VerInfo)FW_StartMenuNewScript.m_alVerList[1 + FW_MainMenuScript.nLessonIdx * 5]).strAddr);
 					UnityEngine.Debug.Log(((VerInfo)FW_StartMenuNewScript.m_alVerList[1 + FW_MainMenuScript.nLessonIdx * 5]).strAddr);
 				}
-				if (((VerInfo)FW_StartMenuNewScript.m_alVerList[2 + FW_MainMenuScript.nLessonIdx * 5]).bDownload != 1)
+				if (((VerInfo)FW_StartMenuNewScript.m_alVerList[2 + FW_MainMenuScript.nLessonIdx * 5]).nDownload != 1)
 				{
-					this.nIdxPPPPPPPP = 2 + FW_MainMenuScript.nLessonIdx * 5;
+					this.nVerIdx = 2 + FW_MainMenuScript.nLessonIdx * 5;
 					this.alDownloadName.Add(((VerInfo)FW_StartMenuNewScript.m_alVerList[2 + FW_MainMenuScript.nLessonIdx * 5]).strName);
 					this.alDownload.Add(((VerInfo)FW_StartMenuNewScript.m_alVerList[2 + FW_MainMenuScript.nLessonIdx * 5]).strAddr);
 					UnityEngine.Debug.Log(((VerInfo)FW_StartMenuNewScript.m_alVerList[2 + FW_MainMenuScript.nLessonIdx * 5]).strAddr);
 				}
-				if (((VerInfo)FW_StartMenuNewScript.m_alVerList[3 + FW_MainMenuScript.nLessonIdx * 5]).bDownload != 1)
+				if (((VerInfo)FW_StartMenuNewScript.m_alVerList[3 + FW_MainMenuScript.nLessonIdx * 5]).nDownload != 1)
 				{
-					this.nIdxPPPPPPPP = 3 + FW_MainMenuScript.nLessonIdx * 5;
+					this.nVerIdx = 3 + FW_MainMenuScript.nLessonIdx * 5;
 					this.alDownloadName.Add(((VerInfo)FW_StartMenuNewScript.m_alVerList[3 + FW_MainMenuScript.nLessonIdx * 5]).strName);
 					this.alDownload.Add(((VerInfo)FW_StartMenuNewScript.m_alVerList[3 + FW_MainMenuScript.nLessonIdx * 5]).strAddr);
 					UnityEngine.Debug.Log(((VerInfo)FW_StartMenuNewScript.m_alVerList[3 + FW_MainMenuScript.nLessonIdx * 5]).strAddr);
 				}
-				if (((VerInfo)FW_StartMenuNewScript.m_alVerList[4 + FW_MainMenuScript.nLessonIdx * 5]).bDownload != 1)
+				if (((VerInfo)FW_StartMenuNewScript.m_alVerList[4 + FW_MainMenuScript.nLessonIdx * 5]).nDownload != 1)
 				{
-					this.nIdxPPPPPPPP = 4 + FW_MainMenuScript.nLessonIdx * 5;
+					this.nVerIdx = 4 + FW_MainMenuScript.nLessonIdx * 5;
 					this.alDownloadName.Add(((VerInfo)FW_StartMenuNewScript.m_alVerList[4 + FW_MainMenuScript.nLessonIdx * 5]).strName);
 					this.alDownload.Add(((VerInfo)FW_StartMenuNewScript.m_alVerList[4 + FW_MainMenuScript.nLessonIdx * 5]).strAddr);
 					UnityEngine.Debug.Log(((VerInfo)FW_StartMenuNewScript.m_alVerList[4 + FW_MainMenuScript.nLessonIdx * 5]).strAddr);
 				}
-				if (((VerInfo)FW_StartMenuNewScript.m_alVerList[5 + FW_MainMenuScript.nLessonIdx * 5]).bDownload != 1)
+				if (((VerInfo)FW_StartMenuNewScript.m_alVerList[5 + FW_MainMenuScript.nLessonIdx * 5]).nDownload != 1)
 				{
-					this.nIdxPPPPPPPP = 5 + FW_MainMenuScript.nLessonIdx * 5;
+					this.nVerIdx = 5 + FW_MainMenuScript.nLessonIdx * 5;
 					this.alDownloadName.Add(((VerInfo)FW_StartMenuNewScript.m_alVerList[5 + FW_MainMenuScript.nLessonIdx * 5]).strName);
 					this.alDownload.Add(((VerInfo)FW_StartMenuNewScript.m_alVerList[5 + FW_MainMenuScript.nLessonIdx * 5]).strAddr);
 					UnityEngine.Debug.Log(((VerInfo)FW_StartMenuNewScript.m_alVerList[5 + FW_MainMenuScript.nLessonIdx * 5]).strAddr);
@@ -592,7 +590,7 @@ public class FW_MainMenuScript : MonoBehaviour
 				// thread is started.
 				FW_MainMenuScript.nCase = 2;
 				this.nReDownloadNum = 0;
-				this.fPercent = Time.time;
+				this.fPercentTime = Time.time;
 				this.nPercentCount = this.dl.percent;
 				this.dl.Init();
 				this.dl.OneThread();
@@ -657,9 +655,9 @@ public class FW_MainMenuScript : MonoBehaviour
 		if (this.nPercentCount < this.dl.percent)
 		{
 			this.nPercentCount = this.dl.percent;
-			this.fPercent = Time.time;
+			this.fPercentTime = Time.time;
 		}
-		else if (Time.time - this.fPercent > 30f)
+		else if (Time.time - this.fPercentTime > 30f)
 		{
 			// nReDownloadNum is shared with the -1 branch below, so stalls and reported failures
 			// draw on the same count, and it is reset only when a new download batch starts in
@@ -675,7 +673,7 @@ public class FW_MainMenuScript : MonoBehaviour
 				UnityEngine.Debug.Log(DownLoad.StrFileName);
 				this.dl = new DownLoad();
 				UnityEngine.Debug.Log(DownLoad.StrUrl);
-				this.fPercent = Time.time;
+				this.fPercentTime = Time.time;
 				this.dl.percent = 0;
 				this.nPercentCount = this.dl.percent;
 				this.dl.Init();
@@ -709,36 +707,36 @@ public class FW_MainMenuScript : MonoBehaviour
 			this.ReflashDownloadPercent(this.dl.percent);
 			this.alHasDownloadFileName.Add(this.alDownloadName[0].ToString());
 			// The name is matched against entry 0 and then against entries 1 to 5 of the selected
-			// lesson. nIdxPPPPPPPP records which version list entry to mark as downloaded once
+			// lesson. nVerIdx records which version list entry to mark as downloaded once
 			// unpacking succeeds in state -8.
 			if (this.alDownloadName[0].ToString() == ((VerInfo)FW_StartMenuNewScript.m_alVerList[0]).strName)
 			{
-				this.nIdxPPPPPPPP = 0;
+				this.nVerIdx = 0;
 				this.alHasDownloadFileMD5.Add(((VerInfo)FW_StartMenuNewScript.m_alVerList[0]).strMD5);
 			}
 			else if (this.alDownloadName[0].ToString() == ((VerInfo)FW_StartMenuNewScript.m_alVerList[1 + FW_MainMenuScript.nLessonIdx * 5]).strName)
 			{
-				this.nIdxPPPPPPPP = 1 + FW_MainMenuScript.nLessonIdx * 5;
+				this.nVerIdx = 1 + FW_MainMenuScript.nLessonIdx * 5;
 				this.alHasDownloadFileMD5.Add(((VerInfo)FW_StartMenuNewScript.m_alVerList[1 + FW_MainMenuScript.nLessonIdx * 5]).strMD5);
 			}
 			else if (this.alDownloadName[0].ToString() == ((VerInfo)FW_StartMenuNewScript.m_alVerList[2 + FW_MainMenuScript.nLessonIdx * 5]).strName)
 			{
-				this.nIdxPPPPPPPP = 2 + FW_MainMenuScript.nLessonIdx * 5;
+				this.nVerIdx = 2 + FW_MainMenuScript.nLessonIdx * 5;
 				this.alHasDownloadFileMD5.Add(((VerInfo)FW_StartMenuNewScript.m_alVerList[2 + FW_MainMenuScript.nLessonIdx * 5]).strMD5);
 			}
 			else if (this.alDownloadName[0].ToString() == ((VerInfo)FW_StartMenuNewScript.m_alVerList[3 + FW_MainMenuScript.nLessonIdx * 5]).strName)
 			{
-				this.nIdxPPPPPPPP = 3 + FW_MainMenuScript.nLessonIdx * 5;
+				this.nVerIdx = 3 + FW_MainMenuScript.nLessonIdx * 5;
 				this.alHasDownloadFileMD5.Add(((VerInfo)FW_StartMenuNewScript.m_alVerList[3 + FW_MainMenuScript.nLessonIdx * 5]).strMD5);
 			}
 			else if (this.alDownloadName[0].ToString() == ((VerInfo)FW_StartMenuNewScript.m_alVerList[4 + FW_MainMenuScript.nLessonIdx * 5]).strName)
 			{
-				this.nIdxPPPPPPPP = 4 + FW_MainMenuScript.nLessonIdx * 5;
+				this.nVerIdx = 4 + FW_MainMenuScript.nLessonIdx * 5;
 				this.alHasDownloadFileMD5.Add(((VerInfo)FW_StartMenuNewScript.m_alVerList[4 + FW_MainMenuScript.nLessonIdx * 5]).strMD5);
 			}
 			else if (this.alDownloadName[0].ToString() == ((VerInfo)FW_StartMenuNewScript.m_alVerList[5 + FW_MainMenuScript.nLessonIdx * 5]).strName)
 			{
-				this.nIdxPPPPPPPP = 5 + FW_MainMenuScript.nLessonIdx * 5;
+				this.nVerIdx = 5 + FW_MainMenuScript.nLessonIdx * 5;
 				this.alHasDownloadFileMD5.Add(((VerInfo)FW_StartMenuNewScript.m_alVerList[5 + FW_MainMenuScript.nLessonIdx * 5]).strMD5);
 			}
 			this.alDownloadName.RemoveAt(0);
@@ -751,7 +749,7 @@ public class FW_MainMenuScript : MonoBehaviour
 			};
 			UnityEngine.Debug.Log(FW_StandScript.GetDatePath() + "/" + this.alHasDownloadFileName[0] + ".zip");
 			UnityEngine.Debug.Log(FW_StandScript.GetDatePath() + "/");
-			string strActualMD5 = Convert.ToString(UnZipFloClass.GetMD5HashFromFile(files[0]));
+			string strActualMD5 = UnZipFloClass.GetMD5HashFromFile(files[0]);
 			string strExpectedMD5 = (this.alHasDownloadFileMD5.Count > 0) ? Convert.ToString(this.alHasDownloadFileMD5[0]) : string.Empty;
 			// A missing hash on either side counts as a mismatch. The comparison ignores
 			// surrounding spaces and letter case, so an uppercase hex digest matches a lowercase
@@ -824,7 +822,7 @@ public class FW_MainMenuScript : MonoBehaviour
 			UnityEngine.Debug.Log(DownLoad.StrFileName);
 			this.dl = new DownLoad();
 			UnityEngine.Debug.Log(DownLoad.StrUrl);
-			this.fPercent = Time.time;
+			this.fPercentTime = Time.time;
 			this.dl.percent = 0;
 			this.nPercentCount = this.dl.percent;
 			this.dl.Init();
@@ -906,13 +904,13 @@ public class FW_MainMenuScript : MonoBehaviour
 		{
 			return;
 		}
-		int num = nPer % 10;
-		this.goDownloadGe.GetComponent<SpriteRenderer>().sprite = this.spNum[num];
+		int nShow = nPer % 10;
+		this.goDownloadGe.GetComponent<SpriteRenderer>().sprite = this.spNum[nShow];
 		this.goDownloadGe.GetComponent<SpriteRenderer>().enabled = true;
-		num = nPer / 10 % 10;
-		this.goDownloadShi.GetComponent<SpriteRenderer>().sprite = this.spNum[num];
+		nShow = nPer / 10 % 10;
+		this.goDownloadShi.GetComponent<SpriteRenderer>().sprite = this.spNum[nShow];
 		// A tens digit of 0 is shown only for 100, so that 100 does not read as "1 0".
-		if (num != 0 || nPer >= 100)
+		if (nShow != 0 || nPer >= 100)
 		{
 			this.goDownloadShi.GetComponent<SpriteRenderer>().enabled = true;
 		}
@@ -920,8 +918,8 @@ public class FW_MainMenuScript : MonoBehaviour
 		{
 			this.goDownloadShi.GetComponent<SpriteRenderer>().enabled = false;
 		}
-		num = nPer / 100 % 10;
-		this.goDownloadBai.GetComponent<SpriteRenderer>().sprite = this.spNum[num];
+		nShow = nPer / 100 % 10;
+		this.goDownloadBai.GetComponent<SpriteRenderer>().sprite = this.spNum[nShow];
 		if (nPer == 100)
 		{
 			this.goDownloadBai.GetComponent<SpriteRenderer>().enabled = true;

@@ -50,12 +50,12 @@ public class FW_StartMenuNewScript : MonoBehaviour
     public static int[] m_nOpenToPhone = new int[6];
     string m_strSettingRemind;
 
-    private int nCase;                  //状态	-3 单击 播放声音等待  -2 二按钮 -1 单按钮 0 等待服务器返回 1 担负与弄注册界面 2文件下载 3解压文件 4解压完毕 5 一般状态
+    private int nCase;                  //状态	-3 单击 播放声音等待  -2 二按钮 -1 单按钮 0 等待服务器返回 1 登录注册界面 2文件下载 3解压文件 4解压完毕 5 一般状态
     MyWWW www;                          // 简单的 WWW 类
     MyWWW wwwEmail;                     //请求邮件
     //打开下载和更新按钮 判断下载进度
     DownLoad dl;
-    float fPercent;
+    float fPercentTime;
     int nPercentCount;
     string[] FileProperties;
     //邮箱设置
@@ -110,10 +110,10 @@ public class FW_StartMenuNewScript : MonoBehaviour
             JsonData jd = wwwEmail.WaitRequest();
             // The notice request is polled while the menu is idle. A response containing "error"
             // ends it without handling it. Only other responses reach performEmail.
-            if (jd.ToJson().ToString().IndexOf("WaitRequest") != -1)
+            if (jd.ToJson().IndexOf("WaitRequest") != -1)
             {
             }
-            else if (jd.ToJson().ToString().IndexOf("error") != -1)
+            else if (jd.ToJson().IndexOf("error") != -1)
             {
                 wwwEmail = null;
             }
@@ -404,7 +404,7 @@ public class FW_StartMenuNewScript : MonoBehaviour
                     nCase = 2;
                     // The stall timer and the last seen percent start here. downLoadFile compares
                     // against them.
-                    fPercent = Time.time;
+                    fPercentTime = Time.time;
                     nPercentCount = dl.percent;
                 }
                 else if (FW_StandScript.IsUpBtn(GameObject.Find("notice_download_cancel")) == 2)
@@ -469,11 +469,11 @@ public class FW_StartMenuNewScript : MonoBehaviour
     {
         //请求一产数据
         JsonData jd = www.WaitRequest();
-        if (jd.ToJson().ToString().IndexOf("WaitRequest") != -1)
+        if (jd.ToJson().IndexOf("WaitRequest") != -1)
         {
             return;
         }
-        else if (jd.ToJson().ToString().IndexOf("error") != -1)
+        else if (jd.ToJson().IndexOf("error") != -1)
         {
             InitStartMenuError();
         }
@@ -765,9 +765,8 @@ public class FW_StartMenuNewScript : MonoBehaviour
             WWWForm form = new WWWForm();
             form.AddField("type", "phoneLogin");
             form.AddField("phone", strPhone);
-            strPhone = GameObject.Find("InputField_Code").GetComponent<InputField>().text;
             form.AddField("sid", FW_LoadingNewScript.m_nSID);
-            form.AddField("validateCode", strPhone);
+            form.AddField("validateCode", GameObject.Find("InputField_Code").GetComponent<InputField>().text);
 
             www = new MyWWW();
             www.strNote = "perfomPhoneLogin";
@@ -790,8 +789,7 @@ public class FW_StartMenuNewScript : MonoBehaviour
             Debug.Log(strPhone);
             // The token is the MD5 of the phone joined to itself with a dash. For example, "139"
             // gives Md5Sum("139-139").
-            strPhone = FW_StandScript.Md5Sum(strPhone + "-" + strPhone);
-            form.AddField("token", strPhone);
+            form.AddField("token", FW_StandScript.Md5Sum(strPhone + "-" + strPhone));
 
             www = new MyWWW();
             www.strNote = "GetPhoneCode";
@@ -839,7 +837,7 @@ public class FW_StartMenuNewScript : MonoBehaviour
             VI.strName = reader.GetString(0);
             VI.fVer = reader.GetFloat(1);
             VI.strAddr = reader.GetString(2);
-            VI.bDownload = int.Parse(reader[3].ToString());
+            VI.nDownload = int.Parse(reader[3].ToString());
             VI.nTerm = int.Parse(reader[4].ToString());
             VI.strMD5 = reader.GetString(5);
             Debug.Log("i = -1  " + reader.GetString(2));
@@ -861,7 +859,7 @@ public class FW_StartMenuNewScript : MonoBehaviour
                     VI.strName = reader.GetString(0);
                     VI.fVer = reader.GetFloat(1);
                     VI.strAddr = reader.GetString(2);
-                    VI.bDownload = int.Parse(reader[3].ToString());
+                    VI.nDownload = int.Parse(reader[3].ToString());
                     VI.nTerm = int.Parse(reader[4].ToString());
                     VI.strMD5 = reader.GetString(5);
                     Debug.Log("i = " + i + "   " + reader.GetString(2));
@@ -891,11 +889,11 @@ public class FW_StartMenuNewScript : MonoBehaviour
         if (nPercentCount < dl.percent)
         {
             nPercentCount = dl.percent;
-            fPercent = Time.time;
+            fPercentTime = Time.time;
         }
         else
         {
-            if (Time.time - fPercent > 30)
+            if (Time.time - fPercentTime > 30)
             {
                 //超过时间30s 下载速度为零
                 dl.m_bRun = false;
@@ -982,11 +980,11 @@ public class FW_StartMenuNewScript : MonoBehaviour
         // Each digit picks one of the sprites loaded from LessonNum, so at least ten sprites are
         // needed. For example, 57 shows 5 and 7 with the hundreds digit hidden. 5 shows only 5.
         // 100 shows 1, 0 and 0.
-        nShow = (int)(nPer % 10);
+        nShow = nPer % 10;
         goDownloadGe.GetComponent<SpriteRenderer>().sprite = spNum[nShow];
         goDownloadGe.GetComponent<SpriteRenderer>().enabled = true;
 
-        nShow = (int)(nPer / 10 % 10);
+        nShow = nPer / 10 % 10;
         goDownloadShi.GetComponent<SpriteRenderer>().sprite = spNum[nShow];
 
         // The tens digit is hidden only for values below 10. At 100 its 0 must still be shown.
@@ -999,7 +997,7 @@ public class FW_StartMenuNewScript : MonoBehaviour
             goDownloadShi.GetComponent<SpriteRenderer>().enabled = true;
         }
         
-        nShow = (int)(nPer / 100 % 10);
+        nShow = nPer / 100 % 10;
         goDownloadBai.GetComponent<SpriteRenderer>().sprite = spNum[nShow];
 
         if (nPer == 100)
