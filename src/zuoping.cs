@@ -9,7 +9,6 @@ using System.Text;
 using UnityEngine.UI;
 using System;
 using KnowledgeConstant = knowledge.LH_GlobalParagram;
-using System.Collections;
 
 public class zuoping : MonoBehaviour
 {
