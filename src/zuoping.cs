@@ -146,8 +146,8 @@ public class zuoping : MonoBehaviour
 	/// </summary>
 	void Noticupload()
 	{
-		Ray wangluo = Camera.main.ScreenPointToRay(Input.mousePosition);
-		if (Physics.Raycast(wangluo, out hit))
+		Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
+		if (Physics.Raycast(ray, out hit))
 		{
 			if (hit.collider.name == "notice_ok")
 			{
@@ -584,8 +584,8 @@ public class zuoping : MonoBehaviour
 		
 		// All button clicks go through a raycast on the collider name. Renaming a collider in a
 		// prefab unbinds its handler here.
-		Ray wangluo = Camera.main.ScreenPointToRay(Input.mousePosition);
-		if (Physics.Raycast(wangluo, out hit))
+		Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
+		if (Physics.Raycast(ray, out hit))
 		{
 			if (hit.collider.name == "录音")
 			{
@@ -667,7 +667,7 @@ public class zuoping : MonoBehaviour
 				{
 					isNoticUp = true;
 					zhezhao.SetActive(false);
-					this.wangluo.SetActive(false);
+					wangluo.SetActive(false);
 					shangchuan.SetActive(false);
 					luying.SetActive(true);
 					mshangchuan.SetActive(false);
