@@ -78,7 +78,7 @@ public class zuoping : MonoBehaviour
 	int iswww3 = 0;
 	int iswww4 = 0;
 	int isUploadSound;
-	int str;
+	int deletenum;
 	int num;
 	int pinglunnum;
 	public GameObject huangc;
@@ -1404,10 +1404,10 @@ public class zuoping : MonoBehaviour
 					// and SendPostTwo then refetches the list; video rows likewise through state 5.
 					if (deltename.IndexOf("w") > -1)//本地作品
 					{
-						str = int.Parse(deltename.Replace("works", string.Empty));
-						FW_LoadingNewScript.DelecordList(RecordSongList[str].strRecordPath);
+						deletenum = int.Parse(deltename.Replace("works", string.Empty));
+						FW_LoadingNewScript.DelecordList(RecordSongList[deletenum].strRecordPath);
 						DelteMusic.SetActive(false);
-						if (one.clip != null && one.clip.name == RecordSongList[str].strRecordPath && one.isPlaying == true)
+						if (one.clip != null && one.clip.name == RecordSongList[deletenum].strRecordPath && one.isPlaying == true)
 						{
 
 						}
@@ -1431,7 +1431,7 @@ public class zuoping : MonoBehaviour
 					}
 					else if (deltename.IndexOf("video") > -1)
 					{
-						str = int.Parse(deltename.Replace("video", string.Empty));
+						deletenum = int.Parse(deltename.Replace("video", string.Empty));
 						DelteMusic.SetActive(false);
 						for (int i = 0; i < mvideo.transform.childCount - 4; i++)
 						{
@@ -1442,14 +1442,14 @@ public class zuoping : MonoBehaviour
 					else
 					{
 
-						str = int.Parse(deltename.Replace("upload", string.Empty));
+						deletenum = int.Parse(deltename.Replace("upload", string.Empty));
 						DelteMusic.SetActive(false);
 						for (int i = 0; i < GameObject.Find("上传作品").transform.childCount - 4; i++)
 						{
 							GameObject.Destroy(GameObject.Find("上传作品").transform.GetChild(4 + i).gameObject);
 						}
 
-						if (one.clip != null && one.clip.name == song[0].Refile[str].song_path && one.isPlaying == true)
+						if (one.clip != null && one.clip.name == song[0].Refile[deletenum].song_path && one.isPlaying == true)
 						{
 
 						}
@@ -1680,9 +1680,9 @@ public class zuoping : MonoBehaviour
 				www = new WWWForm();
 				www.AddField("type", "deleteSong");
 				www.AddField("studentId", FW_LoadingNewScript.m_nSID);
-				// str is the row index saved by the delete confirm handler. It must still index
+				// deletenum is the row index saved by the delete confirm handler. It must still index
 				// song[0].Refile here.
-				www.AddField("songId", song[0].Refile[str].ID);
+				www.AddField("songId", song[0].Refile[deletenum].ID);
 				StartCoroutine(SendPostTwo(FW_WordSources.strAddr + "app/song.php", www));
 				Getshangchuang = -1;
 				break;
@@ -1736,7 +1736,7 @@ public class zuoping : MonoBehaviour
 				www = new WWWForm();
 				www.AddField("type", "deleteSong");
 				www.AddField("studentId", FW_LoadingNewScript.m_nSID);
-				www.AddField("songId", video[0].Refile[str].ID);
+				www.AddField("songId", video[0].Refile[deletenum].ID);
 				StartCoroutine(VideoPostTwo(FW_WordSources.strAddr + "app/song.php", www));
 				Getshangchuang = -1;
 				break;
