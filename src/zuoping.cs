@@ -53,7 +53,7 @@ public class zuoping : MonoBehaviour
 	int ischuangchuan;
 	int istuisong;
 	int isbendi;
-	string deltename;
+	string deletename;
 	int isUpload;
 	WWW www1;
 	WWW www2;
@@ -1386,7 +1386,7 @@ public class zuoping : MonoBehaviour
 					Click.Play();
 				if (Input.GetMouseButtonUp(0))
 				{
-					deltename = hit.collider.transform.parent.name;
+					deletename = hit.collider.transform.parent.name;
 					zhezhao.SetActive(true);
 					DelteMusic.SetActive(true);
 				}
@@ -1402,9 +1402,9 @@ public class zuoping : MonoBehaviour
 					// Local rows are deleted from the DB and the whole list is rebuilt through ss.
 					// Upload rows are destroyed here and removed on the server through state 2,
 					// and SendPostTwo then refetches the list; video rows likewise through state 5.
-					if (deltename.IndexOf("w") > -1)//本地作品
+					if (deletename.IndexOf("w") > -1)//本地作品
 					{
-						deletenum = int.Parse(deltename.Replace("works", string.Empty));
+						deletenum = int.Parse(deletename.Replace("works", string.Empty));
 						FW_LoadingNewScript.DelecordList(RecordSongList[deletenum].strRecordPath);
 						DelteMusic.SetActive(false);
 						if (one.clip != null && one.clip.name == RecordSongList[deletenum].strRecordPath && one.isPlaying == true)
@@ -1429,9 +1429,9 @@ public class zuoping : MonoBehaviour
 						ss();
 
 					}
-					else if (deltename.IndexOf("video") > -1)
+					else if (deletename.IndexOf("video") > -1)
 					{
-						deletenum = int.Parse(deltename.Replace("video", string.Empty));
+						deletenum = int.Parse(deletename.Replace("video", string.Empty));
 						DelteMusic.SetActive(false);
 						for (int i = 0; i < mvideo.transform.childCount - 4; i++)
 						{
@@ -1442,7 +1442,7 @@ public class zuoping : MonoBehaviour
 					else
 					{
 
-						deletenum = int.Parse(deltename.Replace("upload", string.Empty));
+						deletenum = int.Parse(deletename.Replace("upload", string.Empty));
 						DelteMusic.SetActive(false);
 						for (int i = 0; i < GameObject.Find("上传作品").transform.childCount - 4; i++)
 						{
