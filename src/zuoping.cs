@@ -1837,9 +1837,9 @@ public class zuoping : MonoBehaviour
 			zhezhao.SetActive(false);
 			Debug.Log (postData.text);
 			huangc.SetActive(false);
-			string fsdf = postData.text;
-			Debug.Log (fsdf);
-			JsonData json = JsonMapper.ToObject(fsdf);
+			string reply = postData.text;
+			Debug.Log (reply);
+			JsonData json = JsonMapper.ToObject(reply);
 
 			// The code field must parse as an int, otherwise the coroutine stops before any popup
 			// is shown.
@@ -1891,9 +1891,9 @@ public class zuoping : MonoBehaviour
 			Debug.Log ("postData.text" + postData.text);
 			huangc.SetActive(false);
 			isNoticUp = true;
-			string fsdf = postData.text;
-			Debug.Log (fsdf);
-			JsonData json = JsonMapper.ToObject(fsdf);
+			string reply = postData.text;
+			Debug.Log (reply);
+			JsonData json = JsonMapper.ToObject(reply);
 			List<Refile> RefileX = new List<Refile>();
 			List<remark> Re_mark = new List<remark>();
 			song Songlist = new song();
@@ -2147,9 +2147,9 @@ public class zuoping : MonoBehaviour
 			zhezhao.SetActive(false);
 			Debug.Log (postData.text);
 			huangc.SetActive(false);
-			string fsdf = postData.text;
-			Debug.Log (fsdf);
-			JsonData json = JsonMapper.ToObject(fsdf);
+			string reply = postData.text;
+			Debug.Log (reply);
+			JsonData json = JsonMapper.ToObject(reply);
 
 			if (int.Parse(json["code"].ToString()) == 0)
 			{
@@ -2194,9 +2194,9 @@ public class zuoping : MonoBehaviour
 			Debug.Log ("postData.text" + postData.text);
 			huangc.SetActive(false);
 			isNoticUp = true;
-			string fsdf = postData.text;
-			Debug.Log (fsdf);
-			JsonData json = JsonMapper.ToObject(fsdf);
+			string reply = postData.text;
+			Debug.Log (reply);
+			JsonData json = JsonMapper.ToObject(reply);
 			List<Refile> RefileX = new List<Refile>();
 			List<remark> Re_mark = new List<remark>();
 			video Songlist = new video();
