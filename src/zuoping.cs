@@ -97,7 +97,7 @@ public class zuoping : MonoBehaviour
 	{
 		FW_LoadingNewScript.InitCanvasMatch();
 		Debug.Log (FW_LoadingNewScript.m_strClass);
-		ss();
+		LoadRecordList();
 
 	}
 	// Update is called once per frame
@@ -369,7 +369,7 @@ public class zuoping : MonoBehaviour
 	/// <summary>
 	/// 本地录音（音效——录音unity直接录音）
 	/// </summary>
-	void ss()
+	void LoadRecordList()
 	{
 		// Reads the local RecordList table and builds one "works"+index row per record under 本地作品,
 		// seven to a page. Columns are read by position 0 to 9, so the table's column order must
@@ -551,7 +551,7 @@ public class zuoping : MonoBehaviour
 				if (json["code"].ToString().IndexOf("0") > -1)
 				{
 					NoticUP.SetActive(true);
-					// The time format must stay fourteen digits; ss cuts this string back into
+					// The time format must stay fourteen digits; LoadRecordList cuts this string back into
 					// fields at fixed offsets.
 					FW_LoadingNewScript.UpdataRecordList(RecordSongList[num].strRecordPath, 1, System.DateTime.Now.ToString("yyyyMMddHHmmss"), json["songName"].ToString());
 					isUploadSound = 4;
@@ -1399,7 +1399,7 @@ public class zuoping : MonoBehaviour
 				if (Input.GetMouseButtonUp(0))
 				{
 
-					// Local rows are deleted from the DB and the whole list is rebuilt through ss.
+					// Local rows are deleted from the DB and the whole list is rebuilt through LoadRecordList.
 					// Upload rows are destroyed here and removed on the server through state 2,
 					// and SendPostTwo then refetches the list; video rows likewise through state 5.
 					if (deletename.IndexOf("w") > -1)//本地作品
@@ -1420,13 +1420,13 @@ public class zuoping : MonoBehaviour
 						three.Stop();
 						four.Stop();
 						// Children 0 to 3 are kept, and only record rows (index 4 and up) are
-						// destroyed before ss adds them again.
+						// destroyed before LoadRecordList adds them again.
 						for (int i = 0; i < GameObject.Find("本地作品").transform.childCount - 4; i++)
 						{
 							GameObject.Destroy(GameObject.Find("本地作品").transform.GetChild(4 + i).gameObject);
 						}
 						Up.SetActive(false);
-						ss();
+						LoadRecordList();
 
 					}
 					else if (deletename.IndexOf("video") > -1)
