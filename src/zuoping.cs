@@ -415,7 +415,6 @@ public class zuoping : MonoBehaviour
 			// shows "未上传".
 			if (linshi!=string.Empty)
 			{
-				StringBuilder value = new StringBuilder();
 				string s1 = linshi.Substring(0, 4);
 				string s2 = linshi.Substring(4, 2);
 				string s3 = linshi.Substring(6, 2);
@@ -1663,8 +1662,7 @@ public class zuoping : MonoBehaviour
 				www.AddField("type", "getSongByStudentId");
 				www.AddField("studentId", FW_LoadingNewScript.m_nSID);
 				Debug.Log (FW_LoadingNewScript.m_nSID);
-				string _url = FW_WordSources.strAddr + "app/song.php";
-				StartCoroutine(SendPost(_url, www));
+				StartCoroutine(SendPost(FW_WordSources.strAddr + "app/song.php", www));
 				Getshangchuang = -1;
 				break;
 			case 2:
