@@ -91,7 +91,7 @@ public class zuoping : MonoBehaviour
 	int pingfennun;
 	List<remark> pinglunremark;
 	GameObject linshiname;
-	WWWForm www;
+	WWWForm form;
 	// Use this for initialization
 	void Start()
 	{
@@ -1658,11 +1658,11 @@ public class zuoping : MonoBehaviour
 					return;
 				}
 				huangc.SetActive(true);
-				www = new WWWForm();
-				www.AddField("type", "getSongByStudentId");
-				www.AddField("studentId", FW_LoadingNewScript.m_nSID);
+				form = new WWWForm();
+				form.AddField("type", "getSongByStudentId");
+				form.AddField("studentId", FW_LoadingNewScript.m_nSID);
 				Debug.Log (FW_LoadingNewScript.m_nSID);
-				StartCoroutine(SendPost(FW_WordSources.strAddr + "app/song.php", www));
+				StartCoroutine(SendPost(FW_WordSources.strAddr + "app/song.php", form));
 				Getshangchuang = -1;
 				break;
 			case 2:
@@ -1675,13 +1675,13 @@ public class zuoping : MonoBehaviour
 					return;
 				}
 				huangc.SetActive(true);
-				www = new WWWForm();
-				www.AddField("type", "deleteSong");
-				www.AddField("studentId", FW_LoadingNewScript.m_nSID);
+				form = new WWWForm();
+				form.AddField("type", "deleteSong");
+				form.AddField("studentId", FW_LoadingNewScript.m_nSID);
 				// deletenum is the row index saved by the delete confirm handler. It must still index
 				// song[0].Refile here.
-				www.AddField("songId", song[0].Refile[deletenum].ID);
-				StartCoroutine(SendPostTwo(FW_WordSources.strAddr + "app/song.php", www));
+				form.AddField("songId", song[0].Refile[deletenum].ID);
+				StartCoroutine(SendPostTwo(FW_WordSources.strAddr + "app/song.php", form));
 				Getshangchuang = -1;
 				break;
 			case 3:
@@ -1694,15 +1694,15 @@ public class zuoping : MonoBehaviour
 					return;
 				}
 				huangc.SetActive(true);
-				www = new WWWForm();
-				www.AddField("type", "updateSongDisplay");
-				www.AddField("studentId", FW_LoadingNewScript.m_nSID);
+				form = new WWWForm();
+				form.AddField("type", "updateSongDisplay");
+				form.AddField("studentId", FW_LoadingNewScript.m_nSID);
 				// num comes from the push confirm handler. display sends istuisong, which that
 				// handler set to 1.
-				www.AddField("songId", song[0].Refile[num].ID);
-				www.AddField("display", istuisong);
-				StartCoroutine(UpdateSongDisplay(FW_WordSources.strAddr + "app/song.php", www));
-				Debug.Log ("www=" + www.ToString());
+				form.AddField("songId", song[0].Refile[num].ID);
+				form.AddField("display", istuisong);
+				StartCoroutine(UpdateSongDisplay(FW_WordSources.strAddr + "app/song.php", form));
+				Debug.Log ("form=" + form.ToString());
 				Getshangchuang = -1;
 				break;
 			case 4:
@@ -1715,10 +1715,10 @@ public class zuoping : MonoBehaviour
 					return;
 				}
 				huangc.SetActive(true);
-				www = new WWWForm();
-				www.AddField("type", "getVideoByStudentId");
-				www.AddField("studentId", FW_LoadingNewScript.m_nSID);
-				StartCoroutine(VideoPost(FW_WordSources.strAddr + "app/song.php", www));
+				form = new WWWForm();
+				form.AddField("type", "getVideoByStudentId");
+				form.AddField("studentId", FW_LoadingNewScript.m_nSID);
+				StartCoroutine(VideoPost(FW_WordSources.strAddr + "app/song.php", form));
 				Getshangchuang = -1;
 				break;
 			case 5:
@@ -1731,11 +1731,11 @@ public class zuoping : MonoBehaviour
 					return;
 				}
 				huangc.SetActive(true);
-				www = new WWWForm();
-				www.AddField("type", "deleteSong");
-				www.AddField("studentId", FW_LoadingNewScript.m_nSID);
-				www.AddField("songId", video[0].Refile[deletenum].ID);
-				StartCoroutine(VideoPostTwo(FW_WordSources.strAddr + "app/song.php", www));
+				form = new WWWForm();
+				form.AddField("type", "deleteSong");
+				form.AddField("studentId", FW_LoadingNewScript.m_nSID);
+				form.AddField("songId", video[0].Refile[deletenum].ID);
+				StartCoroutine(VideoPostTwo(FW_WordSources.strAddr + "app/song.php", form));
 				Getshangchuang = -1;
 				break;
 			case 6:
@@ -1748,13 +1748,13 @@ public class zuoping : MonoBehaviour
 					return;
 				}
 				huangc.SetActive(true);
-				www = new WWWForm();
-				www.AddField("type", "updateSongDisplay");
-				www.AddField("studentId", FW_LoadingNewScript.m_nSID);
-				www.AddField("songId", video[0].Refile[num].ID);
-				www.AddField("display", istuisong);
-				StartCoroutine(UpdateVideoDisplay(FW_WordSources.strAddr + "app/song.php", www));
-				Debug.Log ("www=" + www.ToString());
+				form = new WWWForm();
+				form.AddField("type", "updateSongDisplay");
+				form.AddField("studentId", FW_LoadingNewScript.m_nSID);
+				form.AddField("songId", video[0].Refile[num].ID);
+				form.AddField("display", istuisong);
+				StartCoroutine(UpdateVideoDisplay(FW_WordSources.strAddr + "app/song.php", form));
+				Debug.Log ("form=" + form.ToString());
 				Getshangchuang = -1;
 				break;
 		}
