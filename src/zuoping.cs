@@ -88,7 +88,7 @@ public class zuoping : MonoBehaviour
 	string lsupstr;
 	int isshangchuan = 0;
 	Thread UploadThread;
-	int pingfennun;
+	int pingfennum;
 	List<remark> pinglunremark;
 	GameObject linshiname;
 	WWWForm form;
@@ -1563,12 +1563,12 @@ public class zuoping : MonoBehaviour
 				{
 					zhezhao.SetActive(true);
 					pinglun.SetActive(true);
-					pingfennun = 0;
+					pingfennum = 0;
 					pinglunnum = int.Parse(hit.collider.transform.parent.name.Replace("upload", string.Empty));
 					pinglunremark = song[0].Refile_remark;
 					Debug.Log (song[0].Refile_remark[pinglunnum].remark_.Count);
 					// The review popup starts at the first remark. The right arrow appears only
-					// when there are more, and Right/Left move through them by pingfennun.
+					// when there are more, and Right/Left move through them by pingfennum.
 					if (song[0].Refile_remark[pinglunnum].remark_.Count > 1)
 					{
 						right.SetActive(true);
@@ -1587,7 +1587,7 @@ public class zuoping : MonoBehaviour
 				{
 					zhezhao.SetActive(true);
 					pinglun.SetActive(true);
-					pingfennun = 0;
+					pingfennum = 0;
 					pinglunnum = int.Parse(hit.collider.transform.parent.name.Replace("video", string.Empty));
 					pinglunremark = video[0].Refile_remark;
 					if (video[0].Refile_remark[pinglunnum].remark_.Count > 1)
@@ -1607,7 +1607,7 @@ public class zuoping : MonoBehaviour
 				{
 					left.SetActive(false);
 					right.SetActive(false);
-					pingfennun = 0;
+					pingfennum = 0;
 					zhezhao.SetActive(false);
 					pinglun.transform.GetChild(0).GetChild(0).GetComponent<Text>().text = string.Empty;
 					pinglun.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
@@ -1760,15 +1760,15 @@ public class zuoping : MonoBehaviour
 		}
 	}
 	/// <summary>
-	/// Moves to the next remark. The caller must keep pingfennun below the last index; the right
+	/// Moves to the next remark. The caller must keep pingfennum below the last index; the right
 	/// arrow is hidden when the last remark is reached.
 	/// </summary>
 	public void Right()
 	{
-		pingfennun++;
-		pinglun.transform.GetChild(0).GetChild(0).GetComponent<Text>().text = "      " + pinglunremark[pinglunnum].remark_[pingfennun];
-		pinglun.transform.GetChild(1).GetComponent<Text>().text = pinglunremark[pinglunnum].score[pingfennun] + "分";
-		if (pingfennun == pinglunremark[pinglunnum].remark_.Count - 1)
+		pingfennum++;
+		pinglun.transform.GetChild(0).GetChild(0).GetComponent<Text>().text = "      " + pinglunremark[pinglunnum].remark_[pingfennum];
+		pinglun.transform.GetChild(1).GetComponent<Text>().text = pinglunremark[pinglunnum].score[pingfennum] + "分";
+		if (pingfennum == pinglunremark[pinglunnum].remark_.Count - 1)
 		{
 			right.SetActive(false);
 			left.SetActive(true);
@@ -1779,10 +1779,10 @@ public class zuoping : MonoBehaviour
 	/// </summary>
 	public void Left()
 	{
-		pingfennun--;
-		pinglun.transform.GetChild(0).GetChild(0).GetComponent<Text>().text = "      " + pinglunremark[pinglunnum].remark_[pingfennun];
-		pinglun.transform.GetChild(1).GetComponent<Text>().text = pinglunremark[pinglunnum].score[pingfennun] + "分";
-		if (pingfennun == 0)
+		pingfennum--;
+		pinglun.transform.GetChild(0).GetChild(0).GetComponent<Text>().text = "      " + pinglunremark[pinglunnum].remark_[pingfennum];
+		pinglun.transform.GetChild(1).GetComponent<Text>().text = pinglunremark[pinglunnum].score[pingfennum] + "分";
+		if (pingfennum == 0)
 		{
 			right.SetActive(true);
 			left.SetActive(false);
