@@ -47,7 +47,7 @@ public class zuoping : MonoBehaviour
 	int fanye = 0;
 	int iffanye = 0;
 	int SongCount = 0;
-	int a = 0;
+	int RecordCount = 0;
 	bool isNoticUp = true;
 	int Getshangchuang;
 	int ischuangchuan;
@@ -375,7 +375,7 @@ public class zuoping : MonoBehaviour
 		// seven to a page. Columns are read by position 0 to 9, so the table's column order must
 		// match. nUpload and playtime must be integers, otherwise loading stops at that row.
 		zhezhao.SetActive(false);
-		a = 0;
+		RecordCount = 0;
 		DateBase danji = new DateBase("URI=file:" + FW_LoadingNewScript.appDBPath);
 		SqliteDataReader reader = danji.ExecuteQuery("SELECT * FROM RecordList");
 		RecordSongList = new List<Record>();
@@ -394,18 +394,18 @@ public class zuoping : MonoBehaviour
 			REC.Musicname = (reader[8]).ToString();
             REC.recordtime = (reader[9]).ToString();
 			Debug.Log (REC.strRecordPath);
-			a++;
+			RecordCount++;
 			RecordSongList.Add(REC);
 			
 		}
 		danji.CloseSqlConnection();
 		fanye = 0;
-		if (a == 0)
+		if (RecordCount == 0)
 		{
 			
 			lvzhi.SetActive(true);
 		}
-		for (int i = 0; i < a; i++)
+		for (int i = 0; i < RecordCount; i++)
 		{
 			
 			string uploadTime = string.Empty;
@@ -469,7 +469,7 @@ public class zuoping : MonoBehaviour
 		}
 
 		// The down arrow appears only when the records fill more than one page of seven.
-		if (a > 7)
+		if (RecordCount > 7)
 		{
 			Down.SetActive(true);
 		}
@@ -832,7 +832,7 @@ public class zuoping : MonoBehaviour
 			#region 箭头监听
 			// Local list paging. The first four children of 本地作品 are fixed parts of the panel, so
 			// record k is child 4 + k, and page p shows records 7p to 7p + 6. fanye is the current
-			// page and a is the record count.
+			// page.
 			if (hit.collider.name == "本地箭头下")
 			{
 				if (Input.GetMouseButtonDown(0))
@@ -847,12 +847,12 @@ public class zuoping : MonoBehaviour
 						{
 							GameObject.Find("本地作品").transform.GetChild(4 + i).gameObject.SetActive(false);
 						}
-						// With at most 14 records the second page is the last one: a - 7 rows are
+						// With at most 14 records the second page is the last one: RecordCount - 7 rows are
 						// shown, and the down arrow is hidden.
-						if (a <= 14)
+						if (RecordCount <= 14)
 						{
 							
-							for (int i = 0; i < a - 7; i++)
+							for (int i = 0; i < RecordCount - 7; i++)
 							{
 								GameObject.Find("本地作品").transform.GetChild(11 + i).gameObject.SetActive(true);
 							}
@@ -878,11 +878,11 @@ public class zuoping : MonoBehaviour
 								GameObject.Find("works" + (i + 7 + (fanye - 2) * 7)).SetActive(false);
 							}
 						}
-						// On later pages, the records left after page fanye are a - 7 - 7(fanye -
+						// On later pages, the records left after page fanye are RecordCount - 7 - 7(fanye -
 						// 1). Fewer than seven means this is the last, partial page.
-						if ((a - 7 - (fanye - 1) * 7) < 7)
+						if ((RecordCount - 7 - (fanye - 1) * 7) < 7)
 						{
-							for (int i = 0; i < (a - 7 - (fanye - 1) * 7); i++)
+							for (int i = 0; i < (RecordCount - 7 - (fanye - 1) * 7); i++)
 							{
 								if (luying.transform.childCount > (i + 7 + (fanye - 1) * 7) + 4)
 								{
@@ -900,9 +900,9 @@ public class zuoping : MonoBehaviour
 						}
 						Up.SetActive(true);
                         Debug.Log ((fanye + 1) * 7);
-						// (fanye + 1) * 7 >= a means no records remain after this page. For a = 20
+						// (fanye + 1) * 7 >= RecordCount means no records remain after this page. For RecordCount = 20
 						// on page 2: 21 >= 20, so the down arrow is hidden.
-						if((fanye+1)*7>=a)
+						if((fanye+1)*7>=RecordCount)
 						{
 							Down.SetActive(false);
 						}
@@ -926,9 +926,9 @@ public class zuoping : MonoBehaviour
 							GameObject.Find("本地作品").transform.GetChild(4 + i).gameObject.SetActive(true);
 							Up.SetActive(false);
 						}
-						if (a < 15)
+						if (RecordCount < 15)
 						{
-							for (int i = 0; i < (a - 7); i++)
+							for (int i = 0; i < (RecordCount - 7); i++)
 							{
 								GameObject.Find("本地作品").transform.GetChild(4 + (i + 7)).gameObject.SetActive(false);
 								Up.SetActive(false);
@@ -950,15 +950,15 @@ public class zuoping : MonoBehaviour
 					else
 					{
 						Debug.Log ("fanye=" + fanye);
-						Debug.Log ("a=" + a);
-						Debug.Log ("a=" + (a - 7 * (fanye + 1)));
+						Debug.Log ("RecordCount=" + RecordCount);
+						Debug.Log ("RecordCount=" + (RecordCount - 7 * (fanye + 1)));
 						for (int i = 0; i < 7; i++)
 						{
 							GameObject.Find("本地作品").transform.GetChild(4 + (i + 7 + (fanye - 1) * 7)).gameObject.SetActive(true);
 						}
-						if ((7 * (fanye + 2) - a) > 0)
+						if ((7 * (fanye + 2) - RecordCount) > 0)
 						{
-							for (int i = 0; i < (a - 7 * (fanye + 1)); i++)
+							for (int i = 0; i < (RecordCount - 7 * (fanye + 1)); i++)
 							{
 								Debug.Log ("j=" + (4 + 7 * (fanye + 1) + i));
 								GameObject.Find("本地作品").transform.GetChild(4 + 7 * (fanye + 1) + i).gameObject.SetActive(false);
@@ -976,7 +976,7 @@ public class zuoping : MonoBehaviour
 						}
 
 						Up.SetActive(true);
-						if ((fanye + 1) * 7 >= a)
+						if ((fanye + 1) * 7 >= RecordCount)
 						{
 							Down.SetActive(false);
 						}
