@@ -334,8 +334,7 @@ public class newSetting : MonoBehaviour
                 {
                     if (www.text != string.Empty)
                     {
-                        string WWWText = www.text;
-                        JsonData jd = LitJson.JsonMapper.ToObject(WWWText);
+                        JsonData jd = JsonMapper.ToObject(www.text);
                         // Any nonzero code is reported as a wrong class code, and the stored code
                         // is cleared so a later join cannot reuse it.
                         code = int.Parse(jd["code"].ToString());
@@ -573,8 +572,7 @@ public class newSetting : MonoBehaviour
                     if (www.text != string.Empty)
                     {
                         Debug.Log(www.text);
-                        string WWWeText = www.text;
-                        JsonData jd = JsonMapper.ToObject(WWWeText);
+                        JsonData jd = JsonMapper.ToObject(www.text);
                         // A nonzero code is a refusal: the notice says so and the saved nickname stays.
                         if (int.Parse(jd["code"].ToString()) != 0)
                         {
