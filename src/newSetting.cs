@@ -390,10 +390,10 @@ public class newSetting : MonoBehaviour
                 {
                     if (www.text != string.Empty)
                     {
-                        string a = www.text;
+                        string reply = www.text;
 
 
-                        JsonData jd = JsonMapper.ToObject(a);
+                        JsonData jd = JsonMapper.ToObject(reply);
 
 
 
@@ -404,7 +404,7 @@ public class newSetting : MonoBehaviour
                             // IndexOf on the raw text is used to test for the key before indexing
                             // jd, since LitJson throws on a missing key; >= 1 works because the
                             // key never starts the JSON text.
-                            if (a.IndexOf("msg") >= 1)
+                            if (reply.IndexOf("msg") >= 1)
                             {
                                 Debug.Log(jd["msg"].ToString());
                                 // The message is compared as exact text; any other message is shown
@@ -432,7 +432,7 @@ public class newSetting : MonoBehaviour
                             else
                             {
                                 Debug.Log(www.text);
-                                if (a.IndexOf("cname") >= 1)
+                                if (reply.IndexOf("cname") >= 1)
                                 {
                                     InClass.text = jd["cname"].ToString();
                                     FW_LoadingNewScript.m_strClass = jd["cname"].ToString();
