@@ -528,11 +528,11 @@ public class newSetting : MonoBehaviour
                             FW_StartMenuNewScript.m_nOpenToPhone[i] = 0;
                         }
 
-                        DateBase date = new DateBase("URI=file:" + FW_LoadingNewScript.appDBPath);
+                        DateBase db = new DateBase("URI=file:" + FW_LoadingNewScript.appDBPath);
                         // Removes every row from the local studentInfo table; the save call below
                         // then writes back only the new session id.
-                        date.ExecuteQuery("delete from studentInfo");
-                        date.CloseSqlConnection();
+                        db.ExecuteQuery("delete from studentInfo");
+                        db.CloseSqlConnection();
 
                         FW_LoadingNewScript.UpdataStudentInfo(FW_LoadingNewScript.m_nSID, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty);
                         Exitnotice.SetActive(true);
