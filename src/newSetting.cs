@@ -64,7 +64,7 @@ public class newSetting : MonoBehaviour
         if (FW_LoadingNewScript.m_strUserName != string.Empty)
         {
 
-            Plone.GetComponent<Text>().text = FW_LoadingNewScript.m_strUserName;
+            Plone.text = FW_LoadingNewScript.m_strUserName;
 
         }
 
