@@ -9,7 +9,7 @@ public class FW_UploadVideoMenuScript : MonoBehaviour
     private float fVideoTime = 0f;
     private int nCase =0;
     private string strVideoPath = string.Empty;
-	private MyWWW wwwEmail ;
+	private MyWWW wwwUpload ;
 	private volatile string strRegisterURL ;
 	// Use this for initialization
 	void Start ()
@@ -43,9 +43,9 @@ public class FW_UploadVideoMenuScript : MonoBehaviour
                 break;
 			case 1:
 				GameObject.Find("waitting").transform.Rotate(new Vector3(0,0,-1));
-				if(wwwEmail!=null)
+				if(wwwUpload!=null)
 				{
-					JsonData jd =wwwEmail.WaitRequest();
+					JsonData jd =wwwUpload.WaitRequest();
 					if(jd.ToJson().ToString().IndexOf("WaitRequest")!=-1)
 					{
 					}
@@ -54,7 +54,7 @@ public class FW_UploadVideoMenuScript : MonoBehaviour
 						FW_StandScript.ShowGameObject(GameObject.Find("notice")) ;
 						GameObject.Find("notice_text").GetComponent<TextMesh>().text="网络异常请重试！";
 						GameObject.Find("notice_ok_push").GetComponent<SpriteRenderer>().enabled=false;
-						wwwEmail = null ;
+						wwwUpload = null ;
 						nCase = -1;
 					}
 					else
@@ -78,7 +78,7 @@ public class FW_UploadVideoMenuScript : MonoBehaviour
                                 FW_StandScript.ShowGameObject(GameObject.Find("notice"));
                                 GameObject.Find("notice_text").GetComponent<TextMesh>().text = jd["msg"].ToString();
                                 GameObject.Find("notice_ok_push").GetComponent<SpriteRenderer>().enabled = false;
-                                wwwEmail = null;
+                                wwwUpload = null;
                                 nCase = -1;
                             }
                             else
@@ -86,7 +86,7 @@ public class FW_UploadVideoMenuScript : MonoBehaviour
                                 FW_StandScript.ShowGameObject(GameObject.Find("notice"));
                                 GameObject.Find("notice_text").GetComponent<TextMesh>().text = "网络异常请重试！";
                                 GameObject.Find("notice_ok_push").GetComponent<SpriteRenderer>().enabled = false;
-                                wwwEmail = null;
+                                wwwUpload = null;
                                 nCase = -1;
                             }
                         }
@@ -95,7 +95,7 @@ public class FW_UploadVideoMenuScript : MonoBehaviour
 							FW_StandScript.ShowGameObject(GameObject.Find("notice")) ;
 							GameObject.Find("notice_text").GetComponent<TextMesh>().text="请先点击“视频选择”，\n选择视频文件！";
 							GameObject.Find("notice_ok_push").GetComponent<SpriteRenderer>().enabled=false;
-							wwwEmail = null ;
+							wwwUpload = null ;
 							nCase = -1;
 						}
 					}
@@ -108,24 +108,24 @@ public class FW_UploadVideoMenuScript : MonoBehaviour
 					FW_StandScript.ShowGameObject(GameObject.Find("notice")) ;
 					GameObject.Find("notice_text").GetComponent<TextMesh>().text="网络异常请重试！";
 					GameObject.Find("notice_ok_push").GetComponent<SpriteRenderer>().enabled=false;
-					wwwEmail = null ;
+					wwwUpload = null ;
 					strRegisterURL = null ;
 					nCase = -1;
 				}
 				else if(strRegisterURL!=null)
 				{
-					wwwEmail = new MyWWW();
-					wwwEmail.strNote ="CheckLock";
-					wwwEmail.InitWWW(strRegisterURL) ;
+					wwwUpload = new MyWWW();
+					wwwUpload.strNote ="CheckLock";
+					wwwUpload.InitWWW(strRegisterURL) ;
 					strRegisterURL = null ;
 					nCase=3;
 				}
 				break;
 			case 3:
 				GameObject.Find("waitting").transform.Rotate(new Vector3(0,0,-1));
-				if(wwwEmail!=null)
+				if(wwwUpload!=null)
 				{
-					JsonData jd =wwwEmail.WaitRequest();
+					JsonData jd =wwwUpload.WaitRequest();
 					if(jd.ToJson().ToString().IndexOf("WaitRequest")!=-1)
 					{
                         Debug.Log("WaitRequest");
@@ -135,7 +135,7 @@ public class FW_UploadVideoMenuScript : MonoBehaviour
 						FW_StandScript.ShowGameObject(GameObject.Find("notice")) ;
 						GameObject.Find("notice_text").GetComponent<TextMesh>().text="数据同步错误！";
 						GameObject.Find("notice_ok_push").GetComponent<SpriteRenderer>().enabled=false;
-						wwwEmail = null ;
+						wwwUpload = null ;
 						nCase = -1;
 					}
 					else
@@ -145,7 +145,7 @@ public class FW_UploadVideoMenuScript : MonoBehaviour
 							FW_StandScript.ShowGameObject(GameObject.Find("notice")) ;
 							GameObject.Find("notice_text").GetComponent<TextMesh>().text="上传成功！";
 							GameObject.Find("notice_ok_push").GetComponent<SpriteRenderer>().enabled=false;
-							wwwEmail = null ;
+							wwwUpload = null ;
 							nCase = -1;
 						}
 						else
@@ -153,7 +153,7 @@ public class FW_UploadVideoMenuScript : MonoBehaviour
 							FW_StandScript.ShowGameObject(GameObject.Find("notice")) ;
 							GameObject.Find("notice_text").GetComponent<TextMesh>().text="数据同步错误！";
 							GameObject.Find("notice_ok_push").GetComponent<SpriteRenderer>().enabled=false;
-							wwwEmail = null ;
+							wwwUpload = null ;
 							nCase = -1;
 						}
 					}
@@ -186,13 +186,13 @@ public class FW_UploadVideoMenuScript : MonoBehaviour
         }
         else if (FW_StandScript.IsUpBtn(GameObject.Find("UpVideoButton")) == 2)
         {
-			wwwEmail = new MyWWW();
-			wwwEmail.strNote ="CheckLock";
+			wwwUpload = new MyWWW();
+			wwwUpload.strNote ="CheckLock";
 			string urllll =FW_WordSources.strUploadVideoFile+FW_LoadingNewScript.m_nSID+"&filename=&display=&playtime=&url=" ;
 
 			Debug.Log(urllll);
 
-			wwwEmail.InitWWW(urllll);
+			wwwUpload.InitWWW(urllll);
             GameObject.Find("waitting").GetComponent<SpriteRenderer>().enabled=true ;
 			nCase=1;
 
