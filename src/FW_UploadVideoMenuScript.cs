@@ -225,12 +225,12 @@ public class FW_UploadVideoMenuScript : MonoBehaviour
         customForm.SetFieldValue("key", strVideoPath.Substring(strVideoPath.LastIndexOf("/")+1));
             customForm.SetFieldValue("success_action_status", "200");
             customForm.SetFieldValue("Content-Disposition", "attachment;filename=" + strVideoPath.Substring(strVideoPath.LastIndexOf("/")+1));
-		Debug.Log (" FileStream fspdf = new FileStream(path, FileMode.Open);");
-        FileStream fspdf = new FileStream(path, FileMode.Open);
-		Debug.Log (" fspdf.Length = "+fspdf.Length);
-            byte[] file = new byte[fspdf.Length];
-            fspdf.Read(file, 0, file.Length);
-            fspdf.Close();
+		Debug.Log (" FileStream fsVideo = new FileStream(path, FileMode.Open);");
+        FileStream fsVideo = new FileStream(path, FileMode.Open);
+		Debug.Log (" fsVideo.Length = "+fsVideo.Length);
+            byte[] file = new byte[fsVideo.Length];
+            fsVideo.Read(file, 0, file.Length);
+            fsVideo.Close();
             string name = path.Substring(path.LastIndexOf("/") + 1);
             customForm.SetFieldValue("file", name, "video/mp4", file); // 重要
         
