@@ -235,13 +235,13 @@ public class FW_UploadVideoMenuScript : MonoBehaviour
             customForm.SetFieldValue("file", name, "video/mp4", file); // 重要
         
         string responStr = string.Empty;
-            string data = customForm.Upload(url, out responStr);
-		Debug.Log (" responStr =  "+data);
+            string strStatus = customForm.Upload(url, out responStr);
+		Debug.Log (" strStatus =  "+strStatus);
 		string strURL =FW_WordSources.strUploadVideoFile+FW_LoadingNewScript.m_nSID+"&filename="+WWW.EscapeURL(strVideoPath.Substring(strVideoPath.LastIndexOf("/")+1)) 
 			+"&display=1&playtime="+((fVideoTime/1000.0f).ToString())+"&url=https://files-bucket.upload.example/"+WWW.EscapeURL(strVideoPath.Substring(strVideoPath.LastIndexOf("/")+1)) ;
 		Debug.Log(strURL);
 		// Only a file the bucket stored (200) is registered; an empty URL tells case 2 the upload failed.
-		strRegisterURL = data.StartsWith("200") ? strURL : string.Empty ;
+		strRegisterURL = strStatus.StartsWith("200") ? strURL : string.Empty ;
 
     }
     string HmacSha1Sign(string secret, string strOrgData)
