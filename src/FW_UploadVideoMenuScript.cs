@@ -188,11 +188,11 @@ public class FW_UploadVideoMenuScript : MonoBehaviour
         {
 			wwwUpload = new MyWWW();
 			wwwUpload.strNote ="CheckLock";
-			string urllll =FW_WordSources.strUploadVideoFile+FW_LoadingNewScript.m_nSID+"&filename=&display=&playtime=&url=" ;
+			string strCheckURL =FW_WordSources.strUploadVideoFile+FW_LoadingNewScript.m_nSID+"&filename=&display=&playtime=&url=" ;
 
-			Debug.Log(urllll);
+			Debug.Log(strCheckURL);
 
-			wwwUpload.InitWWW(urllll);
+			wwwUpload.InitWWW(strCheckURL);
             GameObject.Find("waitting").GetComponent<SpriteRenderer>().enabled=true ;
 			nCase=1;
 
