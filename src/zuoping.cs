@@ -433,7 +433,7 @@ public class zuoping : MonoBehaviour
 			go.name = "works" + i;
 			go.transform.parent = GameObject.Find("本地作品").transform;
 			go.transform.localScale = new Vector3(1.56f, 1.56f, 1.56f);
-			// Seven rows per page, 0.624 apart from 1.3572 down. For i = 9: countnum = 1, num = 2,
+			// Seven rows per page, 0.624 apart from 1.3572 down. For i = 9: countnum = 1, slot = 2,
 			// y = 1.3572 - 1.248 = 0.1092, the third slot of page 2. Rows after the first page
 			// start hidden.
 			if (i < 7)
@@ -443,9 +443,9 @@ public class zuoping : MonoBehaviour
 			else
 			{
 				int countnum = i / 7;
-				int num = i-countnum*7;
+				int slot = i-countnum*7;
 			
-				go.transform.localPosition = new Vector3(-0.2f, 1.3572f - 0.624f * num, -0.01f);
+				go.transform.localPosition = new Vector3(-0.2f, 1.3572f - 0.624f * slot, -0.01f);
 				go.SetActive(false);
 			}
 				go.transform.GetChild(0).GetComponent<TextMesh>().text = RecordSongList[i].Musicname;
@@ -1999,7 +1999,7 @@ public class zuoping : MonoBehaviour
 					// Y scale is double X and Z, unlike the local rows; the row spacing below
 					// assumes this prefab and scale.
 					go.transform.localScale = new Vector3(1.56f, 3.12f, 1.56f);
-					// Four rows per page, 1.17 apart from 1.248 down. For u = 5: countnum = 1, num
+					// Four rows per page, 1.17 apart from 1.248 down. For u = 5: countnum = 1, slot
 					// = 1, y = 1.248 - 1.17 = 0.078, the second slot of page 2. Only the first
 					// page starts visible.
 					if (u < 4)
@@ -2010,8 +2010,8 @@ public class zuoping : MonoBehaviour
 					else
 					{
 						countnum = u / 4;
-						int num = u - countnum * 4;
-						go.transform.localPosition = new Vector3(0, 1.248f - 1.17f * num, -0.01f);
+						int slot = u - countnum * 4;
+						go.transform.localPosition = new Vector3(0, 1.248f - 1.17f * slot, -0.01f);
 						go.SetActive(false);
 					}
 
@@ -2255,8 +2255,8 @@ public class zuoping : MonoBehaviour
 					else
 					{
 						countnum = u / 4;
-						int num = u - countnum * 4;
-						go.transform.localPosition = new Vector3(0, 1.248f - 1.17f * num, -0.01f);
+						int slot = u - countnum * 4;
+						go.transform.localPosition = new Vector3(0, 1.248f - 1.17f * slot, -0.01f);
 						go.SetActive(false);
 					}
 
