@@ -421,7 +421,7 @@ public class zuoping : MonoBehaviour
 				string s4 = linshi.Substring(8, 2);
 				string s5 = linshi.Substring(10, 2);
 				string s6 = linshi.Substring(12, 2);
-				uploadTime =string.Format( "{0:0000}-{1:00}-{2:00} {3:00}:{4,00}:{5:00}", s1, s2, s3, s4, s5, s6);
+				uploadTime =string.Format( "{0:0000}-{1:00}-{2:00} {3:00}:{4:00}:{5:00}", s1, s2, s3, s4, s5, s6);
 			}
 			else
 			{
