@@ -64,7 +64,7 @@ public class newSetting : MonoBehaviour
         if (FW_LoadingNewScript.m_strUserName != string.Empty)
         {
 
-            Plone.GetComponent<Text>().text = FW_LoadingNewScript.m_strUserName;
+            Plone.text = FW_LoadingNewScript.m_strUserName;
 
         }
 
@@ -334,8 +334,7 @@ public class newSetting : MonoBehaviour
                 {
                     if (www.text != string.Empty)
                     {
-                        string WWWText = www.text;
-                        JsonData jd = LitJson.JsonMapper.ToObject(WWWText);
+                        JsonData jd = JsonMapper.ToObject(www.text);
                         // Any nonzero code is reported as a wrong class code, and the stored code
                         // is cleared so a later join cannot reuse it.
                         code = int.Parse(jd["code"].ToString());
@@ -391,10 +390,10 @@ public class newSetting : MonoBehaviour
                 {
                     if (www.text != string.Empty)
                     {
-                        string a = www.text;
+                        string reply = www.text;
 
 
-                        JsonData jd = JsonMapper.ToObject(a);
+                        JsonData jd = JsonMapper.ToObject(reply);
 
 
 
@@ -405,7 +404,7 @@ public class newSetting : MonoBehaviour
                             // IndexOf on the raw text is used to test for the key before indexing
                             // jd, since LitJson throws on a missing key; >= 1 works because the
                             // key never starts the JSON text.
-                            if (a.IndexOf("msg") >= 1)
+                            if (reply.IndexOf("msg") >= 1)
                             {
                                 Debug.Log(jd["msg"].ToString());
                                 // The message is compared as exact text; any other message is shown
@@ -433,7 +432,7 @@ public class newSetting : MonoBehaviour
                             else
                             {
                                 Debug.Log(www.text);
-                                if (a.IndexOf("cname") >= 1)
+                                if (reply.IndexOf("cname") >= 1)
                                 {
                                     InClass.text = jd["cname"].ToString();
                                     FW_LoadingNewScript.m_strClass = jd["cname"].ToString();
@@ -529,11 +528,11 @@ public class newSetting : MonoBehaviour
                             FW_StartMenuNewScript.m_nOpenToPhone[i] = 0;
                         }
 
-                        DateBase date = new DateBase("URI=file:" + FW_LoadingNewScript.appDBPath);
+                        DateBase db = new DateBase("URI=file:" + FW_LoadingNewScript.appDBPath);
                         // Removes every row from the local studentInfo table; the save call below
                         // then writes back only the new session id.
-                        date.ExecuteQuery("delete from studentInfo");
-                        date.CloseSqlConnection();
+                        db.ExecuteQuery("delete from studentInfo");
+                        db.CloseSqlConnection();
 
                         FW_LoadingNewScript.UpdataStudentInfo(FW_LoadingNewScript.m_nSID, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty);
                         Exitnotice.SetActive(true);
@@ -573,8 +572,7 @@ public class newSetting : MonoBehaviour
                     if (www.text != string.Empty)
                     {
                         Debug.Log(www.text);
-                        string WWWeText = www.text;
-                        JsonData jd = JsonMapper.ToObject(WWWeText);
+                        JsonData jd = JsonMapper.ToObject(www.text);
                         // A nonzero code is a refusal: the notice says so and the saved nickname stays.
                         if (int.Parse(jd["code"].ToString()) != 0)
                         {

@@ -9,7 +9,6 @@ using System.Text;
 using UnityEngine.UI;
 using System;
 using KnowledgeConstant = knowledge.LH_GlobalParagram;
-using System.Collections;
 
 public class zuoping : MonoBehaviour
 {
@@ -48,13 +47,13 @@ public class zuoping : MonoBehaviour
 	int fanye = 0;
 	int iffanye = 0;
 	int SongCount = 0;
-	int a = 0;
+	int RecordCount = 0;
 	bool isNoticUp = true;
 	int Getshangchuang;
 	int ischuangchuan;
 	int istuisong;
 	int isbendi;
-	string deltename;
+	string deletename;
 	int isUpload;
 	WWW www1;
 	WWW www2;
@@ -79,7 +78,7 @@ public class zuoping : MonoBehaviour
 	int iswww3 = 0;
 	int iswww4 = 0;
 	int isUploadSound;
-	int str;
+	int deletenum;
 	int num;
 	int pinglunnum;
 	public GameObject huangc;
@@ -89,16 +88,16 @@ public class zuoping : MonoBehaviour
 	string lsupstr;
 	int isshangchuan = 0;
 	Thread UploadThread;
-	int pingfennun;
+	int pingfennum;
 	List<remark> pinglunremark;
 	GameObject linshiname;
-	WWWForm www;
+	WWWForm form;
 	// Use this for initialization
 	void Start()
 	{
 		FW_LoadingNewScript.InitCanvasMatch();
 		Debug.Log (FW_LoadingNewScript.m_strClass);
-		ss();
+		LoadRecordList();
 
 	}
 	// Update is called once per frame
@@ -147,8 +146,8 @@ public class zuoping : MonoBehaviour
 	/// </summary>
 	void Noticupload()
 	{
-		Ray wangluo = Camera.main.ScreenPointToRay(Input.mousePosition);
-		if (Physics.Raycast(wangluo, out hit))
+		Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
+		if (Physics.Raycast(ray, out hit))
 		{
 			if (hit.collider.name == "notice_ok")
 			{
@@ -370,13 +369,13 @@ public class zuoping : MonoBehaviour
 	/// <summary>
 	/// 本地录音（音效——录音unity直接录音）
 	/// </summary>
-	void ss()
+	void LoadRecordList()
 	{
 		// Reads the local RecordList table and builds one "works"+index row per record under 本地作品,
 		// seven to a page. Columns are read by position 0 to 9, so the table's column order must
 		// match. nUpload and playtime must be integers, otherwise loading stops at that row.
 		zhezhao.SetActive(false);
-		a = 0;
+		RecordCount = 0;
 		DateBase danji = new DateBase("URI=file:" + FW_LoadingNewScript.appDBPath);
 		SqliteDataReader reader = danji.ExecuteQuery("SELECT * FROM RecordList");
 		RecordSongList = new List<Record>();
@@ -395,18 +394,18 @@ public class zuoping : MonoBehaviour
 			REC.Musicname = (reader[8]).ToString();
             REC.recordtime = (reader[9]).ToString();
 			Debug.Log (REC.strRecordPath);
-			a++;
+			RecordCount++;
 			RecordSongList.Add(REC);
 			
 		}
 		danji.CloseSqlConnection();
 		fanye = 0;
-		if (a == 0)
+		if (RecordCount == 0)
 		{
 			
 			lvzhi.SetActive(true);
 		}
-		for (int i = 0; i < a; i++)
+		for (int i = 0; i < RecordCount; i++)
 		{
 			
 			string uploadTime = string.Empty;
@@ -416,14 +415,13 @@ public class zuoping : MonoBehaviour
 			// shows "未上传".
 			if (linshi!=string.Empty)
 			{
-				StringBuilder value = new StringBuilder();
 				string s1 = linshi.Substring(0, 4);
 				string s2 = linshi.Substring(4, 2);
 				string s3 = linshi.Substring(6, 2);
 				string s4 = linshi.Substring(8, 2);
 				string s5 = linshi.Substring(10, 2);
 				string s6 = linshi.Substring(12, 2);
-				uploadTime =string.Format( "{0:0000}-{1:00}-{2:00} {3:00}:{4,00}:{5:00}", s1, s2, s3, s4, s5, s6);
+				uploadTime =string.Format( "{0:0000}-{1:00}-{2:00} {3:00}:{4:00}:{5:00}", s1, s2, s3, s4, s5, s6);
 			}
 			else
 			{
@@ -435,7 +433,7 @@ public class zuoping : MonoBehaviour
 			go.name = "works" + i;
 			go.transform.parent = GameObject.Find("本地作品").transform;
 			go.transform.localScale = new Vector3(1.56f, 1.56f, 1.56f);
-			// Seven rows per page, 0.624 apart from 1.3572 down. For i = 9: countnum = 1, num = 2,
+			// Seven rows per page, 0.624 apart from 1.3572 down. For i = 9: countnum = 1, slot = 2,
 			// y = 1.3572 - 1.248 = 0.1092, the third slot of page 2. Rows after the first page
 			// start hidden.
 			if (i < 7)
@@ -445,9 +443,9 @@ public class zuoping : MonoBehaviour
 			else
 			{
 				int countnum = i / 7;
-				int num = i-countnum*7;
+				int slot = i-countnum*7;
 			
-				go.transform.localPosition = new Vector3(-0.2f, 1.3572f - 0.624f * num, -0.01f);
+				go.transform.localPosition = new Vector3(-0.2f, 1.3572f - 0.624f * slot, -0.01f);
 				go.SetActive(false);
 			}
 				go.transform.GetChild(0).GetComponent<TextMesh>().text = RecordSongList[i].Musicname;
@@ -471,7 +469,7 @@ public class zuoping : MonoBehaviour
 		}
 
 		// The down arrow appears only when the records fill more than one page of seven.
-		if (a > 7)
+		if (RecordCount > 7)
 		{
 			Down.SetActive(true);
 		}
@@ -552,7 +550,7 @@ public class zuoping : MonoBehaviour
 				if (json["code"].ToString().IndexOf("0") > -1)
 				{
 					NoticUP.SetActive(true);
-					// The time format must stay fourteen digits; ss cuts this string back into
+					// The time format must stay fourteen digits; LoadRecordList cuts this string back into
 					// fields at fixed offsets.
 					FW_LoadingNewScript.UpdataRecordList(RecordSongList[num].strRecordPath, 1, System.DateTime.Now.ToString("yyyyMMddHHmmss"), json["songName"].ToString());
 					isUploadSound = 4;
@@ -585,8 +583,8 @@ public class zuoping : MonoBehaviour
 		
 		// All button clicks go through a raycast on the collider name. Renaming a collider in a
 		// prefab unbinds its handler here.
-		Ray wangluo = Camera.main.ScreenPointToRay(Input.mousePosition);
-		if (Physics.Raycast(wangluo, out hit))
+		Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
+		if (Physics.Raycast(ray, out hit))
 		{
 			if (hit.collider.name == "录音")
 			{
@@ -668,7 +666,7 @@ public class zuoping : MonoBehaviour
 				{
 					isNoticUp = true;
 					zhezhao.SetActive(false);
-					this.wangluo.SetActive(false);
+					wangluo.SetActive(false);
 					shangchuan.SetActive(false);
 					luying.SetActive(true);
 					mshangchuan.SetActive(false);
@@ -834,7 +832,7 @@ public class zuoping : MonoBehaviour
 			#region 箭头监听
 			// Local list paging. The first four children of 本地作品 are fixed parts of the panel, so
 			// record k is child 4 + k, and page p shows records 7p to 7p + 6. fanye is the current
-			// page and a is the record count.
+			// page.
 			if (hit.collider.name == "本地箭头下")
 			{
 				if (Input.GetMouseButtonDown(0))
@@ -849,12 +847,12 @@ public class zuoping : MonoBehaviour
 						{
 							GameObject.Find("本地作品").transform.GetChild(4 + i).gameObject.SetActive(false);
 						}
-						// With at most 14 records the second page is the last one: a - 7 rows are
+						// With at most 14 records the second page is the last one: RecordCount - 7 rows are
 						// shown, and the down arrow is hidden.
-						if (a <= 14)
+						if (RecordCount <= 14)
 						{
 							
-							for (int i = 0; i < a - 7; i++)
+							for (int i = 0; i < RecordCount - 7; i++)
 							{
 								GameObject.Find("本地作品").transform.GetChild(11 + i).gameObject.SetActive(true);
 							}
@@ -880,11 +878,11 @@ public class zuoping : MonoBehaviour
 								GameObject.Find("works" + (i + 7 + (fanye - 2) * 7)).SetActive(false);
 							}
 						}
-						// On later pages, the records left after page fanye are a - 7 - 7(fanye -
+						// On later pages, the records left after page fanye are RecordCount - 7 - 7(fanye -
 						// 1). Fewer than seven means this is the last, partial page.
-						if ((a - 7 - (fanye - 1) * 7) < 7)
+						if ((RecordCount - 7 - (fanye - 1) * 7) < 7)
 						{
-							for (int i = 0; i < (a - 7 - (fanye - 1) * 7); i++)
+							for (int i = 0; i < (RecordCount - 7 - (fanye - 1) * 7); i++)
 							{
 								if (luying.transform.childCount > (i + 7 + (fanye - 1) * 7) + 4)
 								{
@@ -902,9 +900,9 @@ public class zuoping : MonoBehaviour
 						}
 						Up.SetActive(true);
                         Debug.Log ((fanye + 1) * 7);
-						// (fanye + 1) * 7 >= a means no records remain after this page. For a = 20
+						// (fanye + 1) * 7 >= RecordCount means no records remain after this page. For RecordCount = 20
 						// on page 2: 21 >= 20, so the down arrow is hidden.
-						if((fanye+1)*7>=a)
+						if((fanye+1)*7>=RecordCount)
 						{
 							Down.SetActive(false);
 						}
@@ -928,9 +926,9 @@ public class zuoping : MonoBehaviour
 							GameObject.Find("本地作品").transform.GetChild(4 + i).gameObject.SetActive(true);
 							Up.SetActive(false);
 						}
-						if (a < 15)
+						if (RecordCount < 15)
 						{
-							for (int i = 0; i < (a - 7); i++)
+							for (int i = 0; i < (RecordCount - 7); i++)
 							{
 								GameObject.Find("本地作品").transform.GetChild(4 + (i + 7)).gameObject.SetActive(false);
 								Up.SetActive(false);
@@ -952,15 +950,15 @@ public class zuoping : MonoBehaviour
 					else
 					{
 						Debug.Log ("fanye=" + fanye);
-						Debug.Log ("a=" + a);
-						Debug.Log ("a=" + (a - 7 * (fanye + 1)));
+						Debug.Log ("RecordCount=" + RecordCount);
+						Debug.Log ("RecordCount=" + (RecordCount - 7 * (fanye + 1)));
 						for (int i = 0; i < 7; i++)
 						{
 							GameObject.Find("本地作品").transform.GetChild(4 + (i + 7 + (fanye - 1) * 7)).gameObject.SetActive(true);
 						}
-						if ((7 * (fanye + 2) - a) > 0)
+						if ((7 * (fanye + 2) - RecordCount) > 0)
 						{
-							for (int i = 0; i < (a - 7 * (fanye + 1)); i++)
+							for (int i = 0; i < (RecordCount - 7 * (fanye + 1)); i++)
 							{
 								Debug.Log ("j=" + (4 + 7 * (fanye + 1) + i));
 								GameObject.Find("本地作品").transform.GetChild(4 + 7 * (fanye + 1) + i).gameObject.SetActive(false);
@@ -978,7 +976,7 @@ public class zuoping : MonoBehaviour
 						}
 
 						Up.SetActive(true);
-						if ((fanye + 1) * 7 >= a)
+						if ((fanye + 1) * 7 >= RecordCount)
 						{
 							Down.SetActive(false);
 						}
@@ -1387,7 +1385,7 @@ public class zuoping : MonoBehaviour
 					Click.Play();
 				if (Input.GetMouseButtonUp(0))
 				{
-					deltename = hit.collider.transform.parent.name;
+					deletename = hit.collider.transform.parent.name;
 					zhezhao.SetActive(true);
 					DelteMusic.SetActive(true);
 				}
@@ -1400,15 +1398,15 @@ public class zuoping : MonoBehaviour
 				if (Input.GetMouseButtonUp(0))
 				{
 
-					// Local rows are deleted from the DB and the whole list is rebuilt through ss.
+					// Local rows are deleted from the DB and the whole list is rebuilt through LoadRecordList.
 					// Upload rows are destroyed here and removed on the server through state 2,
 					// and SendPostTwo then refetches the list; video rows likewise through state 5.
-					if (deltename.IndexOf("w") > -1)//本地作品
+					if (deletename.IndexOf("w") > -1)//本地作品
 					{
-						str = int.Parse(deltename.Replace("works", string.Empty));
-						FW_LoadingNewScript.DeleteRecordList(RecordSongList[str].strRecordPath);
+						deletenum = int.Parse(deletename.Replace("works", string.Empty));
+						FW_LoadingNewScript.DeleteRecordList(RecordSongList[deletenum].strRecordPath);
 						DelteMusic.SetActive(false);
-						if (one.clip != null && one.clip.name == RecordSongList[str].strRecordPath && one.isPlaying == true)
+						if (one.clip != null && one.clip.name == RecordSongList[deletenum].strRecordPath && one.isPlaying == true)
 						{
 
 						}
@@ -1421,18 +1419,18 @@ public class zuoping : MonoBehaviour
 						three.Stop();
 						four.Stop();
 						// Children 0 to 3 are kept, and only record rows (index 4 and up) are
-						// destroyed before ss adds them again.
+						// destroyed before LoadRecordList adds them again.
 						for (int i = 0; i < GameObject.Find("本地作品").transform.childCount - 4; i++)
 						{
 							GameObject.Destroy(GameObject.Find("本地作品").transform.GetChild(4 + i).gameObject);
 						}
 						Up.SetActive(false);
-						ss();
+						LoadRecordList();
 
 					}
-					else if (deltename.IndexOf("video") > -1)
+					else if (deletename.IndexOf("video") > -1)
 					{
-						str = int.Parse(deltename.Replace("video", string.Empty));
+						deletenum = int.Parse(deletename.Replace("video", string.Empty));
 						DelteMusic.SetActive(false);
 						for (int i = 0; i < mvideo.transform.childCount - 4; i++)
 						{
@@ -1443,14 +1441,14 @@ public class zuoping : MonoBehaviour
 					else
 					{
 
-						str = int.Parse(deltename.Replace("upload", string.Empty));
+						deletenum = int.Parse(deletename.Replace("upload", string.Empty));
 						DelteMusic.SetActive(false);
 						for (int i = 0; i < GameObject.Find("上传作品").transform.childCount - 4; i++)
 						{
 							GameObject.Destroy(GameObject.Find("上传作品").transform.GetChild(4 + i).gameObject);
 						}
 
-						if (one.clip != null && one.clip.name == song[0].Refile[str].song_path && one.isPlaying == true)
+						if (one.clip != null && one.clip.name == song[0].Refile[deletenum].song_path && one.isPlaying == true)
 						{
 
 						}
@@ -1565,12 +1563,12 @@ public class zuoping : MonoBehaviour
 				{
 					zhezhao.SetActive(true);
 					pinglun.SetActive(true);
-					pingfennun = 0;
+					pingfennum = 0;
 					pinglunnum = int.Parse(hit.collider.transform.parent.name.Replace("upload", string.Empty));
 					pinglunremark = song[0].Refile_remark;
 					Debug.Log (song[0].Refile_remark[pinglunnum].remark_.Count);
 					// The review popup starts at the first remark. The right arrow appears only
-					// when there are more, and Right/Left move through them by pingfennun.
+					// when there are more, and Right/Left move through them by pingfennum.
 					if (song[0].Refile_remark[pinglunnum].remark_.Count > 1)
 					{
 						right.SetActive(true);
@@ -1589,7 +1587,7 @@ public class zuoping : MonoBehaviour
 				{
 					zhezhao.SetActive(true);
 					pinglun.SetActive(true);
-					pingfennun = 0;
+					pingfennum = 0;
 					pinglunnum = int.Parse(hit.collider.transform.parent.name.Replace("video", string.Empty));
 					pinglunremark = video[0].Refile_remark;
 					if (video[0].Refile_remark[pinglunnum].remark_.Count > 1)
@@ -1609,7 +1607,7 @@ public class zuoping : MonoBehaviour
 				{
 					left.SetActive(false);
 					right.SetActive(false);
-					pingfennun = 0;
+					pingfennum = 0;
 					zhezhao.SetActive(false);
 					pinglun.transform.GetChild(0).GetChild(0).GetComponent<Text>().text = string.Empty;
 					pinglun.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
@@ -1660,12 +1658,11 @@ public class zuoping : MonoBehaviour
 					return;
 				}
 				huangc.SetActive(true);
-				www = new WWWForm();
-				www.AddField("type", "getSongByStudentId");
-				www.AddField("studentId", FW_LoadingNewScript.m_nSID);
+				form = new WWWForm();
+				form.AddField("type", "getSongByStudentId");
+				form.AddField("studentId", FW_LoadingNewScript.m_nSID);
 				Debug.Log (FW_LoadingNewScript.m_nSID);
-				string _url = FW_WordSources.strAddr + "app/song.php";
-				StartCoroutine(SendPost(_url, www));
+				StartCoroutine(SendPost(FW_WordSources.strAddr + "app/song.php", form));
 				Getshangchuang = -1;
 				break;
 			case 2:
@@ -1678,13 +1675,13 @@ public class zuoping : MonoBehaviour
 					return;
 				}
 				huangc.SetActive(true);
-				www = new WWWForm();
-				www.AddField("type", "deleteSong");
-				www.AddField("studentId", FW_LoadingNewScript.m_nSID);
-				// str is the row index saved by the delete confirm handler. It must still index
+				form = new WWWForm();
+				form.AddField("type", "deleteSong");
+				form.AddField("studentId", FW_LoadingNewScript.m_nSID);
+				// deletenum is the row index saved by the delete confirm handler. It must still index
 				// song[0].Refile here.
-				www.AddField("songId", song[0].Refile[str].ID);
-				StartCoroutine(SendPostTwo(FW_WordSources.strAddr + "app/song.php", www));
+				form.AddField("songId", song[0].Refile[deletenum].ID);
+				StartCoroutine(SendPostTwo(FW_WordSources.strAddr + "app/song.php", form));
 				Getshangchuang = -1;
 				break;
 			case 3:
@@ -1697,15 +1694,15 @@ public class zuoping : MonoBehaviour
 					return;
 				}
 				huangc.SetActive(true);
-				www = new WWWForm();
-				www.AddField("type", "updateSongDisplay");
-				www.AddField("studentId", FW_LoadingNewScript.m_nSID);
+				form = new WWWForm();
+				form.AddField("type", "updateSongDisplay");
+				form.AddField("studentId", FW_LoadingNewScript.m_nSID);
 				// num comes from the push confirm handler. display sends istuisong, which that
 				// handler set to 1.
-				www.AddField("songId", song[0].Refile[num].ID);
-				www.AddField("display", istuisong);
-				StartCoroutine(UpdateSongDisplay(FW_WordSources.strAddr + "app/song.php", www));
-				Debug.Log ("www=" + www.ToString());
+				form.AddField("songId", song[0].Refile[num].ID);
+				form.AddField("display", istuisong);
+				StartCoroutine(UpdateSongDisplay(FW_WordSources.strAddr + "app/song.php", form));
+				Debug.Log ("form=" + form.ToString());
 				Getshangchuang = -1;
 				break;
 			case 4:
@@ -1718,10 +1715,10 @@ public class zuoping : MonoBehaviour
 					return;
 				}
 				huangc.SetActive(true);
-				www = new WWWForm();
-				www.AddField("type", "getVideoByStudentId");
-				www.AddField("studentId", FW_LoadingNewScript.m_nSID);
-				StartCoroutine(VideoPost(FW_WordSources.strAddr + "app/song.php", www));
+				form = new WWWForm();
+				form.AddField("type", "getVideoByStudentId");
+				form.AddField("studentId", FW_LoadingNewScript.m_nSID);
+				StartCoroutine(VideoPost(FW_WordSources.strAddr + "app/song.php", form));
 				Getshangchuang = -1;
 				break;
 			case 5:
@@ -1734,11 +1731,11 @@ public class zuoping : MonoBehaviour
 					return;
 				}
 				huangc.SetActive(true);
-				www = new WWWForm();
-				www.AddField("type", "deleteSong");
-				www.AddField("studentId", FW_LoadingNewScript.m_nSID);
-				www.AddField("songId", video[0].Refile[str].ID);
-				StartCoroutine(VideoPostTwo(FW_WordSources.strAddr + "app/song.php", www));
+				form = new WWWForm();
+				form.AddField("type", "deleteSong");
+				form.AddField("studentId", FW_LoadingNewScript.m_nSID);
+				form.AddField("songId", video[0].Refile[deletenum].ID);
+				StartCoroutine(VideoPostTwo(FW_WordSources.strAddr + "app/song.php", form));
 				Getshangchuang = -1;
 				break;
 			case 6:
@@ -1751,27 +1748,27 @@ public class zuoping : MonoBehaviour
 					return;
 				}
 				huangc.SetActive(true);
-				www = new WWWForm();
-				www.AddField("type", "updateSongDisplay");
-				www.AddField("studentId", FW_LoadingNewScript.m_nSID);
-				www.AddField("songId", video[0].Refile[num].ID);
-				www.AddField("display", istuisong);
-				StartCoroutine(UpdateVideoDisplay(FW_WordSources.strAddr + "app/song.php", www));
-				Debug.Log ("www=" + www.ToString());
+				form = new WWWForm();
+				form.AddField("type", "updateSongDisplay");
+				form.AddField("studentId", FW_LoadingNewScript.m_nSID);
+				form.AddField("songId", video[0].Refile[num].ID);
+				form.AddField("display", istuisong);
+				StartCoroutine(UpdateVideoDisplay(FW_WordSources.strAddr + "app/song.php", form));
+				Debug.Log ("form=" + form.ToString());
 				Getshangchuang = -1;
 				break;
 		}
 	}
 	/// <summary>
-	/// Moves to the next remark. The caller must keep pingfennun below the last index; the right
+	/// Moves to the next remark. The caller must keep pingfennum below the last index; the right
 	/// arrow is hidden when the last remark is reached.
 	/// </summary>
 	public void Right()
 	{
-		pingfennun++;
-		pinglun.transform.GetChild(0).GetChild(0).GetComponent<Text>().text = "      " + pinglunremark[pinglunnum].remark_[pingfennun];
-		pinglun.transform.GetChild(1).GetComponent<Text>().text = pinglunremark[pinglunnum].score[pingfennun] + "分";
-		if (pingfennun == pinglunremark[pinglunnum].remark_.Count - 1)
+		pingfennum++;
+		pinglun.transform.GetChild(0).GetChild(0).GetComponent<Text>().text = "      " + pinglunremark[pinglunnum].remark_[pingfennum];
+		pinglun.transform.GetChild(1).GetComponent<Text>().text = pinglunremark[pinglunnum].score[pingfennum] + "分";
+		if (pingfennum == pinglunremark[pinglunnum].remark_.Count - 1)
 		{
 			right.SetActive(false);
 			left.SetActive(true);
@@ -1782,10 +1779,10 @@ public class zuoping : MonoBehaviour
 	/// </summary>
 	public void Left()
 	{
-		pingfennun--;
-		pinglun.transform.GetChild(0).GetChild(0).GetComponent<Text>().text = "      " + pinglunremark[pinglunnum].remark_[pingfennun];
-		pinglun.transform.GetChild(1).GetComponent<Text>().text = pinglunremark[pinglunnum].score[pingfennun] + "分";
-		if (pingfennun == 0)
+		pingfennum--;
+		pinglun.transform.GetChild(0).GetChild(0).GetComponent<Text>().text = "      " + pinglunremark[pinglunnum].remark_[pingfennum];
+		pinglun.transform.GetChild(1).GetComponent<Text>().text = pinglunremark[pinglunnum].score[pingfennum] + "分";
+		if (pingfennum == 0)
 		{
 			right.SetActive(true);
 			left.SetActive(false);
@@ -1838,9 +1835,9 @@ public class zuoping : MonoBehaviour
 			zhezhao.SetActive(false);
 			Debug.Log (postData.text);
 			huangc.SetActive(false);
-			string fsdf = postData.text;
-			Debug.Log (fsdf);
-			JsonData json = JsonMapper.ToObject(fsdf);
+			string reply = postData.text;
+			Debug.Log (reply);
+			JsonData json = JsonMapper.ToObject(reply);
 
 			// The code field must parse as an int, otherwise the coroutine stops before any popup
 			// is shown.
@@ -1892,9 +1889,9 @@ public class zuoping : MonoBehaviour
 			Debug.Log ("postData.text" + postData.text);
 			huangc.SetActive(false);
 			isNoticUp = true;
-			string fsdf = postData.text;
-			Debug.Log (fsdf);
-			JsonData json = JsonMapper.ToObject(fsdf);
+			string reply = postData.text;
+			Debug.Log (reply);
+			JsonData json = JsonMapper.ToObject(reply);
 			List<Refile> RefileX = new List<Refile>();
 			List<remark> Re_mark = new List<remark>();
 			song Songlist = new song();
@@ -2002,7 +1999,7 @@ public class zuoping : MonoBehaviour
 					// Y scale is double X and Z, unlike the local rows; the row spacing below
 					// assumes this prefab and scale.
 					go.transform.localScale = new Vector3(1.56f, 3.12f, 1.56f);
-					// Four rows per page, 1.17 apart from 1.248 down. For u = 5: countnum = 1, num
+					// Four rows per page, 1.17 apart from 1.248 down. For u = 5: countnum = 1, slot
 					// = 1, y = 1.248 - 1.17 = 0.078, the second slot of page 2. Only the first
 					// page starts visible.
 					if (u < 4)
@@ -2013,8 +2010,8 @@ public class zuoping : MonoBehaviour
 					else
 					{
 						countnum = u / 4;
-						int num = u - countnum * 4;
-						go.transform.localPosition = new Vector3(0, 1.248f - 1.17f * num, -0.01f);
+						int slot = u - countnum * 4;
+						go.transform.localPosition = new Vector3(0, 1.248f - 1.17f * slot, -0.01f);
 						go.SetActive(false);
 					}
 
@@ -2148,9 +2145,9 @@ public class zuoping : MonoBehaviour
 			zhezhao.SetActive(false);
 			Debug.Log (postData.text);
 			huangc.SetActive(false);
-			string fsdf = postData.text;
-			Debug.Log (fsdf);
-			JsonData json = JsonMapper.ToObject(fsdf);
+			string reply = postData.text;
+			Debug.Log (reply);
+			JsonData json = JsonMapper.ToObject(reply);
 
 			if (int.Parse(json["code"].ToString()) == 0)
 			{
@@ -2195,9 +2192,9 @@ public class zuoping : MonoBehaviour
 			Debug.Log ("postData.text" + postData.text);
 			huangc.SetActive(false);
 			isNoticUp = true;
-			string fsdf = postData.text;
-			Debug.Log (fsdf);
-			JsonData json = JsonMapper.ToObject(fsdf);
+			string reply = postData.text;
+			Debug.Log (reply);
+			JsonData json = JsonMapper.ToObject(reply);
 			List<Refile> RefileX = new List<Refile>();
 			List<remark> Re_mark = new List<remark>();
 			video Songlist = new video();
@@ -2258,8 +2255,8 @@ public class zuoping : MonoBehaviour
 					else
 					{
 						countnum = u / 4;
-						int num = u - countnum * 4;
-						go.transform.localPosition = new Vector3(0, 1.248f - 1.17f * num, -0.01f);
+						int slot = u - countnum * 4;
+						go.transform.localPosition = new Vector3(0, 1.248f - 1.17f * slot, -0.01f);
 						go.SetActive(false);
 					}
 
