@@ -17,7 +17,7 @@ public class Konwledge : MonoBehaviour
     /// Playback state polled every frame: 0 waits for input, 1 checks that the video file exists, 2
     /// decrypts and plays it.
     /// </summary>
-    private int ispalyMovie;
+    private int isplayMovie;
     private string Json;
     private List<LessonSource> lessonS = new List<LessonSource>();
     private List<name> lessonN = new List<name>();
@@ -43,7 +43,7 @@ public class Konwledge : MonoBehaviour
     {
         FW_LoadingNewScript.InitCanvasMatch(); // 2015-12-9 适配分辨率
         GetJson();
-        ispalyMovie = 0;
+        isplayMovie = 0;
         // Assumes four renderers are assigned. With fewer than four thumbnails the slots past the
         // last one are left empty.
         for (int i = 0; i < 4; i++)
@@ -66,21 +66,21 @@ public class Konwledge : MonoBehaviour
         }
         // The state moves by one step per frame, so the loading indicator can show before the
         // blocking decrypt in case 2 runs.
-        switch (ispalyMovie)
+        switch (isplayMovie)
         {
             case 1:
                 // The lesson folder name joins the two indices with no separator, e.g. select 0
                 // and lesson index 2 give "lesson03".
                 if (File.Exists(FW_StandScript.GetDatePath() + "/lesson" + (FW_LessonMenuScript.m_nLessonIdx != 9 ? "" + FW_LessonMenuScript.m_nSelectIndex + (FW_LessonMenuScript.m_nLessonIdx + 1) : (FW_LessonMenuScript.m_nSelectIndex + 1) + "0") + "/" + Name + ".mp4"))
                 {
-                     ispalyMovie = 2;	                
+                     isplayMovie = 2;	                
 
                 }
                 else
                 {
 
                    Loading.SetActive(false);
-                    ispalyMovie = 0;
+                    isplayMovie = 0;
 
                 }
                 break;
@@ -111,7 +111,7 @@ public class Konwledge : MonoBehaviour
                 
                 Handheld.PlayFullScreenMovie("file://" + Application.persistentDataPath + "/MovieAssets/Move.mp4", Color.black, FullScreenMovieControlMode.Full);
                 Loading.SetActive(false);
-                ispalyMovie = 0;
+                isplayMovie = 0;
                 break;
         }
 
@@ -146,7 +146,7 @@ public class Konwledge : MonoBehaviour
                     Name = hit.collider.GetComponent<SpriteRenderer>().sprite.name;
                     Debug.Log(Name);
                     Loading.SetActive(true);
-                    ispalyMovie = 1;
+                    isplayMovie = 1;
                 }
             }
                 
