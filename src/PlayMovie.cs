@@ -9,7 +9,7 @@ using UnityEngine;
 /// Plays a video found by the spoken name in Talkname.name, searching lesson folders 01 to 60.
 /// </summary>
 public class PlayMovie : MonoBehaviour {
-    private string vodioname;
+    private string videoname;
     public AudioClip[] SoundClip;
     public AudioSource VideoMusic;
     private WWW www;
@@ -63,13 +63,13 @@ public class PlayMovie : MonoBehaviour {
             }
             if (FW_LessonMenuScript.m_nLessonIdx != 9)
             {
-                Debug.Log(Application.persistentDataPath + "/" + lesson + "/" + vodioname + FW_WordSources.strVideoExe);
+                Debug.Log(Application.persistentDataPath + "/" + lesson + "/" + videoname + FW_WordSources.strVideoExe);
                 Debug.Log("FW_LessonMenuScript.m_nLessonIdx != 9 "+Application.persistentDataPath + "/MovieAssets/Move.mp4");
-                FileEncrypt.DecryptFile(Application.persistentDataPath + "/" + lesson + "/" + vodioname + FW_WordSources.strVideoExe, "lz12348765", Application.persistentDataPath + "/MovieAssets/Move.mp4", RefreshFileProgress);
+                FileEncrypt.DecryptFile(Application.persistentDataPath + "/" + lesson + "/" + videoname + FW_WordSources.strVideoExe, "lz12348765", Application.persistentDataPath + "/MovieAssets/Move.mp4", RefreshFileProgress);
             }
             else
             {
-                FileEncrypt.DecryptFile(Application.persistentDataPath + "/" + lesson + "/" + vodioname + FW_WordSources.strVideoExe, "lz12348765", Application.persistentDataPath + "/MovieAssets/Move.mp4", RefreshFileProgress);
+                FileEncrypt.DecryptFile(Application.persistentDataPath + "/" + lesson + "/" + videoname + FW_WordSources.strVideoExe, "lz12348765", Application.persistentDataPath + "/MovieAssets/Move.mp4", RefreshFileProgress);
 
             }
 
@@ -87,27 +87,27 @@ public class PlayMovie : MonoBehaviour {
        if (Talkname.name.IndexOf("-")>-1)
        {
            Debug.Log("Talkname.name=" + Talkname.name);
-           vodioname = Talkname.name.Split('-')[0];
-           if (vodioname.Length > 1)
+           videoname = Talkname.name.Split('-')[0];
+           if (videoname.Length > 1)
            {
-               vodioname = "V0" + vodioname;
+               videoname = "V0" + videoname;
            }
            else
            {
-               vodioname = "V00" + vodioname;
+               videoname = "V00" + videoname;
            }
-           Debug.Log(vodioname);
+           Debug.Log(videoname);
        }
        else
        {
-           vodioname =Talkname.name;
-           if (vodioname.Length > 1)
+           videoname =Talkname.name;
+           if (videoname.Length > 1)
            {
-             vodioname = "V0" + vodioname;
+             videoname = "V0" + videoname;
            }
            else
            {
-               vodioname = "V00" + vodioname;
+               videoname = "V00" + videoname;
            }
        }
        
@@ -117,9 +117,9 @@ public class PlayMovie : MonoBehaviour {
        {
            if (i < 10)
            {
-               Debug.Log(Application.persistentDataPath + "/lesson0" + i + "/" + vodioname);
+               Debug.Log(Application.persistentDataPath + "/lesson0" + i + "/" + videoname);
 
-               if (File.Exists(Application.persistentDataPath + "/lesson0" + i + "/" + vodioname + ".mp4"))
+               if (File.Exists(Application.persistentDataPath + "/lesson0" + i + "/" + videoname + ".mp4"))
                {
 
                    lesson = "lesson0" + i;
@@ -132,9 +132,9 @@ public class PlayMovie : MonoBehaviour {
            }
            else
            {
-               Debug.Log(Application.persistentDataPath + "/lesson" + i + "/" + vodioname);
+               Debug.Log(Application.persistentDataPath + "/lesson" + i + "/" + videoname);
 
-               if (File.Exists(Application.persistentDataPath + "/lesson" + i + "/" + vodioname + ".mp4"))
+               if (File.Exists(Application.persistentDataPath + "/lesson" + i + "/" + videoname + ".mp4"))
                {
 
                    lesson = "lesson" + i;
