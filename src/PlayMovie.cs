@@ -16,7 +16,7 @@ public class PlayMovie : MonoBehaviour {
     private int gui;
     public GameObject no;
     private string lesson;
-    private int nooo;
+    private int novideo;
     int classnum;
     // Use this for initialization
     void Start () {
@@ -46,9 +46,9 @@ public class PlayMovie : MonoBehaviour {
     IEnumerator LoadAssetsFromOutside()
     {
         
-        // nooo is set only when no lesson folder holds the video. In that case the "no" object is
+        // novideo is set only when no lesson folder holds the video. In that case the "no" object is
         // shown and nothing plays.
-        if (nooo == 1)
+        if (novideo == 1)
         {
             no.SetActive(true);
         }
@@ -147,7 +147,7 @@ public class PlayMovie : MonoBehaviour {
                // earlier.
                if (i == 60)
                {
-                   nooo =1;
+                   novideo =1;
 
                }
 
