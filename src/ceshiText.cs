@@ -76,8 +76,8 @@ public class ceshiText : MonoBehaviour
     private int ScoreNowNumber;
     //isPlaySound为播放录音判断
     private int isPlaySound;
-    //palywait为播放等待时间
-    private float palywait = 0;
+    //playwait为播放等待时间
+    private float playwait = 0;
     //isruning监测游戏是否进行
     private bool isruning = true;
     //isplay监测是否播放过录音
@@ -851,16 +851,16 @@ public class ceshiText : MonoBehaviour
             case 2:
                 if (!Sound.isPlaying)
                 {
-                    // palywait adds up frame time only while the clip is silent, so the pause
+                    // playwait adds up frame time only while the clip is silent, so the pause
                     // counts from the end of the first play. For example, a 3-second clip plays
                     // again at about 5 seconds.
-                    palywait += Time.deltaTime;
-                    if (palywait >= 2)
+                    playwait += Time.deltaTime;
+                    if (playwait >= 2)
                     {
                         record.GetComponentInChildren<TextMesh>().text = "播放中...";
                         Sound.Play();
                         isPlaySound = 3;
-                        palywait = 0;
+                        playwait = 0;
                     }
                 }
                 break;
@@ -868,7 +868,7 @@ public class ceshiText : MonoBehaviour
                 if (!Sound.isPlaying)
                 {
                     record.GetComponentInChildren<TextMesh>().text = "点击重播";
-                    palywait = 0;
+                    playwait = 0;
                     record.GetComponentInChildren<Animation>().Play("fangsuo");
                     isplay = true;
                     isPlaySound = 0;
@@ -1607,7 +1607,7 @@ public class ceshiText : MonoBehaviour
                 Sound.Stop();
                 Sound.clip = null;
                 isPlaySound = 0;
-                palywait = 0;
+                playwait = 0;
                 ischose = false;
                 if (Answer == ZitherAll[TopicNowNumber].Ranswer)
                 {
