@@ -94,12 +94,12 @@ public class ceshiText : MonoBehaviour
     private List<content> ZitherRead = new List<content>();
     //随即出现的全部的试题
     private List<content> ZitherAll = new List<content>();
-    //全部的数据
-    List<content> Content = new List<content>();
+    //听类型的数据
+    List<content> ContentListen = new List<content>();
     //读类型的数据
-    List<content> Content1 = new List<content>();
+    List<content> ContentRead = new List<content>();
     //全类型的数据
-    List<content> Content2 = new List<content>();
+    List<content> ContentAll = new List<content>();
     //听力数据
     public GameObject listen;
     //转场遮罩
@@ -347,7 +347,7 @@ public class ceshiText : MonoBehaviour
             ss.answerCC = jd[i]["answerCC"].ToString();
             ss.answerCD = jd[i]["answerCD"].ToString();
             //把所有的数据存放进来
-            Content2.Add(ss);
+            ContentAll.Add(ss);
             // Codes below 100 go to the listening list, and all others go to the reading list.
             // Loading and linshi instead treat 100 itself as listening, so a code of exactly 100
             // lands in different groups in each place.
@@ -371,7 +371,7 @@ public class ceshiText : MonoBehaviour
                 ssa.answerCD = jd[i]["answerCD"].ToString();
 
                 //把存放听的数据放入
-                Content.Add(ssa);
+                ContentListen.Add(ssa);
             }
             else
             {
@@ -391,7 +391,7 @@ public class ceshiText : MonoBehaviour
                 ssd.answerCC = jd[i]["answerCC"].ToString();
                 ssd.answerCD = jd[i]["answerCD"].ToString();
                 //把存放读的数据放入
-                Content1.Add(ssd);
+                ContentRead.Add(ssd);
             }
         }
     }
@@ -401,10 +401,10 @@ public class ceshiText : MonoBehaviour
     {
         ZitherAll.Clear();
         //生成随机数
-        int[] a = GetRandomArray(15, 0, Content2.Count - 1);
+        int[] a = GetRandomArray(15, 0, ContentAll.Count - 1);
         for (int i = 0; i < 15; i++)
         {
-            ZitherAll.Add(Content2[a[i]]);
+            ZitherAll.Add(ContentAll[a[i]]);
         }
         // Sorts by the type code as a string. The codes are three digits with leading zeros, so
         // listening codes such as "011" or "051" sort before reading codes such as "101" or "141".
