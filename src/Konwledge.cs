@@ -94,8 +94,7 @@ public class Konwledge : MonoBehaviour
                 
                 if (!Directory.Exists(Application.persistentDataPath + "/MovieAssets/"))
                 {
-                    string dir110 = Application.persistentDataPath + "/MovieAssets/";
-                    Directory.CreateDirectory(dir110);
+                    Directory.CreateDirectory(Application.persistentDataPath + "/MovieAssets/");
                 }
                 // Lesson index 9 would make the folder suffix "10". That folder is named from the
                 // next select index plus "0" instead, e.g. select 1 gives "lesson20".

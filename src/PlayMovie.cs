@@ -58,8 +58,7 @@ public class PlayMovie : MonoBehaviour {
             yield return new WaitForSeconds(1);
             if (!Directory.Exists(Application.persistentDataPath + "/MovieAssets/"))
             {
-                string dir110 = Application.persistentDataPath + "/MovieAssets/";
-                Directory.CreateDirectory(dir110);
+                Directory.CreateDirectory(Application.persistentDataPath + "/MovieAssets/");
             }
             if (FW_LessonMenuScript.m_nLessonIdx != 9)
             {
