@@ -416,8 +416,6 @@ public class Konwledge : MonoBehaviour
     public Sprite Load(string filePath)
     {
         Debug.Log(filePath);
-        double loadstartTime;
-        loadstartTime = Time.time;
 
         FileStream fileStream = new FileStream(FW_StandScript.GetDatePath() + "/EC/" + filePath + ".jpg", FileMode.Open,FileAccess.Read);
 

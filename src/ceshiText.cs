@@ -1752,7 +1752,6 @@ public class ceshiText : MonoBehaviour
     public Sprite Load(string filePath)
     {
         FileStream files;
-        double lasttime = Time.time;
         // Lesson index 9 is stored under the next selection's folder, at index - 9. For example,
         // selection 2 with lesson index 9 reads from exercise30, while selection 2 with lesson
         // index 3 reads from exercise24. The same rule is repeated in GetJson and linshi, so all
