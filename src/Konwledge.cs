@@ -21,7 +21,7 @@ public class Konwledge : MonoBehaviour
     private string Json;
     private List<LessonSource> lessonS = new List<LessonSource>();
     private List<name> lessonN = new List<name>();
-    private List<LesssonKey> LK = new List<LesssonKey>();
+    private List<LessonKey> LK = new List<LessonKey>();
     private List<Sprite> Knowsprite = new List<Sprite>();
     RaycastHit hit;
     public AudioSource Click;
@@ -299,7 +299,7 @@ public class Konwledge : MonoBehaviour
                 Knowsprite.Add(sp22);
                 lengh++;
             }
-            LesssonKey key = new LesssonKey();
+            LessonKey key = new LessonKey();
             key.name = N;
             key.Source = LSlist;
             LK.Add(key);
@@ -445,7 +445,7 @@ public class Konwledge : MonoBehaviour
     }
 
 }
-class LesssonKey
+class LessonKey
 {
     public List<name> name { get; set; }
     public List<LessonSource> Source { get; set; }
