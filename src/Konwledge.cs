@@ -292,11 +292,11 @@ public class Konwledge : MonoBehaviour
                 name n = new name();
                 n.keyname = name[j].ToString();
                 N.Add(n);
-                Sprite sp22 = Load(name[j].ToString());
+                Sprite thumbnail = Load(name[j].ToString());
                 // The sprite name is replaced by the entry's source, so every thumbnail in one key
                 // entry opens the same video.
-                sp22.name = LS.source;
-                Knowsprite.Add(sp22);
+                thumbnail.name = LS.source;
+                Knowsprite.Add(thumbnail);
                 lengh++;
             }
             LessonKey key = new LessonKey();
