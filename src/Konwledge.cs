@@ -273,8 +273,8 @@ public class Konwledge : MonoBehaviour
         Json = sr.ReadToEnd();
         sr.Close();
         JsonData jd = JsonMapper.ToObject(Json);
-        JsonData jd2 = jd["lesson" + FW_LessonMenuScript.m_nSelectIndex + (FW_LessonMenuScript.m_nLessonIdx + 1)];
-        JsonData Key = jd2["key"];
+        JsonData jdLesson = jd["lesson" + FW_LessonMenuScript.m_nSelectIndex + (FW_LessonMenuScript.m_nLessonIdx + 1)];
+        JsonData Key = jdLesson["key"];
         Debug.Log(Key.Count);
         int lengh = 0;
 
