@@ -34,7 +34,7 @@ public class Konwledge : MonoBehaviour
     /// <summary>
     /// Zero-based index of the page shown now. Page p holds Knowsprite[4p] to Knowsprite[4p+3].
     /// </summary>
-    private int Filp;
+    private int Page;
     public GameObject right;
     public GameObject left;
     public GameObject Loading;
@@ -158,19 +158,19 @@ public class Konwledge : MonoBehaviour
                 {  
                     // Page-marker objects are named by their page index, so parsing the name gives
                     // the page to jump to.
-                    Filp= Int32.Parse(hit.collider.name);
+                    Page= Int32.Parse(hit.collider.name);
                     for (int i = 0; i < 4; i++)
                     {
-                        Ksprite[i].sprite = 4 * Filp + i < KLnum ? Knowsprite[4 * Filp + i] : null;
+                        Ksprite[i].sprite = 4 * Page + i < KLnum ? Knowsprite[4 * Page + i] : null;
                     }
                     right.SetActive(true);
                     left.SetActive(true);
-                    if (Filp == 0)
+                    if (Page == 0)
                     {
                         left.SetActive(false); right.SetActive(true); 
                     }
                     // On the last page the right arrow is hidden.
-                    if(4 * (Filp + 1) >= KLnum){
+                    if(4 * (Page + 1) >= KLnum){
                         right.SetActive(false);
                     }
                     for (int i = 0; i < GameObject.FindGameObjectsWithTag("xiabiao").Length; i++)
@@ -179,7 +179,7 @@ public class Konwledge : MonoBehaviour
                     }
                     // FindGameObjectsWithTag gives no fixed order, so indexing by page assumes the
                     // markers come back in creation order.
-                    GameObject.FindGameObjectsWithTag("xiabiao")[Filp].GetComponent<SpriteRenderer>().sprite = Resources.Load("Knowledge/知识点视频-1A", typeof(Sprite)) as Sprite;
+                    GameObject.FindGameObjectsWithTag("xiabiao")[Page].GetComponent<SpriteRenderer>().sprite = Resources.Load("Knowledge/知识点视频-1A", typeof(Sprite)) as Sprite;
                 }
             }
             if (hit.collider.name == "箭头左")
@@ -188,33 +188,33 @@ public class Konwledge : MonoBehaviour
                     Click.Play();
                 if (Input.GetMouseButtonUp(0))
                 {
-                    Filp--;
+                    Page--;
                     // A full page exists when at least 4(p+1) thumbnails exist. For example, with
                     // 10 thumbnails page 1 is full and page 2 holds 2.
-                    if (KLnum >= 4 * (Filp + 1))
+                    if (KLnum >= 4 * (Page + 1))
                     {
                         for (int i = 0; i < 4; i++)
                         {
-                            Ksprite[i].sprite = Knowsprite[4 * Filp + i];
+                            Ksprite[i].sprite = Knowsprite[4 * Page + i];
                         }
                     }
                     else
                     {
                         // Going left always lands on a lower page that is full, so this branch
                         // only copies the remaining thumbnails.
-                        for (int i = 0; i < KLnum - 4 * Filp; i++)
+                        for (int i = 0; i < KLnum - 4 * Page; i++)
                         {
-                            Ksprite[i].sprite = Knowsprite[4 * Filp + i];
+                            Ksprite[i].sprite = Knowsprite[4 * Page + i];
                         }
                     }
-                    if(Filp==0)
+                    if(Page==0)
                     left.SetActive(false);
                     right.SetActive(true);
                     for (int i = 0; i < GameObject.FindGameObjectsWithTag("xiabiao").Length; i++)
                     {
                         GameObject.FindGameObjectsWithTag("xiabiao")[i].GetComponent<SpriteRenderer>().sprite = Resources.Load("Knowledge/知识点视频-1", typeof(Sprite)) as Sprite;
                     }
-                    GameObject.FindGameObjectsWithTag("xiabiao")[Filp].GetComponent<SpriteRenderer>().sprite = Resources.Load("Knowledge/知识点视频-1A", typeof(Sprite)) as Sprite;
+                    GameObject.FindGameObjectsWithTag("xiabiao")[Page].GetComponent<SpriteRenderer>().sprite = Resources.Load("Knowledge/知识点视频-1A", typeof(Sprite)) as Sprite;
                 }
             }
             if (hit.collider.name == "箭头右")
@@ -223,12 +223,12 @@ public class Konwledge : MonoBehaviour
                     Click.Play();
                 if (Input.GetMouseButtonUp(0))
                 {
-                    Filp++;
-                    if (KLnum >= 4 * (Filp + 1))
+                    Page++;
+                    if (KLnum >= 4 * (Page + 1))
                     {
                         for (int i = 0; i < 4; i++)
                         {
-                            Ksprite[i].sprite = Knowsprite[4 * Filp + i];
+                            Ksprite[i].sprite = Knowsprite[4 * Page + i];
                         }
                     }
                     else
@@ -237,8 +237,8 @@ public class Konwledge : MonoBehaviour
                         // from the earlier page don't stay visible.
                         for (int i = 0; i < 4; i++)
                         {
-                            if (i < KLnum - 4 * Filp)
-                            { Ksprite[i].sprite = Knowsprite[4 * Filp + i]; }
+                            if (i < KLnum - 4 * Page)
+                            { Ksprite[i].sprite = Knowsprite[4 * Page + i]; }
                             else
                             { Ksprite[i].sprite = null; }
 
@@ -247,7 +247,7 @@ public class Konwledge : MonoBehaviour
                     }
                     // With 4(p+1) ≥ KLnum no further page exists, e.g. with 8 thumbnails page 1 is
                     // the last one.
-                    if (4 * (Filp + 1) >= KLnum)
+                    if (4 * (Page + 1) >= KLnum)
                     {
                         right.SetActive(false);
                     }
@@ -256,7 +256,7 @@ public class Konwledge : MonoBehaviour
                     {
                         GameObject.FindGameObjectsWithTag("xiabiao")[i].GetComponent<SpriteRenderer>().sprite = Resources.Load("Knowledge/知识点视频-1", typeof(Sprite)) as Sprite;
                     }
-                    GameObject.FindGameObjectsWithTag("xiabiao")[Filp].GetComponent<SpriteRenderer>().sprite = Resources.Load("Knowledge/知识点视频-1A", typeof(Sprite)) as Sprite;
+                    GameObject.FindGameObjectsWithTag("xiabiao")[Page].GetComponent<SpriteRenderer>().sprite = Resources.Load("Knowledge/知识点视频-1A", typeof(Sprite)) as Sprite;
                 }
             }
         }
