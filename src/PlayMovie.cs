@@ -6,7 +6,8 @@ using System.IO;
 using UnityEngine;
 
 /// <summary>
-/// Plays a video found by the spoken name in Talkname.name, searching lesson folders 01 to 60.
+/// Plays the video named by the recognised image target in Talkname.name, searching lesson
+/// folders 01 to 60.
 /// </summary>
 public class PlayMovie : MonoBehaviour {
     private string videoname;
