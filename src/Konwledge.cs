@@ -284,15 +284,15 @@ public class Konwledge : MonoBehaviour
             List<LessonSource> LSlist = new List<LessonSource>();
             LS.source = Key[i]["source"].ToString();
             LSlist.Add(LS);
-            JsonData name = Key[i]["name"];
-            Debug.Log(name.Count);
+            JsonData names = Key[i]["name"];
+            Debug.Log(names.Count);
             List<name> N = new List<name>();
-            for (int j = 0; j < name.Count; j++)
+            for (int j = 0; j < names.Count; j++)
             {
                 name n = new name();
-                n.keyname = name[j].ToString();
+                n.keyname = names[j].ToString();
                 N.Add(n);
-                Sprite thumbnail = Load(name[j].ToString());
+                Sprite thumbnail = Load(names[j].ToString());
                 // The sprite name is replaced by the entry's source, so every thumbnail in one key
                 // entry opens the same video.
                 thumbnail.name = LS.source;
