@@ -276,7 +276,7 @@ public class Konwledge : MonoBehaviour
         JsonData jdLesson = jd["lesson" + FW_LessonMenuScript.m_nSelectIndex + (FW_LessonMenuScript.m_nLessonIdx + 1)];
         JsonData Key = jdLesson["key"];
         Debug.Log(Key.Count);
-        int lengh = 0;
+        int count = 0;
 
         for (int i = 0; i < Key.Count; i++)
         {
@@ -297,7 +297,7 @@ public class Konwledge : MonoBehaviour
                 // entry opens the same video.
                 thumbnail.name = LS.source;
                 Knowsprite.Add(thumbnail);
-                lengh++;
+                count++;
             }
             LessonKey key = new LessonKey();
             key.name = N;
@@ -305,7 +305,7 @@ public class Konwledge : MonoBehaviour
             LK.Add(key);
             
         }
-        KLnum = lengh;
+        KLnum = count;
         Debug.Log(KLnum);
         if (KLnum > 4)
         {
