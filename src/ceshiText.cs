@@ -182,8 +182,6 @@ public class ceshiText : MonoBehaviour
     {
         yield return new WaitForSeconds(waitTime);
         Zz.SetActive(false);
-        DateTime dt = DateTime.Now;
-        dt.ToString();
         //赋值
         Sound = record.GetComponent<AudioSource>();
         //计时器赋值
