@@ -132,7 +132,7 @@ public class ceshiText : MonoBehaviour
 
         // 3 seconds matches the countdown clip, whose events at 0, 1 and 2 seconds each play the
         // click sound.
-        StartCoroutine(WaitAndPrint(3f));
+        StartCoroutine(WaitAndStart(3f));
     }
     /// <summary>
     /// Adds a click sound at second 0 of the countdown clip. AddEvent1 and AddEvent2 add the same
@@ -178,7 +178,7 @@ public class ceshiText : MonoBehaviour
     /// source is assigned before any playback, the JSON is read before questions are drawn, and
     /// isJudge is set to 0 last, so no clicks are handled before the first question is on screen.
     /// </summary>
-    IEnumerator WaitAndPrint(float waitTime)
+    IEnumerator WaitAndStart(float waitTime)
     {
         yield return new WaitForSeconds(waitTime);
         Zz.SetActive(false);
@@ -200,7 +200,7 @@ public class ceshiText : MonoBehaviour
     /// Restart path after a retry. The timer is restarted because Statistical cancelled it.
     /// ZitherInit must run before Loading so the new draw is the one shown.
     /// </summary>
-    IEnumerator WaitAndPrints(float waitTime)
+    IEnumerator WaitAndRestart(float waitTime)
     {
         yield return new WaitForSeconds(waitTime);
         Zz.SetActive(false);
@@ -999,7 +999,7 @@ public class ceshiText : MonoBehaviour
                 }
                 Debug.Log("123");
                 // Retry resets the timer, answers, score and question index, then shows the
-                // waiting screen. WaitAndPrints draws a new set of questions after 2.5 seconds.
+                // waiting screen. WaitAndRestart draws a new set of questions after 2.5 seconds.
                 // isJudge is already 0 from Statistical, so clicks keep working during the wait.
                 if (Input.GetMouseButtonUp(0))
                 {
@@ -1020,7 +1020,7 @@ public class ceshiText : MonoBehaviour
                     ScoreNumber();
                     Return();
                     wait.SetActive(true);
-                    StartCoroutine(WaitAndPrints(2.5f));
+                    StartCoroutine(WaitAndRestart(2.5f));
                 }
             }
             linshichose();
