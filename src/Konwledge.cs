@@ -85,7 +85,7 @@ public class Konwledge : MonoBehaviour
                 }
                 break;
             case 0:
-                Choise();
+                Choice();
                 break;
 
             // The decrypt runs on the main thread and finishes before playback starts. Every video
@@ -115,7 +115,7 @@ public class Konwledge : MonoBehaviour
         }
 
     }
-    private void Choise()
+    private void Choice()
     {
         Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
 
