@@ -76,8 +76,8 @@ public class ceshiText : MonoBehaviour
     private int ScoreNowNumber;
     //isPlaySound为播放录音判断
     private int isPlaySound;
-    //palywait为播放等待时间
-    private float palywait = 0;
+    //playwait为播放等待时间
+    private float playwait = 0;
     //isruning监测游戏是否进行
     private bool isruning = true;
     //isplay监测是否播放过录音
@@ -94,12 +94,12 @@ public class ceshiText : MonoBehaviour
     private List<content> ZitherRead = new List<content>();
     //随即出现的全部的试题
     private List<content> ZitherAll = new List<content>();
-    //全部的数据
-    List<content> Content = new List<content>();
+    //听类型的数据
+    List<content> ContentListen = new List<content>();
     //读类型的数据
-    List<content> Content1 = new List<content>();
+    List<content> ContentRead = new List<content>();
     //全类型的数据
-    List<content> Content2 = new List<content>();
+    List<content> ContentAll = new List<content>();
     //听力数据
     public GameObject listen;
     //转场遮罩
@@ -132,7 +132,7 @@ public class ceshiText : MonoBehaviour
 
         // 3 seconds matches the countdown clip, whose events at 0, 1 and 2 seconds each play the
         // click sound.
-        StartCoroutine(WaitAndPrint(3f));
+        StartCoroutine(WaitAndStart(3f));
     }
     /// <summary>
     /// Adds a click sound at second 0 of the countdown clip. AddEvent1 and AddEvent2 add the same
@@ -178,12 +178,10 @@ public class ceshiText : MonoBehaviour
     /// source is assigned before any playback, the JSON is read before questions are drawn, and
     /// isJudge is set to 0 last, so no clicks are handled before the first question is on screen.
     /// </summary>
-    IEnumerator WaitAndPrint(float waitTime)
+    IEnumerator WaitAndStart(float waitTime)
     {
         yield return new WaitForSeconds(waitTime);
         Zz.SetActive(false);
-        DateTime dt = DateTime.Now;
-        dt.ToString();
         //赋值
         Sound = record.GetComponent<AudioSource>();
         //计时器赋值
@@ -202,7 +200,7 @@ public class ceshiText : MonoBehaviour
     /// Restart path after a retry. The timer is restarted because Statistical cancelled it.
     /// ZitherInit must run before Loading so the new draw is the one shown.
     /// </summary>
-    IEnumerator WaitAndPrints(float waitTime)
+    IEnumerator WaitAndRestart(float waitTime)
     {
         yield return new WaitForSeconds(waitTime);
         Zz.SetActive(false);
@@ -347,7 +345,7 @@ public class ceshiText : MonoBehaviour
             ss.answerCC = jd[i]["answerCC"].ToString();
             ss.answerCD = jd[i]["answerCD"].ToString();
             //把所有的数据存放进来
-            Content2.Add(ss);
+            ContentAll.Add(ss);
             // Codes below 100 go to the listening list, and all others go to the reading list.
             // Loading and linshi instead treat 100 itself as listening, so a code of exactly 100
             // lands in different groups in each place.
@@ -371,7 +369,7 @@ public class ceshiText : MonoBehaviour
                 ssa.answerCD = jd[i]["answerCD"].ToString();
 
                 //把存放听的数据放入
-                Content.Add(ssa);
+                ContentListen.Add(ssa);
             }
             else
             {
@@ -391,7 +389,7 @@ public class ceshiText : MonoBehaviour
                 ssd.answerCC = jd[i]["answerCC"].ToString();
                 ssd.answerCD = jd[i]["answerCD"].ToString();
                 //把存放读的数据放入
-                Content1.Add(ssd);
+                ContentRead.Add(ssd);
             }
         }
     }
@@ -401,10 +399,10 @@ public class ceshiText : MonoBehaviour
     {
         ZitherAll.Clear();
         //生成随机数
-        int[] a = GetRandomArray(15, 0, Content2.Count - 1);
+        int[] a = GetRandomArray(15, 0, ContentAll.Count - 1);
         for (int i = 0; i < 15; i++)
         {
-            ZitherAll.Add(Content2[a[i]]);
+            ZitherAll.Add(ContentAll[a[i]]);
         }
         // Sorts by the type code as a string. The codes are three digits with leading zeros, so
         // listening codes such as "011" or "051" sort before reading codes such as "101" or "141".
@@ -851,16 +849,16 @@ public class ceshiText : MonoBehaviour
             case 2:
                 if (!Sound.isPlaying)
                 {
-                    // palywait adds up frame time only while the clip is silent, so the pause
+                    // playwait adds up frame time only while the clip is silent, so the pause
                     // counts from the end of the first play. For example, a 3-second clip plays
                     // again at about 5 seconds.
-                    palywait += Time.deltaTime;
-                    if (palywait >= 2)
+                    playwait += Time.deltaTime;
+                    if (playwait >= 2)
                     {
                         record.GetComponentInChildren<TextMesh>().text = "播放中...";
                         Sound.Play();
                         isPlaySound = 3;
-                        palywait = 0;
+                        playwait = 0;
                     }
                 }
                 break;
@@ -868,7 +866,7 @@ public class ceshiText : MonoBehaviour
                 if (!Sound.isPlaying)
                 {
                     record.GetComponentInChildren<TextMesh>().text = "点击重播";
-                    palywait = 0;
+                    playwait = 0;
                     record.GetComponentInChildren<Animation>().Play("fangsuo");
                     isplay = true;
                     isPlaySound = 0;
@@ -1001,7 +999,7 @@ public class ceshiText : MonoBehaviour
                 }
                 Debug.Log("123");
                 // Retry resets the timer, answers, score and question index, then shows the
-                // waiting screen. WaitAndPrints draws a new set of questions after 2.5 seconds.
+                // waiting screen. WaitAndRestart draws a new set of questions after 2.5 seconds.
                 // isJudge is already 0 from Statistical, so clicks keep working during the wait.
                 if (Input.GetMouseButtonUp(0))
                 {
@@ -1022,7 +1020,7 @@ public class ceshiText : MonoBehaviour
                     ScoreNumber();
                     Return();
                     wait.SetActive(true);
-                    StartCoroutine(WaitAndPrints(2.5f));
+                    StartCoroutine(WaitAndRestart(2.5f));
                 }
             }
             linshichose();
@@ -1607,7 +1605,7 @@ public class ceshiText : MonoBehaviour
                 Sound.Stop();
                 Sound.clip = null;
                 isPlaySound = 0;
-                palywait = 0;
+                playwait = 0;
                 ischose = false;
                 if (Answer == ZitherAll[TopicNowNumber].Ranswer)
                 {
@@ -1752,7 +1750,6 @@ public class ceshiText : MonoBehaviour
     public Sprite Load(string filePath)
     {
         FileStream files;
-        double lasttime = Time.time;
         // Lesson index 9 is stored under the next selection's folder, at index - 9. For example,
         // selection 2 with lesson index 9 reads from exercise30, while selection 2 with lesson
         // index 3 reads from exercise24. The same rule is repeated in GetJson and linshi, so all

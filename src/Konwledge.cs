@@ -17,11 +17,11 @@ public class Konwledge : MonoBehaviour
     /// Playback state polled every frame: 0 waits for input, 1 checks that the video file exists, 2
     /// decrypts and plays it.
     /// </summary>
-    private int ispalyMovie;
+    private int isplayMovie;
     private string Json;
     private List<LessonSource> lessonS = new List<LessonSource>();
     private List<name> lessonN = new List<name>();
-    private List<LesssonKey> LK = new List<LesssonKey>();
+    private List<LessonKey> LK = new List<LessonKey>();
     private List<Sprite> Knowsprite = new List<Sprite>();
     RaycastHit hit;
     public AudioSource Click;
@@ -34,7 +34,7 @@ public class Konwledge : MonoBehaviour
     /// <summary>
     /// Zero-based index of the page shown now. Page p holds Knowsprite[4p] to Knowsprite[4p+3].
     /// </summary>
-    private int Filp;
+    private int Page;
     public GameObject right;
     public GameObject left;
     public GameObject Loading;
@@ -43,7 +43,7 @@ public class Konwledge : MonoBehaviour
     {
         FW_LoadingNewScript.InitCanvasMatch(); // 2015-12-9 适配分辨率
         GetJson();
-        ispalyMovie = 0;
+        isplayMovie = 0;
         // Assumes four renderers are assigned. With fewer than four thumbnails the slots past the
         // last one are left empty.
         for (int i = 0; i < 4; i++)
@@ -66,26 +66,26 @@ public class Konwledge : MonoBehaviour
         }
         // The state moves by one step per frame, so the loading indicator can show before the
         // blocking decrypt in case 2 runs.
-        switch (ispalyMovie)
+        switch (isplayMovie)
         {
             case 1:
                 // The lesson folder name joins the two indices with no separator, e.g. select 0
                 // and lesson index 2 give "lesson03".
                 if (File.Exists(FW_StandScript.GetDatePath() + "/lesson" + (FW_LessonMenuScript.m_nLessonIdx != 9 ? "" + FW_LessonMenuScript.m_nSelectIndex + (FW_LessonMenuScript.m_nLessonIdx + 1) : (FW_LessonMenuScript.m_nSelectIndex + 1) + "0") + "/" + Name + ".mp4"))
                 {
-                     ispalyMovie = 2;	                
+                     isplayMovie = 2;	                
 
                 }
                 else
                 {
 
                    Loading.SetActive(false);
-                    ispalyMovie = 0;
+                    isplayMovie = 0;
 
                 }
                 break;
             case 0:
-                Choise();
+                Choice();
                 break;
 
             // The decrypt runs on the main thread and finishes before playback starts. Every video
@@ -94,8 +94,7 @@ public class Konwledge : MonoBehaviour
                 
                 if (!Directory.Exists(Application.persistentDataPath + "/MovieAssets/"))
                 {
-                    string dir110 = Application.persistentDataPath + "/MovieAssets/";
-                    Directory.CreateDirectory(dir110);
+                    Directory.CreateDirectory(Application.persistentDataPath + "/MovieAssets/");
                 }
                 // Lesson index 9 would make the folder suffix "10". That folder is named from the
                 // next select index plus "0" instead, e.g. select 1 gives "lesson20".
@@ -111,12 +110,12 @@ public class Konwledge : MonoBehaviour
                 
                 Handheld.PlayFullScreenMovie("file://" + Application.persistentDataPath + "/MovieAssets/Move.mp4", Color.black, FullScreenMovieControlMode.Full);
                 Loading.SetActive(false);
-                ispalyMovie = 0;
+                isplayMovie = 0;
                 break;
         }
 
     }
-    private void Choise()
+    private void Choice()
     {
         Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
 
@@ -146,7 +145,7 @@ public class Konwledge : MonoBehaviour
                     Name = hit.collider.GetComponent<SpriteRenderer>().sprite.name;
                     Debug.Log(Name);
                     Loading.SetActive(true);
-                    ispalyMovie = 1;
+                    isplayMovie = 1;
                 }
             }
                 
@@ -159,19 +158,19 @@ public class Konwledge : MonoBehaviour
                 {  
                     // Page-marker objects are named by their page index, so parsing the name gives
                     // the page to jump to.
-                    Filp= Int32.Parse(hit.collider.name);
+                    Page= Int32.Parse(hit.collider.name);
                     for (int i = 0; i < 4; i++)
                     {
-                        Ksprite[i].sprite = 4 * Filp + i < KLnum ? Knowsprite[4 * Filp + i] : null;
+                        Ksprite[i].sprite = 4 * Page + i < KLnum ? Knowsprite[4 * Page + i] : null;
                     }
                     right.SetActive(true);
                     left.SetActive(true);
-                    if (Filp == 0)
+                    if (Page == 0)
                     {
                         left.SetActive(false); right.SetActive(true); 
                     }
                     // On the last page the right arrow is hidden.
-                    if(4 * (Filp + 1) >= KLnum){
+                    if(4 * (Page + 1) >= KLnum){
                         right.SetActive(false);
                     }
                     for (int i = 0; i < GameObject.FindGameObjectsWithTag("xiabiao").Length; i++)
@@ -180,7 +179,7 @@ public class Konwledge : MonoBehaviour
                     }
                     // FindGameObjectsWithTag gives no fixed order, so indexing by page assumes the
                     // markers come back in creation order.
-                    GameObject.FindGameObjectsWithTag("xiabiao")[Filp].GetComponent<SpriteRenderer>().sprite = Resources.Load("Knowledge/知识点视频-1A", typeof(Sprite)) as Sprite;
+                    GameObject.FindGameObjectsWithTag("xiabiao")[Page].GetComponent<SpriteRenderer>().sprite = Resources.Load("Knowledge/知识点视频-1A", typeof(Sprite)) as Sprite;
                 }
             }
             if (hit.collider.name == "箭头左")
@@ -189,33 +188,33 @@ public class Konwledge : MonoBehaviour
                     Click.Play();
                 if (Input.GetMouseButtonUp(0))
                 {
-                    Filp--;
+                    Page--;
                     // A full page exists when at least 4(p+1) thumbnails exist. For example, with
                     // 10 thumbnails page 1 is full and page 2 holds 2.
-                    if (KLnum >= 4 * (Filp + 1))
+                    if (KLnum >= 4 * (Page + 1))
                     {
                         for (int i = 0; i < 4; i++)
                         {
-                            Ksprite[i].sprite = Knowsprite[4 * Filp + i];
+                            Ksprite[i].sprite = Knowsprite[4 * Page + i];
                         }
                     }
                     else
                     {
                         // Going left always lands on a lower page that is full, so this branch
                         // only copies the remaining thumbnails.
-                        for (int i = 0; i < KLnum - 4 * Filp; i++)
+                        for (int i = 0; i < KLnum - 4 * Page; i++)
                         {
-                            Ksprite[i].sprite = Knowsprite[4 * Filp + i];
+                            Ksprite[i].sprite = Knowsprite[4 * Page + i];
                         }
                     }
-                    if(Filp==0)
+                    if(Page==0)
                     left.SetActive(false);
                     right.SetActive(true);
                     for (int i = 0; i < GameObject.FindGameObjectsWithTag("xiabiao").Length; i++)
                     {
                         GameObject.FindGameObjectsWithTag("xiabiao")[i].GetComponent<SpriteRenderer>().sprite = Resources.Load("Knowledge/知识点视频-1", typeof(Sprite)) as Sprite;
                     }
-                    GameObject.FindGameObjectsWithTag("xiabiao")[Filp].GetComponent<SpriteRenderer>().sprite = Resources.Load("Knowledge/知识点视频-1A", typeof(Sprite)) as Sprite;
+                    GameObject.FindGameObjectsWithTag("xiabiao")[Page].GetComponent<SpriteRenderer>().sprite = Resources.Load("Knowledge/知识点视频-1A", typeof(Sprite)) as Sprite;
                 }
             }
             if (hit.collider.name == "箭头右")
@@ -224,12 +223,12 @@ public class Konwledge : MonoBehaviour
                     Click.Play();
                 if (Input.GetMouseButtonUp(0))
                 {
-                    Filp++;
-                    if (KLnum >= 4 * (Filp + 1))
+                    Page++;
+                    if (KLnum >= 4 * (Page + 1))
                     {
                         for (int i = 0; i < 4; i++)
                         {
-                            Ksprite[i].sprite = Knowsprite[4 * Filp + i];
+                            Ksprite[i].sprite = Knowsprite[4 * Page + i];
                         }
                     }
                     else
@@ -238,8 +237,8 @@ public class Konwledge : MonoBehaviour
                         // from the earlier page don't stay visible.
                         for (int i = 0; i < 4; i++)
                         {
-                            if (i < KLnum - 4 * Filp)
-                            { Ksprite[i].sprite = Knowsprite[4 * Filp + i]; }
+                            if (i < KLnum - 4 * Page)
+                            { Ksprite[i].sprite = Knowsprite[4 * Page + i]; }
                             else
                             { Ksprite[i].sprite = null; }
 
@@ -248,7 +247,7 @@ public class Konwledge : MonoBehaviour
                     }
                     // With 4(p+1) ≥ KLnum no further page exists, e.g. with 8 thumbnails page 1 is
                     // the last one.
-                    if (4 * (Filp + 1) >= KLnum)
+                    if (4 * (Page + 1) >= KLnum)
                     {
                         right.SetActive(false);
                     }
@@ -257,7 +256,7 @@ public class Konwledge : MonoBehaviour
                     {
                         GameObject.FindGameObjectsWithTag("xiabiao")[i].GetComponent<SpriteRenderer>().sprite = Resources.Load("Knowledge/知识点视频-1", typeof(Sprite)) as Sprite;
                     }
-                    GameObject.FindGameObjectsWithTag("xiabiao")[Filp].GetComponent<SpriteRenderer>().sprite = Resources.Load("Knowledge/知识点视频-1A", typeof(Sprite)) as Sprite;
+                    GameObject.FindGameObjectsWithTag("xiabiao")[Page].GetComponent<SpriteRenderer>().sprite = Resources.Load("Knowledge/知识点视频-1A", typeof(Sprite)) as Sprite;
                 }
             }
         }
@@ -274,10 +273,10 @@ public class Konwledge : MonoBehaviour
         Json = sr.ReadToEnd();
         sr.Close();
         JsonData jd = JsonMapper.ToObject(Json);
-        JsonData jd2 = jd["lesson" + FW_LessonMenuScript.m_nSelectIndex + (FW_LessonMenuScript.m_nLessonIdx + 1)];
-        JsonData Key = jd2["key"];
+        JsonData jdLesson = jd["lesson" + FW_LessonMenuScript.m_nSelectIndex + (FW_LessonMenuScript.m_nLessonIdx + 1)];
+        JsonData Key = jdLesson["key"];
         Debug.Log(Key.Count);
-        int lengh = 0;
+        int count = 0;
 
         for (int i = 0; i < Key.Count; i++)
         {
@@ -285,28 +284,28 @@ public class Konwledge : MonoBehaviour
             List<LessonSource> LSlist = new List<LessonSource>();
             LS.source = Key[i]["source"].ToString();
             LSlist.Add(LS);
-            JsonData name = Key[i]["name"];
-            Debug.Log(name.Count);
+            JsonData names = Key[i]["name"];
+            Debug.Log(names.Count);
             List<name> N = new List<name>();
-            for (int j = 0; j < name.Count; j++)
+            for (int j = 0; j < names.Count; j++)
             {
                 name n = new name();
-                n.keyname = name[j].ToString();
+                n.keyname = names[j].ToString();
                 N.Add(n);
-                Sprite sp22 = Load(name[j].ToString());
+                Sprite thumbnail = Load(names[j].ToString());
                 // The sprite name is replaced by the entry's source, so every thumbnail in one key
                 // entry opens the same video.
-                sp22.name = LS.source;
-                Knowsprite.Add(sp22);
-                lengh++;
+                thumbnail.name = LS.source;
+                Knowsprite.Add(thumbnail);
+                count++;
             }
-            LesssonKey key = new LesssonKey();
+            LessonKey key = new LessonKey();
             key.name = N;
             key.Source = LSlist;
             LK.Add(key);
             
         }
-        KLnum = lengh;
+        KLnum = count;
         Debug.Log(KLnum);
         if (KLnum > 4)
         {
@@ -417,8 +416,6 @@ public class Konwledge : MonoBehaviour
     public Sprite Load(string filePath)
     {
         Debug.Log(filePath);
-        double loadstartTime;
-        loadstartTime = Time.time;
 
         FileStream fileStream = new FileStream(FW_StandScript.GetDatePath() + "/EC/" + filePath + ".jpg", FileMode.Open,FileAccess.Read);
 
@@ -448,7 +445,7 @@ public class Konwledge : MonoBehaviour
     }
 
 }
-class LesssonKey
+class LessonKey
 {
     public List<name> name { get; set; }
     public List<LessonSource> Source { get; set; }
