@@ -100,13 +100,13 @@ namespace knowledge
                         LH_GlobalParagram.filepath_soundWaveSave = FW_StandScript.GetDatePath() + "/WaveSave/" + LH_GlobalParagram.userID + LH_GlobalParagram.saveTime_currentRecordClip + LH_GlobalParagram.currentSoundID + ".wav";
 
                         //存储出错解决方法，避免保存的同名文件
-                        int kkkk = 0;
+                        int nSuffix = 0;
                         // On a clash, a counter suffix is added: "(0).wav", then "(1).wav", until
                         // a free name is found.
                         while (System.IO.File.Exists(LH_GlobalParagram.filepath_soundWaveSave))
                         {
-                            LH_GlobalParagram.filepath_soundWaveSave = FW_StandScript.GetDatePath() + "/WaveSave/" + LH_GlobalParagram.userID + LH_GlobalParagram.saveTime_currentRecordClip + LH_GlobalParagram.currentSoundID + "(" + kkkk + ").wav";
-                            kkkk++;
+                            LH_GlobalParagram.filepath_soundWaveSave = FW_StandScript.GetDatePath() + "/WaveSave/" + LH_GlobalParagram.userID + LH_GlobalParagram.saveTime_currentRecordClip + LH_GlobalParagram.currentSoundID + "(" + nSuffix + ").wav";
+                            nSuffix++;
                         }
 
                         SaveRecordSoundWave();
