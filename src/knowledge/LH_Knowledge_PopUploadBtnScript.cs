@@ -126,7 +126,7 @@ namespace knowledge
 
         void UploadSoundFile()
         {
-            ((LH_HuanChong)LH_GlobalParagram.huanchong_GO.GetComponent<LH_HuanChong>()).enabled = true;
+            LH_GlobalParagram.huanchong_GO.GetComponent<LH_HuanChong>().enabled = true;
             LH_GlobalParagram.huanchong_GO.SetActive(true);
 
             //数据转换
