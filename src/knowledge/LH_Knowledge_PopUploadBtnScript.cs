@@ -14,7 +14,7 @@ namespace knowledge
 
         const string url_upload = "http://upload.example/app/upload.php";
 
-        System.Threading.Thread tempThread;
+        System.Threading.Thread uploadThread;
 
         Transform childTrans_sprite;
         GameObject pop_toggleOfPlayGO;
@@ -135,7 +135,7 @@ namespace knowledge
             Debug.Log("byte_clipToMp3 = " + LH_GlobalParagram.byte_clipToMp3.Length);
 
             //执行传输线程
-            LH_MyThread mtt;
+            LH_MyThread uploader;
             // The query string carries the file name, the user ID and the play time. Example:
             // upload.php?filename=12.mp3&sid=7&playtime=30.
             LH_GlobalParagram.filepath_soundMp3Upload = url_upload
@@ -146,12 +146,12 @@ namespace knowledge
             LH_GlobalParagram.uploadTime_currentRecordClip = System.DateTime.Now.ToString("yyyyMMddHHmmss");
             LH_GlobalParagram.filepath_soundMp3Save = LH_GlobalParagram.userID + "#" + LH_GlobalParagram.currentSoundID + "#" + LH_GlobalParagram.uploadTime_currentRecordClip + ".mp3";
 
-            mtt = new LH_MyThread("UploadMp3Thread");
-            tempThread = new System.Threading.Thread(new System.Threading.ThreadStart(mtt.Run));
-            tempThread.Start();
+            uploader = new LH_MyThread("UploadMp3Thread");
+            uploadThread = new System.Threading.Thread(new System.Threading.ThreadStart(uploader.Run));
+            uploadThread.Start();
             // IsBackground is set after Start, so the thread is already running when it becomes a
             // background thread.
-            tempThread.IsBackground = true;
+            uploadThread.IsBackground = true;
 
             // Starts the timeout clock; time_startUpload no longer equals -1, so
             // UpdateLocalDataBaseWhenUploadOver begins checking it.
@@ -163,7 +163,7 @@ namespace knowledge
             //修改本地数据库记录
             if (LH_GlobalParagram.isOver_UploadThread == 1)
             {
-                tempThread.Abort();
+                uploadThread.Abort();
                 // Cleared before the timeout check below, so a finished upload is not also
                 // reported as timed out in the same frame.
                 time_startUpload = -1;
@@ -216,7 +216,7 @@ namespace knowledge
                 // again.
                 if (Time.timeSinceLevelLoad - time_startUpload > time_waitUpload)
                 {
-                    tempThread.Abort();
+                    uploadThread.Abort();
                     LH_GlobalParagram.isUpload_currentRecordClip = -1;
                     LH_Knowledge_InitElement.onoff_noticeShowHideGO.transform.GetChild(0).GetComponent<TextMesh>().text = "上传失败，请稍后重试。";
                     if (LH_Knowledge_InitElement.onoff_noticeShowHideGO.activeSelf == false)
