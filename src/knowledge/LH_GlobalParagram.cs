@@ -32,7 +32,7 @@ namespace knowledge
         /// <summary>Length of the take in whole seconds.</summary>
         public static string playtime_currentRecordClip;
         public static string filepath_soundWaveSave;
-        public static string filepath_soundMp3Upload;
+        public static string url_soundMp3Upload;
         public static string filepath_soundMp3Save;
 
         // The upload thread's hand-over: the MP3, the reply, and 1 once the reply is in.

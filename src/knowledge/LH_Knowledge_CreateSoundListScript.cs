@@ -497,7 +497,7 @@ namespace knowledge
             LH_GlobalParagram.saveTime_currentRecordClip = null;
             LH_GlobalParagram.isOver_UploadThread = -1;
             LH_GlobalParagram.filepath_soundWaveSave = null;
-            LH_GlobalParagram.filepath_soundMp3Upload = null;
+            LH_GlobalParagram.url_soundMp3Upload = null;
             LH_GlobalParagram.filepath_soundMp3Save = null;
 
             // Child 0 is the subject background, so this swap marks the preselected entry as

@@ -256,7 +256,7 @@ namespace knowledge
                         LH_GlobalParagram.saveTime_currentRecordClip = null;
                         LH_GlobalParagram.filepath_soundWaveSave = null;
 
-                        LH_GlobalParagram.filepath_soundMp3Upload = null;
+                        LH_GlobalParagram.url_soundMp3Upload = null;
                         LH_GlobalParagram.filepath_soundMp3Save = null;
                         LH_GlobalParagram.isOver_UploadThread = -1;
 

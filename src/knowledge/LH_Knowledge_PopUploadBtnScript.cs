@@ -43,7 +43,7 @@ namespace knowledge
         {
             GetComponentInChildren<SpriteRenderer>().sprite = Normal_UploadSp;
 
-            LH_GlobalParagram.filepath_soundMp3Upload = url_upload;
+            LH_GlobalParagram.url_soundMp3Upload = url_upload;
 
             childTrans_sprite = GetComponent<Transform>().GetChild(0);
             accompanimentBtnGO = GameObject.Find("PanelOfRightDown/ToggleOfAccompaniment");
@@ -138,7 +138,7 @@ namespace knowledge
             LH_MyThread uploader;
             // The query string carries the file name, the user ID and the play time. Example:
             // upload.php?filename=12.mp3&sid=7&playtime=30.
-            LH_GlobalParagram.filepath_soundMp3Upload = url_upload
+            LH_GlobalParagram.url_soundMp3Upload = url_upload
                 + "?filename=" + LH_GlobalParagram.currentSoundID + ".mp3"
                 + "&sid=" + LH_GlobalParagram.userID
                 + "&playtime=" + LH_GlobalParagram.playtime_currentRecordClip;

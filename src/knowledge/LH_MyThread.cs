@@ -1,7 +1,7 @@
 namespace knowledge
 {
     /// <summary>
-    /// The upload thread: posts LH_GlobalParagram.byte_clipToMp3 to filepath_soundMp3Upload, puts
+    /// The upload thread: posts LH_GlobalParagram.byte_clipToMp3 to url_soundMp3Upload, puts
     /// the server's reply into http_response and sets isOver_UploadThread to 1. A post that gets no
     /// reply sets nothing, so the caller's 5 s wait reports the failure.
     /// </summary>
@@ -16,7 +16,7 @@ namespace knowledge
 
         public void Run()
         {
-            string reply = LH_UploadFileScript.HttpUploadByteFile(LH_GlobalParagram.filepath_soundMp3Upload, LH_GlobalParagram.filepath_soundMp3Save, LH_GlobalParagram.byte_clipToMp3);
+            string reply = LH_UploadFileScript.HttpUploadByteFile(LH_GlobalParagram.url_soundMp3Upload, LH_GlobalParagram.filepath_soundMp3Save, LH_GlobalParagram.byte_clipToMp3);
             if (reply.StartsWith("{"))
             {
                 LH_GlobalParagram.http_response = reply;
