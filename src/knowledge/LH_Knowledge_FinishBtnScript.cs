@@ -117,14 +117,14 @@ namespace knowledge
             {
                 LH_GlobalParagram.time_stopRecord = Time.timeSinceLevelLoad;
                 LH_GlobalParagram.time_recordSpend = LH_GlobalParagram.time_stopRecord - LH_GlobalParagram.time_startRecord;
-                AudioClip c = LH_Knowledge_PlayPracticeSoundScript.clip_record;
-                float lengthOfSecond = c.length;
-                float lengthOfByte = (float)c.samples;
+                AudioClip take = LH_Knowledge_PlayPracticeSoundScript.clip_record;
+                float lengthOfSecond = take.length;
+                float sampleCount = take.samples;
                 // Samples per second of the clip; 441000 samples over 10 s gives 44100.
-                float rate = lengthOfByte / lengthOfSecond;
+                float rate = sampleCount / lengthOfSecond;
                 // Keeps only the recorded span, so 4 s spent at 44100 gives 176400 samples.
                 float[] firstData = new float[(int)(rate * LH_GlobalParagram.time_recordSpend)];
-                c.GetData(firstData, 0);
+                take.GetData(firstData, 0);
                 // The new clip is mono at 44100 Hz, so the data is correct only when the source
                 // clip has that format too.
                 LH_Knowledge_PlayPracticeSoundScript.clip_record = AudioClip.Create("RecordedSound", (int)(LH_GlobalParagram.time_recordSpend * rate), 1, 44100, false, false);

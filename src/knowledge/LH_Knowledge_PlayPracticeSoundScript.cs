@@ -534,16 +534,16 @@ namespace knowledge
                 float samples = clip_inputData.samples;
                 // Samples per second of the recorded clip, for example 441000 samples over 10 s
                 // gives 44100.
-                float lengths_samples = samples/lengths;
+                float sampleRate = samples/lengths;
 
                 // Keeps only the samples for the elapsed time, for example 44100 per second over
                 // 3.5 s gives 154350 samples.
-                float[] data_input = new float[(int)(lengths_samples * LH_GlobalParagram.time_recordSpend)];
+                float[] data_input = new float[(int)(sampleRate * LH_GlobalParagram.time_recordSpend)];
 
                 clip_inputData.GetData(data_input,0);		//得到录音片段数据
                 // The trimmed clip is rebuilt as mono at 44100 Hz regardless of the source clip's
                 // rate.
-                clip_record = AudioClip.Create("RecordedSound",(int)(LH_GlobalParagram.time_recordSpend * lengths_samples),1,44100,false,false);
+                clip_record = AudioClip.Create("RecordedSound",(int)(LH_GlobalParagram.time_recordSpend * sampleRate),1,44100,false,false);
                 clip_record.SetData(data_input,0);
             }
         }

@@ -106,17 +106,17 @@ namespace knowledge
 
                 LH_GlobalParagram.time_recordSpend = LH_GlobalParagram.time_stopRecord - LH_GlobalParagram.time_startRecord;
 
-                AudioClip tempAC = LH_Knowledge_PlayPracticeSoundScript.clip_record;
+                AudioClip take = LH_Knowledge_PlayPracticeSoundScript.clip_record;
 
-                float lengthPerSecond = tempAC.length;
-                float samplesLength = tempAC.samples;
+                float lengthOfSecond = take.length;
+                float samplesLength = take.samples;
                 // Samples per second derived from the clip. Example: 441000 samples over 10 s
                 // gives 44100.
-                float sampleRate = samplesLength / lengthPerSecond;
+                float sampleRate = samplesLength / lengthOfSecond;
                 // Keeps only the recorded span. Example: 3.5 s at 44100 gives 154350 samples, read
                 // from offset 0.
                 float[] samples = new float[(int)(sampleRate * LH_GlobalParagram.time_recordSpend)];
-                tempAC.GetData(samples, 0);
+                take.GetData(samples, 0);
 
                 // The new clip is fixed at mono and 44100 Hz, so it matches the source only when
                 // the recording used that rate.
