@@ -35,7 +35,7 @@ namespace knowledge
         void Update()
         {
             DoSwitchSp();
-            DoLastPage();
+            DoTurnPage();
         }
         private void DoSwitchSp()
         {
@@ -52,9 +52,9 @@ namespace knowledge
             }
         }
         /// <summary>
-        /// Runs for both directions despite its name; btnEnum decides which way.
+        /// Turns the page either way; btnEnum decides which.
         /// </summary>
-        private void DoLastPage()
+        private void DoTurnPage()
         {
             if (!GetComponent<LH_3DButtonScript>().IsDoSth) { return; }
             if (btnEnum == 0)
