@@ -36,7 +36,7 @@ namespace knowledge
         GameObject guzheng02BtnGO;
         GameObject playSoundNameGO;
 
-        float firstSubjectPositionY;
+        float subjectPositionY;
 
         public static IEnumerator wwwloadclip;
         AudioClip clip;
@@ -70,9 +70,9 @@ namespace knowledge
             // Guzheng1.json.
             filePath = FW_StandScript.GetDatePath() + "/EC/Guzheng" + (FW_LessonMenuScript.m_nSelectIndex + 1) + ".json";
 
-            // Local Y of the first subject on a page; each later subject sits 0.36 lower, and
-            // every new page starts again at 2.5.
-            firstSubjectPositionY = 2.5f;
+            // Local Y of the next subject: 2.5 for the first on a page, each later subject 0.36
+            // lower, and every new page starts again at 2.5.
+            subjectPositionY = 2.5f;
 
             accompanimentBtnGO = GameObject.Find("PanelOfRightDown/ToggleOfAccompaniment");
             guzheng01BtnGO = GameObject.Find("PanelOfRightDown/ToggleOfGuzheng1");
@@ -288,7 +288,7 @@ namespace knowledge
                 subject.transform.parent = soundListGrid.transform.GetChild(i / 9);
                 subject.tag = "sound";
                 subject.transform.SetSiblingIndex(subjectIndex_inPage);
-                subject.transform.localPosition = new Vector3(0f, firstSubjectPositionY, 0f);
+                subject.transform.localPosition = new Vector3(0f, subjectPositionY, 0f);
                 subject.transform.localScale = new Vector3(1f, 1f, 1f);
                 subject.AddComponent<LH_Knowledge_SoundClassScript>();
                 subject.GetComponent<LH_Knowledge_SoundClassScript>().ID = jsonData[lessonX]["music"][i]["id"].ToString();
@@ -392,11 +392,11 @@ namespace knowledge
                 if (subjectIndex_inPage > 8)
                 {
                     subjectIndex_inPage = 0;
-                    firstSubjectPositionY = 2.5f;
+                    subjectPositionY = 2.5f;
                 }
                 else
                 {
-                    firstSubjectPositionY = firstSubjectPositionY - 0.36f;
+                    subjectPositionY = subjectPositionY - 0.36f;
                 }
                 subjectIndex_inSoundList = subjectIndex_inSoundList + 1;
             }
