@@ -134,8 +134,7 @@ namespace knowledge
         //transform string to JsonData
         JsonData StrTobeJsonData(string str)
         {
-            JsonData data = JsonMapper.ToObject(str);
-            return data;
+            return JsonMapper.ToObject(str);
         }
         #endregion
 
@@ -293,7 +292,6 @@ namespace knowledge
                 subject.AddComponent<LH_Knowledge_SoundClassScript>();
                 subject.GetComponent<LH_Knowledge_SoundClassScript>().ID = jsonData[lessonX]["music"][i]["id"].ToString();
                 subject.GetComponent<LH_Knowledge_SoundClassScript>().Sound_Name = jsonData[lessonX]["music"][i]["name"].ToString();
-                string strName = jsonData[lessonX]["music"][i]["name"].ToString();
                 // Source_Num is "0" only when the accompaniment and both instrument sources are
                 // empty and the name lacks the custom-practice marker. The check reads
                 // 2chongzou[0] and [1], so that array needs at least two entries here.
