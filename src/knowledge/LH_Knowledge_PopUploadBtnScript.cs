@@ -14,7 +14,7 @@ namespace knowledge
 
         const string url_upload = "http://upload.example/app/upload.php";
 
-        System.Threading.Thread tempThread;
+        System.Threading.Thread uploadThread;
 
         Transform childTrans_sprite;
         GameObject pop_toggleOfPlayGO;
@@ -43,7 +43,7 @@ namespace knowledge
         {
             GetComponentInChildren<SpriteRenderer>().sprite = Normal_UploadSp;
 
-            LH_GlobalParagram.filepath_soundMp3Upload = url_upload;
+            LH_GlobalParagram.url_soundMp3Upload = url_upload;
 
             childTrans_sprite = GetComponent<Transform>().GetChild(0);
             accompanimentBtnGO = GameObject.Find("PanelOfRightDown/ToggleOfAccompaniment");
@@ -126,7 +126,7 @@ namespace knowledge
 
         void UploadSoundFile()
         {
-            ((LH_HuanChong)LH_GlobalParagram.huanchong_GO.GetComponent<LH_HuanChong>()).enabled = true;
+            LH_GlobalParagram.huanchong_GO.GetComponent<LH_HuanChong>().enabled = true;
             LH_GlobalParagram.huanchong_GO.SetActive(true);
 
             //数据转换
@@ -135,10 +135,10 @@ namespace knowledge
             Debug.Log("byte_clipToMp3 = " + LH_GlobalParagram.byte_clipToMp3.Length);
 
             //执行传输线程
-            LH_MyThread mtt;
+            LH_MyThread uploader;
             // The query string carries the file name, the user ID and the play time. Example:
             // upload.php?filename=12.mp3&sid=7&playtime=30.
-            LH_GlobalParagram.filepath_soundMp3Upload = url_upload
+            LH_GlobalParagram.url_soundMp3Upload = url_upload
                 + "?filename=" + LH_GlobalParagram.currentSoundID + ".mp3"
                 + "&sid=" + LH_GlobalParagram.userID
                 + "&playtime=" + LH_GlobalParagram.playtime_currentRecordClip;
@@ -146,12 +146,12 @@ namespace knowledge
             LH_GlobalParagram.uploadTime_currentRecordClip = System.DateTime.Now.ToString("yyyyMMddHHmmss");
             LH_GlobalParagram.filepath_soundMp3Save = LH_GlobalParagram.userID + "#" + LH_GlobalParagram.currentSoundID + "#" + LH_GlobalParagram.uploadTime_currentRecordClip + ".mp3";
 
-            mtt = new LH_MyThread("UploadMp3Thread");
-            tempThread = new System.Threading.Thread(new System.Threading.ThreadStart(mtt.Run));
-            tempThread.Start();
+            uploader = new LH_MyThread("UploadMp3Thread");
+            uploadThread = new System.Threading.Thread(new System.Threading.ThreadStart(uploader.Run));
+            uploadThread.Start();
             // IsBackground is set after Start, so the thread is already running when it becomes a
             // background thread.
-            tempThread.IsBackground = true;
+            uploadThread.IsBackground = true;
 
             // Starts the timeout clock; time_startUpload no longer equals -1, so
             // UpdateLocalDataBaseWhenUploadOver begins checking it.
@@ -163,7 +163,7 @@ namespace knowledge
             //修改本地数据库记录
             if (LH_GlobalParagram.isOver_UploadThread == 1)
             {
-                tempThread.Abort();
+                uploadThread.Abort();
                 // Cleared before the timeout check below, so a finished upload is not also
                 // reported as timed out in the same frame.
                 time_startUpload = -1;
@@ -216,7 +216,7 @@ namespace knowledge
                 // again.
                 if (Time.timeSinceLevelLoad - time_startUpload > time_waitUpload)
                 {
-                    tempThread.Abort();
+                    uploadThread.Abort();
                     LH_GlobalParagram.isUpload_currentRecordClip = -1;
                     LH_Knowledge_InitElement.onoff_noticeShowHideGO.transform.GetChild(0).GetComponent<TextMesh>().text = "上传失败，请稍后重试。";
                     if (LH_Knowledge_InitElement.onoff_noticeShowHideGO.activeSelf == false)
